@@ -14,10 +14,10 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
-using zyzc.pcbim;
-using static zyzc.pcbim.frmBase;
+using altelor.pcbim;
+using static altelor.pcbim.frmBase;
 using static System.Convert;
-using PCBIM.ExApp.Subscribe;
+using static PCBIM.ExApp.Subscribe;
 using Color = System.Drawing.Color;
 
 namespace PCBIM.Event.Bom
@@ -50,7 +50,7 @@ namespace PCBIM.Event.Bom
         protected override void EventExecute()
         {
             Document doc = this._baseApp.ActiveUIDocument.Document;
-            frmBase frmBase = new zyzc.pcbim.frmBase();
+            frmBase frmBase = new altelor.pcbim.frmBase();
             try
             {
                 string strValue = GlobalWnd.GetJsonString();

@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 using OfficeOpenXml;
 using OfficeOpenXml.Style;
 using PCBIM.Model.DataUpload;
-using PCBIM.ExApp.Subscribe;
+using static PCBIM.ExApp.Subscribe;
 using System.Windows.Threading;
 using PCBIM.Helper.Sql;
 using PCBIM.Helper.Revit;

@@ -6,7 +6,7 @@ using System.Windows;
 using Newtonsoft.Json;
 using OfficeOpenXml;
 using OfficeOpenXml.Style;
-using PCBIM.ExApp.Subscribe;
+using static PCBIM.ExApp.Subscribe;
 using PCBIM.Helper.Sql;
 using PCBIM.Helper.Wpf;
 using PCBIM.Model.DataUpload;

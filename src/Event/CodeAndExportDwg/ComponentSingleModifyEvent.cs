@@ -9,7 +9,6 @@ using PCBIM.UI.FloorSlab;
 using static PCBIM.ExApp.Subscribe;
 using PCBIM.Event.FloorSlabEvent;
 using System.Collections.Generic;
-using PCBIM.Helper.SLD;
 using System;
 
 namespace PCBIM.Event.CodeAndExportDwg

@@ -5,15 +5,15 @@ using System.Linq;
 using System.Windows;
 using Autodesk.Revit.DB;
 using Newtonsoft.Json;
-using PCBIM.Enum.WpfEnum;
+using static PCBIM.Enum.WpfEnum;
 using PCBIM.Helper.Wpf;
 using PCBIM.Model;
 using PCBIM.Model.Common;
 using PCBIM.Model.DataUpload;
 using PCBIM.Model.JsonData;
 using PCBIM.Model.TreeViewItem;
-using zyzc.pcbim;
-using zyzc.pcbim.common;
+using altelor.pcbim;
+using altelor.pcbim.common;
 
 namespace PCBIM.Helper.Sql
 {

@@ -1,4 +1,3 @@
-using PCBIM.Tool;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,9 +1,7 @@
-using PCBIM.Model.Devices;
 using System.Windows.Media;
 using System.Windows;
 using Autodesk.Revit.UI;
 using System.Collections.Generic;
-using PCBIM.ViewModels.Factory;
 using Autodesk.Revit.UI.Selection;
 using System.Drawing;
 using Color = System.Windows.Media.Color;

@@ -1,4 +1,3 @@
-using PCBIM.Tool;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media;

@@ -6,8 +6,7 @@ using PCBIM.Helper.Public;
 using PCBIM.Helper.Revit;
 using PCBIM.Model;
 using PCBIM.Model.JsonData;
-using PCBIM.Model.Request;
-using zyzc.pcbim;
+using altelor.pcbim;
 
 using System;
 using System.Collections.Generic;

@@ -1,12 +1,9 @@
 using PCBIM.Config;
-using PCBIM.Fac;
 using PCBIM.Helper;
 using PCBIM.Helper.Wpf;
 using PCBIM.Model;
 using PCBIM.Model.ExportDWG;
-using PCBIM.Model.ExportView;
 using PCBIM.Model.JsonData;
-using PCBIM.UI.Code.PluginSetting;
 using PCBIM.UI.CodeAndExportDwg;
 using System;
 using System.Collections.Generic;

@@ -1,15 +1,11 @@
 using Newtonsoft.Json;
 using PCBIM.Config;
-using PCBIM.Config.Logger;
-using PCBIM.DB.Json;
-using PCBIM.Enum.WpfEnum;
+using static PCBIM.Enum.WpfEnum;
 using PCBIM.Helper;
 using PCBIM.Helper.Wpf;
 using PCBIM.Model;
 using PCBIM.Model.ExportDWG;
 using PCBIM.Model.JsonData;
-using PCBIM.Project;
-using PCBIM.Style;
 using System;
 using System.Collections.Generic;
 using System.Linq;

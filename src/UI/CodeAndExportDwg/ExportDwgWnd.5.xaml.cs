@@ -11,9 +11,7 @@ using PCBIM.Model;
 using PCBIM.Model.JsonData;
 
 using PCBIM.Helper.RvControl;
-using PCBIM.Helper.WinAPI;
 using PCBIM.Helper.Revit;
-using PCBIM.Helper.ExtensionMethods;
 using PCBIM.Helper.Wpf;
 using System.Drawing;
 using altelor.pcbim;

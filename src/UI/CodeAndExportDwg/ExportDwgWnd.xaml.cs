@@ -5,15 +5,10 @@
   using Gma.System.MouseKeyHook;
   using Microsoft.Win32;
   using Newtonsoft.Json;
-  using PCBIM.Exceptions;
-  using PCBIM.Extend.ZyRevitSelectionFilter;
   using PCBIM.Helper.Wpf;
   using PCBIM.Model;
   using PCBIM.Model.ExportDWG;
   using PCBIM.Model.JsonData;
-  using PCBIM.Model.Rebar.Distribute;
-  using PCBIM.Utils;
-  using PCBIM.UI.CommonPages;
   using System;
   using System.Collections;
   using System.Collections.Generic;
@@ -27,10 +22,8 @@
   using System.Windows.Media.Animation;
   using System.Windows.Shapes;
   using System.Windows.Threading;
-  using ZyRevitSelectionFilter;
   using altelor.pcbim;
   using altelor.pcbim.common;
-  using altelor.pcbim.wpf;
   using Point = System.Windows.Point;
   using Path = System.Windows.Shapes.Path;
   using Window = System.Windows.Window;

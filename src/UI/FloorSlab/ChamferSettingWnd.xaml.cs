@@ -1,6 +1,4 @@
-using PCBIM.Application;
-using PCBIM.Enum.WpfEnum;
-using PCBIM.UI.ProjectManage;
+using static PCBIM.Enum.WpfEnum;
 using System;
 using System.IO.Ports;
 using System.Linq;

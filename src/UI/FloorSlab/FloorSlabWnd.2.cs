@@ -7,14 +7,11 @@ using System.Windows.Input;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Newtonsoft.Json;
-using PCBIM.Enum.WpfEnum;
+using static PCBIM.Enum.WpfEnum;
 using PCBIM.Helper.RvControl;
 using PCBIM.Helper.Wpf;
 using PCBIM.Model;
 using PCBIM.Model.JsonData;
-using udf;
-using altelor.pcbim.Helper.ComputerHelper;
-using LogHelper = PCBIM.Helper.ComputerHelper.LogHelper;
 using Path = System.Windows.Shapes.Path;
 
 namespace PCBIM.UI.FloorSlab

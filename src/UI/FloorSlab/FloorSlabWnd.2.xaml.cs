@@ -9,7 +9,6 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 
 using altelor.pcbim;
-using PCBIM.UI.NewUI;
 using PCBIM.Helper;
 using PCBIM.Helper.Wpf;
 using PCBIM.Enum;

@@ -1,11 +1,9 @@
 using Microsoft.Win32;
 using PCBIM.Enum;
 using PCBIM.Helper;
-using PCBIM.Helper.JZ;
 using PCBIM.Helper.Wpf;
 using PCBIM.Model;
 using PCBIM.Model.JsonData;
-using PCBIM.Model.Revit;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -15,7 +15,6 @@ using PCBIM.Helper.Wpf;
 using PCBIM.Helper.Sql;
 using PCBIM.Model;
 using PCBIM.Model.JsonData;
-using PCBIM.Interface.FloorSlab;
 using PCBIM.Model.TreeViewItem;
 using PCBIM.Model.Common;
 using System.Windows.Media.Animation;

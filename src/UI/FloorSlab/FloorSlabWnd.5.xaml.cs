@@ -1,11 +1,9 @@
 using Newtonsoft.Json;
 using PCBIM.Enum;
-using PCBIM.Enum.WpfEnum;
+using static PCBIM.Enum.WpfEnum;
 using PCBIM.Helper.Wpf;
 using PCBIM.Model;
-using PCBIM.Model.GraphicsParameters;
 using PCBIM.Model.JsonData;
-using PCBIM.Utility.CheckUtility;
 using System;
 using System.Collections.Generic;
 using System.Windows;

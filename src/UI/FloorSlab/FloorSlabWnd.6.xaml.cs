@@ -1,15 +1,9 @@
-using PCBIM.Context;
-using PCBIM.Enum.WpfEnum;
+using static PCBIM.Enum.WpfEnum;
 using PCBIM.Helper.RvControl;
-using PCBIM.Helper.RvCurve;
-using PCBIM.Helper.RvFamilyInst;
-using PCBIM.Helper.RvSpotDimension;
 using PCBIM.Helper.Wpf;
 using PCBIM.Model;
 using PCBIM.Model.JsonData;
 using PCBIM.Model.TreeViewItem;
-using PCBIM.Process.FloorSlab;
-using PCBIM.Trans.FloorSlab;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,15 +4,10 @@ using Newtonsoft.Json;
 using PCBIM.Helper;
 using PCBIM.Helper.Sql;
 using PCBIM.Helper.Public;
-using PCBIM.Helper.Process;
 using PCBIM.Helper.Revit;
-using PCBIM.Helper.RvAttribute;
 using PCBIM.Model;
 using PCBIM.Model.JsonData;
-using PCBIM.Properties;
-using PCBIM.Src;
-using PCBIM.Model.Request;
-using zyzc.pcbim;
+using altelor.pcbim;
 
 using PCBIM.Helper.RvControl;
 using System.Windows.Controls;

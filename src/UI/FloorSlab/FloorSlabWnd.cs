@@ -5,24 +5,15 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using PCBIM.Helper;
-using PCBIM.Helper.File;
 using PCBIM.Helper.Wpf;
-using PCBIM.Model.Other;
 using System;
-using PCBIM.Model.Bridge;
 using PCBIM.Model;
 using PCBIM.Enum;
 using PCBIM.Model.JsonData;
 using PCBIM.Config;
-using PCBIM.Revit;
-using PCBIM.Model.FloorSlab;
-using PCBIM.PCBIM.Algrithom;
-using PCBIM.DockPanes.TopMenu.PCBIM.PCIndexPrint;
-using PCBIM.Revit.Column;
-using PCBIM.Enum.WpfEnum;
+using static PCBIM.Enum.WpfEnum;
 using altelor.pcbim.common;
 using altelor.pcbim;
-using PCBIM.Revit.Element;
 
 namespace PCBIM.UI.FloorSlab
 {

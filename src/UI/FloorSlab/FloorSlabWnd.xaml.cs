@@ -4,19 +4,11 @@ using System.Windows.Shapes;
 using Autodesk.Revit.DB;
 using Newtonsoft.Json;
 using altelor.pcbim.common;
-using altelor.pcbim.common.Bimface;
-using altelor.pcbim.common.interfaceImpl;
-using altelor.pcbim.common.ProjectDB;
-using altelor.pcbim.io;
-using altelor.pcbim.io.ApiUtil;
-using PCBIM.FloorSlab.Family;
 using PCBIM.Helper;
-using PCBIM.Helper.JsonControl;
 using PCBIM.Helper.Wpf;
 using PCBIM.Model;
 using PCBIM.Model.JsonData;
 using PCBIM.Helper.RvControl;
-using RebarPlace = PCBIM.Model.RebarPlace;
 using System.Windows.Media.Media3D;
 using PCBIM.Helper.Revit;
 using System.Windows.Threading;
@@ -25,10 +17,8 @@ using PCBIM.Model.TreeViewItem;
 using PCBIM.Model.Common;
 using Line = System.Windows.Shapes.Line;
 using Point = System.Windows.Point;
-using PCBIM.Helper.Math;
 using Autodesk.Revit.UI;
 using System.IO;
-using PCBIM.Model.ProjectAccess;
 
 
 namespace PCBIM.UI.FloorSlab

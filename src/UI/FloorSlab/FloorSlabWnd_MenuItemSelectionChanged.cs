@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using PCBIM.Model;
 using PCBIM.Model.JsonData;
-using PCBIM.UI.Extend;
 using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
