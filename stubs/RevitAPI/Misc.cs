@@ -1,0 +1,74 @@
+// Plain stand-in for the host's API: Autodesk.Revit.Exceptions, .Attributes, .ApplicationServices and
+// Autodesk.Windows, only the members the add-in calls.
+using System;
+
+namespace Autodesk.Revit.Exceptions
+{
+	public partial class ApplicationException : System.ApplicationException
+	{
+		public ApplicationException(string message) : base(message) { }
+	}
+	public partial class ArgumentException : ApplicationException
+	{
+		public ArgumentException(string message) : base(message) { }
+	}
+	public partial class ArgumentNullException : ArgumentException
+	{
+		public ArgumentNullException(string parameterName) : base("The input argument \"" + parameterName + "\" of function is null.") { }
+	}
+	public partial class ArgumentOutOfRangeException : ArgumentException
+	{
+		public ArgumentOutOfRangeException(string parameterName) : base("The input argument \"" + parameterName + "\" is out of range.") { }
+	}
+	public partial class ArgumentsInconsistentException : ArgumentException
+	{
+		public ArgumentsInconsistentException(string message) : base(message) { }
+	}
+	public partial class InvalidOperationException : ApplicationException
+	{
+		public InvalidOperationException(string message) : base(message) { }
+	}
+	public partial class InvalidObjectException : InvalidOperationException
+	{
+		public InvalidObjectException(string message) : base(message) { }
+	}
+	public partial class ModificationOutsideTransactionException : InvalidOperationException
+	{
+		public ModificationOutsideTransactionException(string message) : base(message) { }
+	}
+	public partial class OperationCanceledException : ApplicationException
+	{
+		public OperationCanceledException(string message) : base(message) { }
+	}
+}
+
+namespace Autodesk.Revit.Attributes
+{
+	public enum TransactionMode { Automatic = 0, Manual = 1, ReadOnly = 2 }
+
+	[AttributeUsage(AttributeTargets.Class, Inherited = false)]
+	public partial class TransactionAttribute : Attribute
+	{
+		public TransactionAttribute(TransactionMode mode) { Mode = mode; }
+		public TransactionMode Mode { get; }
+	}
+}
+
+namespace Autodesk.Revit.ApplicationServices
+{
+	public partial class Application
+	{
+		internal Application() { }
+		public string VersionNumber => "2018";
+		public string VersionName => "Autodesk Revit 2018";
+	}
+}
+
+namespace Autodesk.Windows
+{
+	public static partial class ComponentManager
+	{
+		/// <summary>The host's main window handle; the stand-in has no window, so it is zero.</summary>
+		public static IntPtr ApplicationWindow => IntPtr.Zero;
+	}
+}
