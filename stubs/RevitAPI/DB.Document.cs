@@ -7,7 +7,7 @@
 // - Family definitions are not available: doc.LoadFamily(path[, out Family]) needs an existing file (its
 //   content is not read; a missing file returns false), names the family after the file name without
 //   extension and gives it one type (FamilySymbol) of the same name, in the generic model category.
-//   A family instance's parameters by name are created on first lookup (LookupParameter) or set;
+//   A family type's or instance's parameters by name are created on first lookup (LookupParameter);
 //   such a parameter reads 0 / null until set, and takes its storage type from the first Set.
 // - A family instance's bounding box is the point box at its location (there is no family geometry);
 //   an assembly's box spans its members.
@@ -176,8 +176,20 @@ namespace Autodesk.Revit.DB
 		public virtual string Name
 		{
 			get { Check(); return _name; }
-			set { Check(); var old = _name; Document.Change(() => _name = old); _name = value; }
+			set
+			{
+				Check();
+				if (NameTaken(value))
+					throw new Autodesk.Revit.Exceptions.ArgumentException("The name entered is already in use. Enter a unique name.");
+				var old = _name;
+				Document.Change(() => _name = old);
+				_name = value;
+			}
 		}
+		/// <summary>Levels, views, families and a family's types need unique names, as in the host.</summary>
+		internal virtual bool NameTaken(string name) => false;
+		private protected bool NameTakenAmong<T>(string name, Func<T, bool> peer = null) where T : Element =>
+			Document.Elements.OfType<T>().Any(e => e != this && e._name == name && (peer == null || peer(e)));
 		public Location Location
 		{
 			get { Check(); return _location; }
@@ -186,6 +198,8 @@ namespace Autodesk.Revit.DB
 		public ElementId LevelId { get; internal set; } = ElementId.InvalidElementId;
 		public ElementId AssemblyInstanceId { get; internal set; } = ElementId.InvalidElementId;
 		internal bool Deleted { set => _deleted = value; }
+		/// <summary>Names an element not yet in the document.</summary>
+		internal void InitName(string name) => _name = name;
 
 		public virtual ElementId GetTypeId() => ElementId.InvalidElementId;
 
@@ -278,13 +292,14 @@ namespace Autodesk.Revit.DB
 			set { Check(); var old = _elevation; Document.Change(() => _elevation = old); _elevation = value; }
 		}
 		public double ProjectElevation => Elevation;
+		internal override bool NameTaken(string name) => NameTakenAmong<Level>(name);
 		/// <summary>Creates a level named after the host's pattern "标高 n".</summary>
 		public static Level Create(Document document, double elevation)
 		{
 			var level = new Level(document, elevation);
 			int n = document.Elements.OfType<Level>().Count() + 1;
 			while (document.Elements.OfType<Level>().Any(l => l.Name == "标高 " + n)) n++;
-			level.Name = "标高 " + n;
+			level.InitName("标高 " + n);
 			document.Add(level);
 			return level;
 		}
@@ -329,6 +344,7 @@ namespace Autodesk.Revit.DB
 			AddParameter(BuiltInParameter.VIEW_DETAIL_LEVEL, StorageType.Integer, (int)ViewDetailLevel.Coarse);
 		}
 		public ViewType ViewType { get; }
+		internal override bool NameTaken(string name) => NameTakenAmong<View>(name, v => v.ViewType == ViewType);
 		public Level GenLevel { get; }
 		public bool IsTemplate => false;
 		/// <summary>The host's older name of <see cref="Element.Name"/>.</summary>
@@ -372,7 +388,7 @@ namespace Autodesk.Revit.DB
 			if (!(document.GetElement(levelId) is Level level))
 				throw new Autodesk.Revit.Exceptions.ArgumentException("levelId is not a level.");
 			var view = new ViewPlan(document, type, level);
-			view.Name = document.Elements.OfType<ViewPlan>().Any(v => v.Name == level.Name) ? level.Name + "(1)" : level.Name;
+			view.InitName(document.Elements.OfType<ViewPlan>().Any(v => v.Name == level.Name) ? level.Name + "(1)" : level.Name);
 			document.Add(view);
 			return view;
 		}
@@ -401,7 +417,7 @@ namespace Autodesk.Revit.DB
 			var view = new View3D(document, type);
 			int n = 1;
 			while (document.Elements.OfType<View3D>().Any(v => v.Name == "三维视图 " + n)) n++;
-			view.Name = "三维视图 " + n;
+			view.InitName("三维视图 " + n);
 			document.Add(view);
 			return view;
 		}
@@ -417,8 +433,10 @@ namespace Autodesk.Revit.DB
 
 	public partial class Family : Element
 	{
-		internal Family(Document document, string name) : base(document, name, Category.Of(BuiltInCategory.OST_GenericModel)) { }
-		public Category FamilyCategory => Category;
+		internal Family(Document document, string name) : base(document, name, null) { }
+		/// <summary>Family files are not read, so every family is taken as a generic model.</summary>
+		public Category FamilyCategory { get; } = Category.Of(BuiltInCategory.OST_GenericModel);
+		internal override bool NameTaken(string name) => NameTakenAmong<Family>(name);
 		public ISet<ElementId> GetFamilySymbolIds() =>
 			new HashSet<ElementId>(Document.Elements.OfType<FamilySymbol>().Where(s => s.Family == this).Select(s => s.Id));
 		internal override IEnumerable<Element> Dependents() =>
@@ -428,9 +446,11 @@ namespace Autodesk.Revit.DB
 	public partial class FamilySymbol : ElementType
 	{
 		private bool _active;
-		internal FamilySymbol(Family family, string name) : base(family.Document, name, family.Category) { Family = family; }
+		internal FamilySymbol(Family family, string name) : base(family.Document, name, family.FamilyCategory) { Family = family; }
 		public Family Family { get; }
 		public string FamilyName => Family.Name;
+		internal override bool NameTaken(string name) => NameTakenAmong<FamilySymbol>(name, s => s.Family == Family);
+		internal override bool CreatesParametersOnLookup => true;
 		public bool IsActive => _active;
 		public void Activate()
 		{
@@ -495,7 +515,7 @@ namespace Autodesk.Revit.DB
 			var assembly = new AssemblyInstance(document, namingCategoryId);
 			int n = 1;
 			while (document.Elements.OfType<AssemblyInstance>().Any(a => a.Name == "部件 " + n.ToString("000"))) n++;
-			assembly.Name = "部件 " + n.ToString("000");
+			assembly.InitName("部件 " + n.ToString("000"));
 			assembly.LevelId = members[0].LevelId;
 			document.Add(assembly);
 			assembly.AddMemberIds(assemblyMemberIds);
@@ -782,8 +802,8 @@ namespace Autodesk.Revit.DB
 
 		public FilteredElementCollector OfClass(Type type) => Where(e => type.IsInstanceOfType(e));
 		public FilteredElementCollector OfCategory(BuiltInCategory category) =>
-			Where(e => e.Category != null && e.Category.Id.IntegerValue == (int)category && !(e is ElementType));
-		public FilteredElementCollector OfCategoryId(ElementId categoryId) => Where(e => e.Category != null && e.Category.Id == categoryId && !(e is ElementType));
+			Where(e => e.Category != null && e.Category.Id.IntegerValue == (int)category);
+		public FilteredElementCollector OfCategoryId(ElementId categoryId) => Where(e => e.Category != null && e.Category.Id == categoryId);
 		public FilteredElementCollector WhereElementIsNotElementType() => Where(e => !(e is ElementType));
 		public FilteredElementCollector WhereElementIsElementType() => Where(e => e is ElementType);
 		public IList<Element> ToElements() => _elements.ToList();

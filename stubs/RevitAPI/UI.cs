@@ -157,6 +157,12 @@ namespace Autodesk.Revit.UI
 				Document.ActiveViewSlot = value;
 			}
 		}
+		/// <summary>The stand-in has no screen to zoom; it checks the elements exist, as the host does.</summary>
+		public void ShowElements(ICollection<ElementId> elementIds)
+		{
+			if (elementIds.Any(id => Document.GetElement(id) == null))
+				throw new Autodesk.Revit.Exceptions.ArgumentException("One or more of the elements are not in the document.");
+		}
 	}
 
 	#region Ribbon
@@ -171,9 +177,12 @@ namespace Autodesk.Revit.UI
 
 	public abstract partial class ButtonData : RibbonItemData
 	{
+		// Images are kept in object fields so the type loads where WPF does not (Mono); only the
+		// accessors need WPF.
+		internal object ImageValue, LargeImageValue;
 		protected ButtonData(string name, string text) : base(name, text) { }
-		public System.Windows.Media.ImageSource Image { get; set; }
-		public System.Windows.Media.ImageSource LargeImage { get; set; }
+		public System.Windows.Media.ImageSource Image { get => (System.Windows.Media.ImageSource)ImageValue; set => ImageValue = value; }
+		public System.Windows.Media.ImageSource LargeImage { get => (System.Windows.Media.ImageSource)LargeImageValue; set => LargeImageValue = value; }
 	}
 
 	public partial class PushButtonData : ButtonData
@@ -211,9 +220,10 @@ namespace Autodesk.Revit.UI
 
 	public abstract partial class RibbonButton : RibbonItem
 	{
-		protected RibbonButton(ButtonData data) : base(data) { Image = data.Image; LargeImage = data.LargeImage; }
-		public System.Windows.Media.ImageSource Image { get; set; }
-		public System.Windows.Media.ImageSource LargeImage { get; set; }
+		private object _image, _largeImage;
+		protected RibbonButton(ButtonData data) : base(data) { _image = data.ImageValue; _largeImage = data.LargeImageValue; }
+		public System.Windows.Media.ImageSource Image { get => (System.Windows.Media.ImageSource)_image; set => _image = value; }
+		public System.Windows.Media.ImageSource LargeImage { get => (System.Windows.Media.ImageSource)_largeImage; set => _largeImage = value; }
 	}
 
 	public partial class PushButton : RibbonButton
