@@ -38,7 +38,6 @@ namespace Autodesk.Revit.DB
 	public enum BuiltInCategory
 	{
 		INVALID = -1,
-		OST_Floors = -2000032,
 		OST_GenericModel = -2000151,
 		OST_Levels = -2000240,
 		OST_Assemblies = -2000267,
@@ -50,7 +49,6 @@ namespace Autodesk.Revit.DB
 		// Names as the host shows them in its Chinese edition, which the add-in compares against.
 		private static readonly Dictionary<BuiltInCategory, string> Names = new Dictionary<BuiltInCategory, string>
 		{
-			{ BuiltInCategory.OST_Floors, "楼板" },
 			{ BuiltInCategory.OST_GenericModel, "常规模型" },
 			{ BuiltInCategory.OST_Levels, "标高" },
 			{ BuiltInCategory.OST_Assemblies, "部件" },
@@ -60,7 +58,6 @@ namespace Autodesk.Revit.DB
 		internal static Category Of(BuiltInCategory id) => new Category(id);
 		public ElementId Id { get; }
 		public string Name { get; }
-		public static Category GetCategory(Document document, BuiltInCategory categoryId) => Of(categoryId);
 	}
 
 	public enum BuiltInParameter
@@ -87,15 +84,11 @@ namespace Autodesk.Revit.DB
 		}
 		public Definition Definition { get; }
 		public StorageType StorageType { get; private set; }
-		public bool IsReadOnly { get; internal set; }
-		public bool HasValue => _value != null;
-		public Element Element => _owner;
 
 		public double AsDouble() => _value is double d ? d : _value is int i ? i : 0;
 		public int AsInteger() => _value is int i ? i : 0;
 		public string AsString() => _value as string;
 		public ElementId AsElementId() => _value as ElementId ?? ElementId.InvalidElementId;
-		public string AsValueString() => _value == null ? null : StorageType == StorageType.Double ? AsDouble().ToString() : _value.ToString();
 
 		public bool Set(double value) => SetValue(StorageType.Double, value);
 		public bool Set(int value) => SetValue(StorageType.Integer, value);
@@ -104,8 +97,6 @@ namespace Autodesk.Revit.DB
 
 		private bool SetValue(StorageType type, object value)
 		{
-			if (IsReadOnly)
-				throw new Autodesk.Revit.Exceptions.InvalidOperationException("The parameter is read-only.");
 			if (StorageType == StorageType.None)
 			{
 				// A parameter made on first lookup takes its type from the first value set.
@@ -169,7 +160,6 @@ namespace Autodesk.Revit.DB
 		}
 
 		public ElementId Id { get; internal set; } = ElementId.InvalidElementId;
-		public string UniqueId => Id.IntegerValue.ToString("x8");
 		public Document Document { get; }
 		public Category Category { get; internal set; }
 		public bool IsValidObject => !_deleted && Document.IsElement(this);
@@ -209,11 +199,6 @@ namespace Autodesk.Revit.DB
 			if (!_parameters.TryGetValue(name, out var p) && CreatesParametersOnLookup)
 				_parameters[name] = p = new Parameter(this, name, StorageType.None);
 			return p;
-		}
-		public IList<Parameter> GetParameters(string name)
-		{
-			var p = LookupParameter(name);
-			return p == null ? new List<Parameter>() : new List<Parameter> { p };
 		}
 		public Parameter get_Parameter(BuiltInParameter parameterId)
 		{
@@ -260,7 +245,6 @@ namespace Autodesk.Revit.DB
 			_entities.Remove(schema.GUID);
 			return true;
 		}
-		public IList<Guid> GetEntitySchemaGuids() => _entities.Keys.ToList();
 
 		internal void Check()
 		{
@@ -291,7 +275,6 @@ namespace Autodesk.Revit.DB
 			get { Check(); return _elevation; }
 			set { Check(); var old = _elevation; Document.Change(() => _elevation = old); _elevation = value; }
 		}
-		public double ProjectElevation => Elevation;
 		internal override bool NameTaken(string name) => NameTakenAmong<Level>(name);
 		/// <summary>Creates a level named after the host's pattern "标高 n".</summary>
 		public static Level Create(Document document, double elevation)
@@ -307,22 +290,9 @@ namespace Autodesk.Revit.DB
 			base.Dependents().Concat(Document.Elements.Where(e => e.LevelId == Id || (e is View v && v.GenLevel == this)));
 	}
 
-	public enum ViewType
-	{
-		Undefined = 0, FloorPlan = 1, CeilingPlan = 2, Elevation = 3, ThreeD = 4, Schedule = 5, DrawingSheet = 6,
-		ProjectBrowser = 7, Report = 8, DraftingView = 10, Legend = 11, EngineeringPlan = 115, AreaPlan = 116,
-		Section = 117, Detail = 118, CostReport = 119, LoadsReport = 120, PresureLossReport = 121,
-		ColumnSchedule = 122, PanelSchedule = 123, Walkthrough = 124, Rendering = 125, SystemBrowser = 126, Internal = 214,
-	}
+	public enum ViewType { Undefined = 0, FloorPlan = 1, CeilingPlan = 2, Elevation = 3, ThreeD = 4, Section = 117, EngineeringPlan = 115 }
 
-	public enum ViewFamily
-	{
-		Invalid = 0, ThreeDimensional = 101, Walkthrough = 102, ImageView = 103, CostReport = 104, Sheet = 105,
-		Drafting = 106, FloorPlan = 109, CeilingPlan = 110, Elevation = 111, Section = 112, Detail = 113,
-		Legend = 114, Schedule = 115, AreaPlan = 116, StructuralPlan = 117,
-	}
-
-	public enum ViewDetailLevel { Undefined = 0, Coarse = 1, Medium = 2, Fine = 3 }
+	public enum ViewFamily { Invalid = 0, ThreeDimensional = 101, FloorPlan = 109 }
 
 	public partial class ViewFamilyType : ElementType
 	{
@@ -341,7 +311,7 @@ namespace Autodesk.Revit.DB
 			: base(document, null, Category.Of(BuiltInCategory.OST_Views))
 		{
 			ViewType = viewType; _typeId = type.Id; GenLevel = genLevel;
-			AddParameter(BuiltInParameter.VIEW_DETAIL_LEVEL, StorageType.Integer, (int)ViewDetailLevel.Coarse);
+			AddParameter(BuiltInParameter.VIEW_DETAIL_LEVEL, StorageType.Integer, 1); // coarse
 		}
 		public ViewType ViewType { get; }
 		internal override bool NameTaken(string name) => NameTakenAmong<View>(name, v => v.ViewType == ViewType);
@@ -368,7 +338,7 @@ namespace Autodesk.Revit.DB
 	{
 		public OverrideGraphicSettings() { }
 		public OverrideGraphicSettings(OverrideGraphicSettings other) { Transparency = other.Transparency; }
-		public int Transparency { get; private set; }
+		internal int Transparency { get; private set; }
 		public OverrideGraphicSettings SetSurfaceTransparency(int transparency)
 		{
 			if (transparency < 0 || transparency > 100)
@@ -402,9 +372,9 @@ namespace Autodesk.Revit.DB
 				throw new Autodesk.Revit.Exceptions.ArgumentsInconsistentException("The vectors upDirection and forwardDirection are not perpendicular.");
 			EyePosition = eyePosition; UpDirection = upDirection; ForwardDirection = forwardDirection;
 		}
-		public XYZ EyePosition { get; }
-		public XYZ UpDirection { get; }
-		public XYZ ForwardDirection { get; }
+		internal XYZ EyePosition { get; }
+		internal XYZ UpDirection { get; }
+		internal XYZ ForwardDirection { get; }
 	}
 
 	public partial class View3D : View
@@ -421,7 +391,6 @@ namespace Autodesk.Revit.DB
 			document.Add(view);
 			return view;
 		}
-		public ViewOrientation3D GetOrientation() => _orientation;
 		public void SetOrientation(ViewOrientation3D newViewOrientation3D)
 		{
 			var old = _orientation;
@@ -493,8 +462,6 @@ namespace Autodesk.Revit.DB
 			t.Origin = lp.Point;
 			return t;
 		}
-		public XYZ HandOrientation => GetTransform().BasisX;
-		public XYZ FacingOrientation => GetTransform().BasisY;
 	}
 
 	public partial class AssemblyInstance : Element
@@ -569,7 +536,6 @@ namespace Autodesk.Revit.DB
 		public Autodesk.Revit.ApplicationServices.Application Application { get; }
 		public Autodesk.Revit.Creation.Document Create { get; }
 		public string Title { get; }
-		public string PathName => "";
 		public bool IsFamilyDocument => false;
 		public bool IsModifiable => UndoLog != null;
 		public View ActiveView => ActiveViewSlot;
@@ -599,7 +565,6 @@ namespace Autodesk.Revit.DB
 		}
 
 		public Element GetElement(ElementId id) => id != null && _elements.TryGetValue(id, out var e) ? e : null;
-		public Element GetElement(string uniqueId) => _elements.Values.FirstOrDefault(e => e.UniqueId == uniqueId);
 
 		public ICollection<ElementId> Delete(ElementId elementId)
 		{
@@ -659,29 +624,20 @@ namespace Autodesk.Revit.DB
 		public void Regenerate() { }
 	}
 
-	public enum TransactionStatus { Uninitialized = 0, Started = 1, RolledBack = 2, Committed = 3, Pending = 4, Error = 5, Proceed = 6 }
+	public enum TransactionStatus { Uninitialized = 0, Started = 1, RolledBack = 2, Committed = 3 }
 
 	public partial class FailureHandlingOptions
 	{
 		internal IFailuresPreprocessor Preprocessor;
 		public FailureHandlingOptions SetFailuresPreprocessor(IFailuresPreprocessor preprocessor) { Preprocessor = preprocessor; return this; }
-		public IFailuresPreprocessor GetFailuresPreprocessor() => Preprocessor;
 	}
 
 	public enum FailureProcessingResult { Continue = 0, ProceedWithRollBack = 1, ProceedWithCommit = 2, WaitForUserInput = 3 }
 
+	/// <summary>Handed to a preprocessor only when failures are posted, which the stand-in's model never does.</summary>
 	public partial class FailuresAccessor
 	{
-		internal FailuresAccessor(Document document) { _document = document; }
-		private readonly Document _document;
-		public Document GetDocument() => _document;
-		/// <summary>The stand-in's model raises no warnings or errors.</summary>
-		public IList<FailureMessageAccessor> GetFailureMessages() => new List<FailureMessageAccessor>();
-	}
-
-	public partial class FailureMessageAccessor
-	{
-		private FailureMessageAccessor() { }
+		private FailuresAccessor() { }
 	}
 
 	public partial interface IFailuresPreprocessor
@@ -707,14 +663,12 @@ namespace Autodesk.Revit.DB
 			_document.UndoLog = new List<Action>();
 			return _status = TransactionStatus.Started;
 		}
-		public TransactionStatus Start(string transactionName) { Name = transactionName; return Start(); }
 
 		public TransactionStatus Commit()
 		{
 			CheckStarted();
-			var result = _options.Preprocessor?.PreprocessFailures(new FailuresAccessor(_document)) ?? FailureProcessingResult.Continue;
-			if (result == FailureProcessingResult.ProceedWithRollBack)
-				return RollBack();
+			// The stand-in's model posts no failures, and the host calls a preprocessor only when
+			// there are some.
 			_document.UndoLog = null;
 			return _status = TransactionStatus.Committed;
 		}
@@ -738,11 +692,8 @@ namespace Autodesk.Revit.DB
 				throw new Autodesk.Revit.Exceptions.InvalidOperationException("The transaction has not been started yet (or has been already finished).");
 		}
 		public TransactionStatus GetStatus() => _status;
-		public bool HasStarted() => _status != TransactionStatus.Uninitialized;
-		public bool HasEnded() => _status == TransactionStatus.Committed || _status == TransactionStatus.RolledBack;
 		public FailureHandlingOptions GetFailureHandlingOptions() => _options;
 		public void SetFailureHandlingOptions(FailureHandlingOptions options) => _options = options;
-		public bool IsValidObject => true;
 		/// <summary>A transaction left open is rolled back, as the host does.</summary>
 		public void Dispose()
 		{
@@ -781,8 +732,6 @@ namespace Autodesk.Revit.DB
 				throw new Autodesk.Revit.Exceptions.InvalidOperationException("The sub-transaction has not been started yet (or has been already finished).");
 		}
 		public TransactionStatus GetStatus() => _status;
-		public bool HasStarted() => _status != TransactionStatus.Uninitialized;
-		public bool HasEnded() => _status == TransactionStatus.Committed || _status == TransactionStatus.RolledBack;
 		public void Dispose()
 		{
 			if (_status == TransactionStatus.Started && _document.UndoLog != null)
@@ -794,23 +743,16 @@ namespace Autodesk.Revit.DB
 	{
 		private IEnumerable<Element> _elements;
 		public FilteredElementCollector(Document document) { _elements = document.Elements; }
-		public FilteredElementCollector(Document document, ICollection<ElementId> elementIds)
-		{
-			_elements = elementIds.Select(document.GetElement).Where(e => e != null).ToList();
-		}
 		private FilteredElementCollector Where(Func<Element, bool> pass) { _elements = _elements.Where(pass).ToList(); return this; }
 
 		public FilteredElementCollector OfClass(Type type) => Where(e => type.IsInstanceOfType(e));
 		public FilteredElementCollector OfCategory(BuiltInCategory category) =>
 			Where(e => e.Category != null && e.Category.Id.IntegerValue == (int)category);
-		public FilteredElementCollector OfCategoryId(ElementId categoryId) => Where(e => e.Category != null && e.Category.Id == categoryId);
 		public FilteredElementCollector WhereElementIsNotElementType() => Where(e => !(e is ElementType));
 		public FilteredElementCollector WhereElementIsElementType() => Where(e => e is ElementType);
 		public IList<Element> ToElements() => _elements.ToList();
 		public ICollection<ElementId> ToElementIds() => _elements.Select(e => e.Id).ToList();
 		public Element FirstElement() => _elements.FirstOrDefault();
-		public ElementId FirstElementId() => FirstElement()?.Id ?? ElementId.InvalidElementId;
-		public int GetElementCount() => _elements.Count();
 		public IEnumerator<Element> GetEnumerator() => _elements.GetEnumerator();
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
 	}

@@ -36,11 +36,6 @@ namespace Autodesk.Revit.DB
 		public bool IsZeroLength() => GetLength() < 1e-9;
 		public bool IsAlmostEqualTo(XYZ source) => IsAlmostEqualTo(source, 1e-9);
 		public bool IsAlmostEqualTo(XYZ source, double tolerance) => DistanceTo(source) <= tolerance;
-		public double AngleTo(XYZ source)
-		{
-			double d = GetLength() * source.GetLength();
-			return d < 1e-12 ? 0 : Math.Acos(Math.Max(-1, Math.Min(1, DotProduct(source) / d)));
-		}
 
 		public static XYZ operator +(XYZ left, XYZ right) => left.Add(right);
 		public static XYZ operator -(XYZ left, XYZ right) => left.Subtract(right);
@@ -91,9 +86,6 @@ namespace Autodesk.Revit.DB
 
 		public XYZ OfVector(XYZ vec) => BasisX * vec.X + BasisY * vec.Y + BasisZ * vec.Z;
 		public XYZ OfPoint(XYZ point) => Origin + OfVector(point);
-		public Transform Multiply(Transform right) =>
-			new Transform { Origin = OfPoint(right.Origin), BasisX = OfVector(right.BasisX), BasisY = OfVector(right.BasisY), BasisZ = OfVector(right.BasisZ) };
-		public static Transform operator *(Transform left, Transform right) => left.Multiply(right);
 		public Transform Inverse
 		{
 			get
@@ -121,25 +113,20 @@ namespace Autodesk.Revit.DB
 	{
 	}
 
+	/// <summary>Named by the add-in in a using alias only.</summary>
 	public partial class Point : GeometryObject
 	{
-		private Point(XYZ coord) { Coord = coord; }
-		public XYZ Coord { get; }
-		public static Point Create(XYZ coord) => new Point(coord);
+		private Point() { }
 	}
 
 	public abstract partial class Curve : GeometryObject
 	{
 		/// <summary>The host's shortest curve, in feet.</summary>
 		internal const double ShortCurveTolerance = 0.00256;
-		protected XYZ _end0, _end1;
-		public bool IsBound { get; protected set; } = true;
+		private protected XYZ _end0, _end1;
 		public XYZ GetEndPoint(int index) =>
 			index == 0 ? _end0 : index == 1 ? _end1 : throw new Autodesk.Revit.Exceptions.ArgumentOutOfRangeException(nameof(index));
-		public abstract double Length { get; }
-		/// <summary>Point at a parameter; 0..1 from start to end when <paramref name="normalized"/>.</summary>
-		public abstract XYZ Evaluate(double parameter, bool normalized);
-		public abstract Curve CreateTransformed(Transform transform);
+		public double Length => _end0.DistanceTo(_end1);
 	}
 
 	public partial class Line : Curve
@@ -151,67 +138,13 @@ namespace Autodesk.Revit.DB
 				throw new Autodesk.Revit.Exceptions.ArgumentsInconsistentException("Curve length is too small for Revit's tolerance (as identified by Application.ShortCurveTolerance).");
 			return new Line { _end0 = endpoint1, _end1 = endpoint2 };
 		}
-		public static Line CreateUnbound(XYZ origin, XYZ direction) =>
-			new Line { _end0 = origin, _end1 = origin + direction.Normalize(), IsBound = false };
 		public XYZ Origin => _end0;
 		public XYZ Direction => (_end1 - _end0).Normalize();
-		public override double Length => IsBound ? _end0.DistanceTo(_end1) : double.PositiveInfinity;
-		public override XYZ Evaluate(double parameter, bool normalized) =>
-			_end0 + Direction * (normalized ? parameter * Length : parameter);
-		public override Curve CreateTransformed(Transform transform) =>
-			new Line { _end0 = transform.OfPoint(_end0), _end1 = transform.OfPoint(_end1), IsBound = IsBound };
 	}
 
+	/// <summary>Named by the add-in in a using alias only.</summary>
 	public partial class Arc : Curve
 	{
-		private double _start, _end;
 		private Arc() { }
-		public XYZ Center { get; private set; }
-		public double Radius { get; private set; }
-		public XYZ XDirection { get; private set; }
-		public XYZ YDirection { get; private set; }
-		public XYZ Normal => XDirection.CrossProduct(YDirection);
-
-		public static Arc Create(XYZ center, double radius, double startAngle, double endAngle, XYZ xAxis, XYZ yAxis)
-		{
-			var a = new Arc { Center = center, Radius = radius, _start = startAngle, _end = endAngle, XDirection = xAxis.Normalize(), YDirection = yAxis.Normalize() };
-			a._end0 = a.At(startAngle);
-			a._end1 = a.At(endAngle);
-			return a;
-		}
-		/// <summary>Arc from end0 to end1 passing through pointOnArc.</summary>
-		public static Arc Create(XYZ end0, XYZ end1, XYZ pointOnArc)
-		{
-			XYZ a = end0 - pointOnArc, b = end1 - pointOnArc;
-			XYZ n = a.CrossProduct(b);
-			double n2 = n.DotProduct(n);
-			if (n2 < 1e-18) throw new Autodesk.Revit.Exceptions.ArgumentException("The given points are colinear.");
-			XYZ center = pointOnArc + (b * a.DotProduct(a) - a * b.DotProduct(b)).CrossProduct(n) / (2 * n2);
-			XYZ x = (end0 - center).Normalize();
-			XYZ y = n.Normalize().CrossProduct(x);
-			double Ang(XYZ p)
-			{
-				XYZ d = p - center;
-				double ang = Math.Atan2(d.DotProduct(y), d.DotProduct(x));
-				return ang < 0 ? ang + 2 * Math.PI : ang;
-			}
-			if (Ang(pointOnArc) > Ang(end1))
-				y = y.Negate(); // the middle point lies the other way round
-			var arc = Create(center, end0.DistanceTo(center), 0, Ang(end1), x, y);
-			arc._end0 = end0;
-			arc._end1 = end1;
-			return arc;
-		}
-		private XYZ At(double angle) => Center + XDirection * (Radius * Math.Cos(angle)) + YDirection * (Radius * Math.Sin(angle));
-		public override double Length => Radius * Math.Abs(_end - _start);
-		public override XYZ Evaluate(double parameter, bool normalized) =>
-			At(normalized ? _start + parameter * (_end - _start) : parameter);
-		public override Curve CreateTransformed(Transform transform) =>
-			new Arc
-			{
-				Center = transform.OfPoint(Center), Radius = Radius, _start = _start, _end = _end,
-				XDirection = transform.OfVector(XDirection), YDirection = transform.OfVector(YDirection),
-				_end0 = transform.OfPoint(_end0), _end1 = transform.OfPoint(_end1)
-			};
 	}
 }

@@ -16,8 +16,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 		internal string Name { get; }
 		internal Type ValueType { get; }
 		internal Type ContainerType { get; }
-		internal string Documentation { get; private set; }
-		public FieldBuilder SetDocumentation(string documentation) { Documentation = documentation; return this; }
 	}
 
 	public partial class SchemaBuilder
@@ -42,13 +40,11 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 		public SchemaBuilder SetReadAccessLevel(AccessLevel readAccessLevel) { ReadAccess = readAccessLevel; return this; }
 		public SchemaBuilder SetWriteAccessLevel(AccessLevel writeAccessLevel) { WriteAccess = writeAccessLevel; return this; }
 		public SchemaBuilder SetVendorId(string vendorId) { VendorId = vendorId; return this; }
-		public SchemaBuilder SetDocumentation(string documentation) { Documentation = documentation; return this; }
 		internal AccessLevel ReadAccess { get; private set; } = AccessLevel.Public;
 		internal AccessLevel WriteAccess { get; private set; } = AccessLevel.Public;
 		internal string VendorId { get; private set; }
-		internal string Documentation { get; private set; }
 
-		public static bool AcceptableName(string name) => name != null && Regex.IsMatch(name, "^[A-Za-z_][A-Za-z0-9_]*$");
+		private static bool AcceptableName(string name) => name != null && Regex.IsMatch(name, "^[A-Za-z_][A-Za-z0-9_]*$");
 
 		public FieldBuilder AddSimpleField(string fieldName, Type fieldType) => AddField(fieldName, fieldType, null);
 		public FieldBuilder AddArrayField(string fieldName, Type fieldType) => AddField(fieldName, fieldType, typeof(IList<>));
@@ -76,12 +72,11 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 	{
 		internal Field(Schema schema, FieldBuilder builder)
 		{
-			Schema = schema; FieldName = builder.Name; ValueType = builder.ValueType; ContainerType = builder.ContainerType; Documentation = builder.Documentation;
+			Schema = schema; FieldName = builder.Name; ValueType = builder.ValueType; ContainerType = builder.ContainerType;
 		}
 		public Schema Schema { get; }
 		public string FieldName { get; }
 		public Type ValueType { get; }
-		public string Documentation { get; }
 		internal Type ContainerType { get; }
 		/// <summary>The type Entity.Get/Set take for this field: T for a simple field, IList&lt;T&gt; for an array.</summary>
 		internal Type AccessType => ContainerType == null ? ValueType : typeof(IList<>).MakeGenericType(ValueType);
@@ -94,7 +89,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 		internal Schema(Guid guid, string name, SchemaBuilder builder, IEnumerable<FieldBuilder> fields)
 		{
 			GUID = guid; SchemaName = name; ReadAccessLevel = builder.ReadAccess; WriteAccessLevel = builder.WriteAccess;
-			VendorId = builder.VendorId; Documentation = builder.Documentation;
+			VendorId = builder.VendorId;
 			_fields = fields.Select(f => new Field(this, f)).ToList();
 		}
 		internal static Schema Register(Schema schema)
@@ -105,13 +100,10 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 		public Guid GUID { get; }
 		public string SchemaName { get; }
 		public string VendorId { get; }
-		public string Documentation { get; }
 		public AccessLevel ReadAccessLevel { get; }
 		public AccessLevel WriteAccessLevel { get; }
 		public static Schema Lookup(Guid guid) { lock (Registry) return Registry.TryGetValue(guid, out var s) ? s : null; }
-		public static IList<Schema> ListSchemas() { lock (Registry) return Registry.Values.ToList(); }
 		public Field GetField(string fieldName) => _fields.FirstOrDefault(f => f.FieldName == fieldName);
-		public IList<Field> ListFields() => _fields.ToList();
 	}
 
 	public partial class Entity
@@ -119,8 +111,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 		private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
 		public Entity() { }
 		public Entity(Schema schema) { Schema = schema ?? throw new Autodesk.Revit.Exceptions.ArgumentNullException(nameof(schema)); }
-		public Entity(Guid guid) : this(Schema.Lookup(guid) ?? throw new Autodesk.Revit.Exceptions.ArgumentException("No schema with this GUID exists.")) { }
-		public Entity(Entity other)
+		internal Entity(Entity other)
 		{
 			Schema = other.Schema;
 			foreach (var kv in other._values)
@@ -228,17 +219,13 @@ namespace Autodesk.Revit.DB
 			Document.Change(() => _value = old);
 			_value = value.Copy();
 		}
-		public Definition GetDefinition() => new Definition(Name);
 	}
 
 	public static partial class GlobalParametersManager
 	{
-		public static bool AreGlobalParametersAllowed(Document document) => !document.IsFamilyDocument;
 		public static ElementId FindByName(Document document, string name) =>
 			document.Elements.OfType<GlobalParameter>().FirstOrDefault(g => g.Name == name)?.Id ?? ElementId.InvalidElementId;
 		public static bool IsUniqueName(Document document, string name) => FindByName(document, name) == ElementId.InvalidElementId;
-		public static ISet<ElementId> GetAllGlobalParameters(Document document) =>
-			new HashSet<ElementId>(document.Elements.OfType<GlobalParameter>().Select(g => g.Id));
 	}
 }
 

@@ -7,7 +7,7 @@
 //   Host.ControlledApplication(app)                     // what IExternalApplication.OnStartup/OnShutdown take
 //   Host.CommandData(app)                               // what IExternalCommand.Execute takes
 //   Host.QueuePoint(uidoc, xyz) / Host.QueuePick(uidoc, ids...)   // the user's next pick(s), in order
-//   Host.QueueDialogAnswer(TaskDialogResult.Yes)        // the user's next TaskDialog answer
+//   Host.QueueDialogAnswer(TaskDialogResult.CommandLink1) // the user's next TaskDialog answer
 //   Host.RunRaisedEvents(app)                           // runs the ExternalEvents raised so far
 //   Host.Reset()                                        // drops queued dialog answers and raised events
 using System.Linq;

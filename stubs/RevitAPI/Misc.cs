@@ -59,8 +59,6 @@ namespace Autodesk.Revit.ApplicationServices
 	public partial class Application
 	{
 		internal Application() { }
-		public string VersionNumber => "2018";
-		public string VersionName => "Autodesk Revit 2018";
 	}
 }
 

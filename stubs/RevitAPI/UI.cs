@@ -13,10 +13,6 @@ namespace Autodesk.Revit.DB
 	public partial class ElementSet : System.Collections.IEnumerable
 	{
 		private readonly List<Element> _elements = new List<Element>();
-		public ElementSet() { }
-		public bool Insert(Element item) { if (_elements.Contains(item)) return false; _elements.Add(item); return true; }
-		public int Size => _elements.Count;
-		public bool IsEmpty => _elements.Count == 0;
 		public System.Collections.IEnumerator GetEnumerator() => _elements.GetEnumerator();
 	}
 
@@ -24,7 +20,6 @@ namespace Autodesk.Revit.DB
 	{
 		public Reference(Element element) { ElementId = element.Id; }
 		public ElementId ElementId { get; }
-		public XYZ GlobalPoint { get; internal set; }
 	}
 }
 
@@ -77,34 +72,23 @@ namespace Autodesk.Revit.UI
 	{
 		internal ExternalCommandData(UIApplication application) { Application = application; }
 		public UIApplication Application { get; }
-		public IDictionary<string, string> JournalData { get; set; } = new Dictionary<string, string>();
-		public View View => Application.ActiveUIDocument?.ActiveView;
 	}
 
 	public partial class UIApplication
 	{
 		/// <summary>Ribbon tabs and their panels, in the order created.</summary>
 		internal readonly List<KeyValuePair<string, List<RibbonPanel>>> Tabs = new List<KeyValuePair<string, List<RibbonPanel>>>();
-		internal const string AddInsTab = "附加模块";
 		public UIApplication(Autodesk.Revit.ApplicationServices.Application application) { Application = application; }
 		public Autodesk.Revit.ApplicationServices.Application Application { get; }
 		public UIDocument ActiveUIDocument { get; internal set; }
 
-		public List<RibbonPanel> GetRibbonPanels() => GetRibbonPanels(AddInsTab);
-		public List<RibbonPanel> GetRibbonPanels(string tabName)
+		public List<RibbonPanel> GetRibbonPanels(string tabName) => Tab(tabName).ToList();
+		internal List<RibbonPanel> Tab(string tabName)
 		{
 			var tab = Tabs.FirstOrDefault(t => t.Key == tabName);
 			if (tab.Key == null)
 				throw new Autodesk.Revit.Exceptions.ArgumentException("The tab " + tabName + " does not exist.");
-			return tab.Value.ToList();
-		}
-		internal List<RibbonPanel> Tab(string tabName)
-		{
-			if (tabName != AddInsTab && Tabs.All(t => t.Key != tabName))
-				throw new Autodesk.Revit.Exceptions.ArgumentException("The tab " + tabName + " does not exist.");
-			if (Tabs.All(t => t.Key != tabName))
-				Tabs.Add(new KeyValuePair<string, List<RibbonPanel>>(tabName, new List<RibbonPanel>()));
-			return Tabs.First(t => t.Key == tabName).Value;
+			return tab.Value;
 		}
 	}
 
@@ -119,11 +103,10 @@ namespace Autodesk.Revit.UI
 				throw new Autodesk.Revit.Exceptions.ArgumentException("tabName is empty.");
 			if (_uiApplication.Tabs.Any(t => t.Key == tabName))
 				throw new Autodesk.Revit.Exceptions.ArgumentException("Tab with the same name already exists.");
-			if (_uiApplication.Tabs.Count(t => t.Key != UIApplication.AddInsTab) >= 20)
+			if (_uiApplication.Tabs.Count >= 20)
 				throw new Autodesk.Revit.Exceptions.InvalidOperationException("The maximum number of custom tabs has been reached.");
 			_uiApplication.Tabs.Add(new KeyValuePair<string, List<RibbonPanel>>(tabName, new List<RibbonPanel>()));
 		}
-		public RibbonPanel CreateRibbonPanel(string panelName) => CreateRibbonPanel(UIApplication.AddInsTab, panelName);
 		public RibbonPanel CreateRibbonPanel(string tabName, string panelName)
 		{
 			var panels = _uiApplication.Tab(tabName);
@@ -133,7 +116,6 @@ namespace Autodesk.Revit.UI
 			panels.Add(panel);
 			return panel;
 		}
-		public List<RibbonPanel> GetRibbonPanels() => _uiApplication.GetRibbonPanels();
 		public List<RibbonPanel> GetRibbonPanels(string tabName) => _uiApplication.GetRibbonPanels(tabName);
 
 		/// <summary>Not public in the host either; add-ins reach it by reflection.</summary>
@@ -171,7 +153,6 @@ namespace Autodesk.Revit.UI
 		protected RibbonItemData(string name, string text) { Name = name; Text = text; }
 		public string Name { get; }
 		public string Text { get; set; }
-		public string ToolTip { get; set; }
 		internal abstract RibbonItem Make();
 	}
 
@@ -210,12 +191,10 @@ namespace Autodesk.Revit.UI
 
 	public abstract partial class RibbonItem
 	{
-		protected RibbonItem(RibbonItemData data) { Name = data.Name; ItemText = data.Text; ToolTip = data.ToolTip; }
+		protected RibbonItem(RibbonItemData data) { Name = data.Name; ItemText = data.Text; }
 		public string Name { get; }
 		public string ItemText { get; set; }
-		public string ToolTip { get; set; }
 		public bool Visible { get; set; } = true;
-		public bool Enabled { get; set; } = true;
 	}
 
 	public abstract partial class RibbonButton : RibbonItem
@@ -251,18 +230,14 @@ namespace Autodesk.Revit.UI
 	public partial class SplitButton : PulldownButton
 	{
 		internal SplitButton(SplitButtonData data) : base(data) { }
-		/// <summary>The button shown on top: the first added, as in the host.</summary>
-		public PushButton CurrentButton => GetItems().FirstOrDefault();
 	}
 
 	public partial class RibbonPanel
 	{
 		private readonly List<RibbonItem> _items = new List<RibbonItem>();
-		internal RibbonPanel(string name) { Name = name; Title = name; }
+		internal RibbonPanel(string name) { Name = name; }
 		public string Name { get; }
-		public string Title { get; set; }
 		public bool Visible { get; set; } = true;
-		public bool Enabled { get; set; } = true;
 
 		public RibbonItem AddItem(RibbonItemData itemData) => Add(itemData);
 		public IList<RibbonItem> AddStackedItems(RibbonItemData item1, RibbonItemData item2) => new List<RibbonItem> { Add(item1), Add(item2) };
@@ -284,15 +259,13 @@ namespace Autodesk.Revit.UI
 	#region TaskDialog
 	public enum TaskDialogResult { None = 0, Ok = 1, Cancel = 2, Retry = 4, Yes = 6, No = 7, Close = 8, CommandLink1 = 1001, CommandLink2 = 1002, CommandLink3 = 1003, CommandLink4 = 1004 }
 
-	[Flags]
-	public enum TaskDialogCommonButtons { None = 0, Ok = 1, Yes = 2, No = 4, Cancel = 8, Retry = 16, Close = 32 }
-
 	public enum TaskDialogCommandLinkId { CommandLink1 = 1001, CommandLink2 = 1002, CommandLink3 = 1003, CommandLink4 = 1004 }
 
 	/// <summary>
 	/// Writes what it shows to the console. The answer is the next one the host program queued
-	/// (Host.QueueDialogAnswer); with none queued the user is taken to back out: Cancel, else No, else
-	/// Close, of the choices the dialog offers (with only one choice offered, that one).
+	/// (Host.QueueDialogAnswer), which must be one the dialog offers. With none queued the user is taken
+	/// to back out, not to accept: a dialog with command links is closed (Cancel); the plain message
+	/// of Show(title, text) is closed with its only button (Close).
 	/// </summary>
 	public partial class TaskDialog
 	{
@@ -303,14 +276,10 @@ namespace Autodesk.Revit.UI
 		public string MainInstruction { get; set; }
 		public string MainContent { get; set; }
 		public string ExpandedContent { get; set; }
-		public TaskDialogCommonButtons CommonButtons { get; set; }
-		public bool AllowCancellation { get; set; } = true;
 		public void AddCommandLink(TaskDialogCommandLinkId id, string mainContent) => _links.Add(new KeyValuePair<TaskDialogCommandLinkId, string>(id, mainContent));
 
 		public static TaskDialogResult Show(string title, string mainInstruction) =>
-			Show(title, mainInstruction, TaskDialogCommonButtons.Close);
-		public static TaskDialogResult Show(string title, string mainInstruction, TaskDialogCommonButtons buttons) =>
-			new TaskDialog(title) { MainInstruction = mainInstruction, CommonButtons = buttons }.Show();
+			new TaskDialog(title) { MainInstruction = mainInstruction }.Show();
 
 		public TaskDialogResult Show()
 		{
@@ -318,26 +287,12 @@ namespace Autodesk.Revit.UI
 			if (!string.IsNullOrEmpty(MainContent)) Console.WriteLine(MainContent);
 			foreach (var link in _links) Console.WriteLine("  " + link.Key + ": " + link.Value);
 
-			var offered = new List<TaskDialogResult>();
-			foreach (TaskDialogCommonButtons b in Enum.GetValues(typeof(TaskDialogCommonButtons)))
-				if (b != TaskDialogCommonButtons.None && CommonButtons.HasFlag(b))
-					offered.Add((TaskDialogResult)Enum.Parse(typeof(TaskDialogResult), b.ToString()));
-			offered.AddRange(_links.Select(l => (TaskDialogResult)(int)l.Key));
-			if (offered.Count == 0 || (AllowCancellation && !offered.Contains(TaskDialogResult.Cancel)))
-				offered.Add(offered.Count == 0 && !AllowCancellation ? TaskDialogResult.Close : TaskDialogResult.Cancel);
-
-			TaskDialogResult answer;
-			if (Answers.Count > 0)
-			{
-				answer = Answers.Dequeue();
-				if (!offered.Contains(answer))
-					throw new System.InvalidOperationException("The queued dialog answer " + answer + " is not among the choices of \"" + Title + "\".");
-			}
-			else
-			{
-				answer = new[] { TaskDialogResult.Cancel, TaskDialogResult.No, TaskDialogResult.Close }.FirstOrDefault(offered.Contains);
-				if (answer == TaskDialogResult.None) answer = offered[0];
-			}
+			var offered = _links.Count == 0
+				? new List<TaskDialogResult> { TaskDialogResult.Close }
+				: _links.Select(l => (TaskDialogResult)(int)l.Key).Concat(new[] { TaskDialogResult.Cancel }).ToList();
+			TaskDialogResult answer = Answers.Count > 0 ? Answers.Dequeue() : offered.Last();
+			if (!offered.Contains(answer))
+				throw new System.InvalidOperationException("The queued dialog answer " + answer + " is not among the choices of \"" + Title + "\".");
 			Console.WriteLine("  -> " + answer);
 			return answer;
 		}
@@ -358,7 +313,6 @@ namespace Autodesk.Revit.UI
 		};
 		private DoubleClickOptions() { }
 		public static DoubleClickOptions GetDoubleClickOptions() => Options;
-		public DoubleClickAction GetAction(DoubleClickTarget target) => _actions[target];
 		public void SetAction(DoubleClickTarget target, DoubleClickAction action) => _actions[target] = action;
 	}
 	#endregion
@@ -392,9 +346,7 @@ namespace Autodesk.Revit.UI.Selection
 		public XYZ PickPoint() => PickPoint("");
 		public XYZ PickPoint(string statusPrompt) => Next<XYZ>(statusPrompt);
 
-		public Reference PickObject(ObjectType objectType) => PickObject(objectType, null, "");
 		public Reference PickObject(ObjectType objectType, string statusPrompt) => PickObject(objectType, null, statusPrompt);
-		public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter) => PickObject(objectType, selectionFilter, "");
 		public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
 		{
 			var ids = Next<IList<ElementId>>(statusPrompt);
@@ -406,9 +358,7 @@ namespace Autodesk.Revit.UI.Selection
 			return picked[0];
 		}
 
-		public IList<Reference> PickObjects(ObjectType objectType) => PickObjects(objectType, null, "");
 		public IList<Reference> PickObjects(ObjectType objectType, string statusPrompt) => PickObjects(objectType, null, statusPrompt);
-		public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter) => PickObjects(objectType, selectionFilter, "");
 		/// <summary>Queued elements the filter refuses are left out, as a user's window selection skips them.</summary>
 		public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt) =>
 			Allowed(Next<IList<ElementId>>(statusPrompt), selectionFilter);
@@ -416,7 +366,7 @@ namespace Autodesk.Revit.UI.Selection
 		private IList<Reference> Allowed(IEnumerable<ElementId> ids, ISelectionFilter filter) =>
 			ids.Select(_document.GetElement)
 				.Where(e => e != null && (filter == null || filter.AllowElement(e)))
-				.Select(e => new Reference(e) { GlobalPoint = (e.Location as LocationPoint)?.Point })
+				.Select(e => new Reference(e))
 				.ToList();
 
 		private T Next<T>(string prompt) where T : class
