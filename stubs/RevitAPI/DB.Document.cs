@@ -527,15 +527,16 @@ namespace Autodesk.Revit.DB
 		/// <summary>Undo log of the open transaction; null when none is open.</summary>
 		internal List<Action> UndoLog;
 		internal View ActiveViewSlot;
-		internal Document(Autodesk.Revit.ApplicationServices.Application application, string title)
+		internal Document(Autodesk.Revit.ApplicationServices.Application application)
 		{
-			Application = application; Title = title;
+			Application = application;
 			Create = new Autodesk.Revit.Creation.Document(this);
 		}
 
 		public Autodesk.Revit.ApplicationServices.Application Application { get; }
 		public Autodesk.Revit.Creation.Document Create { get; }
-		public string Title { get; }
+		/// <summary>The host's new project is not saved yet, so it has no path.</summary>
+		public string PathName => "";
 		public bool IsFamilyDocument => false;
 		public bool IsModifiable => UndoLog != null;
 		public View ActiveView => ActiveViewSlot;

@@ -22,7 +22,7 @@ namespace Autodesk.Revit.StandIn
 		public static UIApplication NewApplication(string levelName = "标高 1", double elevation = 0)
 		{
 			var application = new Autodesk.Revit.ApplicationServices.Application();
-			var doc = new Document(application, "项目1");
+			var doc = new Document(application);
 			doc.AddUnlogged(new ViewFamilyType(doc, "楼层平面", ViewFamily.FloorPlan));
 			doc.AddUnlogged(new ViewFamilyType(doc, "三维视图", ViewFamily.ThreeDimensional));
 			doc.ActiveViewSlot = AddLevel(doc, levelName, elevation);
