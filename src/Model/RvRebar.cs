@@ -576,7 +576,7 @@ namespace PCBIM.Model
             //2、如果是预应力筋,则不用设置钢筋等级等参数
             if (rebarGeom.RebarType == RebarType.PrestressRebar)
             {
-                RvModify.SetParameterValue(instance, "钢筋长度", Math.Round(Math.Abs(lastPoint.X - firstPoint.X)));
+                RvModify.SetParameterValue(instance, "钢筋长度", RvTransform.MM2Feet(Math.Round(Math.Abs(lastPoint.Y - firstPoint.Y))));
                 return instance;
             }
 

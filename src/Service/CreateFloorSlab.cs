@@ -301,9 +301,7 @@ namespace PCBIM.Service
             var downSymbolPromote = RvPublic.GetFamilySymbol(_revitDoc, FamilySymbolName.ChamferLeftViewRightB);
             var downSymbolUnderside = RvPublic.GetFamilySymbol(_revitDoc, FamilySymbolName.ChamferLeftViewRightC);
             
-            // This block tests UpChamfer, not a separate down value, so the down edge at the
-            // insert Y mirrors whatever is chosen for the up edge.
-            if (outline.UpChamfer == ChamferType.B)
+            if (outline.DownChamfer == ChamferType.B)
             {
                 var pt = new XYZ(_insertPt.X, _insertPt.Y,
                     -RvTransform.MM2Feet(outline.CompositeThickness + outline.PrefabricateThickness));
@@ -312,7 +310,7 @@ namespace PCBIM.Service
                 CutElements.Add(familyInstance);
                 AssemblyElemIds.Add(familyInstance.Id);
             }
-            else if (outline.UpChamfer == ChamferType.C)
+            else if (outline.DownChamfer == ChamferType.C)
             {
                 var pt = new XYZ(_insertPt.X, _insertPt.Y,
                     -RvTransform.MM2Feet(outline.CompositeThickness));
@@ -321,7 +319,7 @@ namespace PCBIM.Service
                 CutElements.Add(familyInstance);
                 AssemblyElemIds.Add(familyInstance.Id);
             }
-            else if (outline.UpChamfer == ChamferType.D)
+            else if (outline.DownChamfer == ChamferType.D)
             {
                 var pt = new XYZ(_insertPt.X, _insertPt.Y,
                     -RvTransform.MM2Feet(outline.CompositeThickness + outline.PrefabricateThickness));
@@ -337,7 +335,7 @@ namespace PCBIM.Service
                 CutElements.Add(familyInstance);
                 AssemblyElemIds.Add(familyInstance.Id);
             }
-            else if (outline.UpChamfer == ChamferType.E)
+            else if (outline.DownChamfer == ChamferType.E)
             {
                 var pt = new XYZ(_insertPt.X, _insertPt.Y,
                     -RvTransform.MM2Feet(outline.CompositeThickness + outline.PrefabricateThickness));
