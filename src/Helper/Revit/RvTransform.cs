@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace PCBIM.Helper.Revit
 {
-    public class RvTransform
+    public static class RvTransform
     {
         /// <summary>
         /// Revit stores lengths in decimal feet; one foot is exactly 304.8 mm, so 3048 mm gives 10
@@ -14,7 +14,7 @@ namespace PCBIM.Helper.Revit
         /// </summary>
         public static double MM2Feet(double num) => num / 304.8;
 
-        public static double Feet2MM(double num) => num * 304.8;
+        public static double Feet2MM(this double num) => num * 304.8;
 
         public static double Angle2Rad(double angle) => angle * Math.PI / 180.0;
 

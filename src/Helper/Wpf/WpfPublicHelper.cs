@@ -24,7 +24,7 @@ using Color = System.Windows.Media.Color;
 
 namespace PCBIM.Helper.Wpf
 {
-    public class WpfPublicHelper
+    public static class WpfPublicHelper
     {
         public const double ELLIPSERATE = 0.707;
         public const int REBARPATHWIDTH = 2;
@@ -34,7 +34,7 @@ namespace PCBIM.Helper.Wpf
         /// The list must hold at least one point, because the first point is read directly. Every
         /// later point is joined by a straight segment.
         /// </summary>
-        public static Path CreatePathByPoints(List<Point> points, Brush brush, double strokeThickness = 1, bool isClosed = true)
+        public static Path CreatePathByPoints(this List<Point> points, Brush brush, double strokeThickness = 1, bool isClosed = true)
         {
             var pathGeometry = new PathGeometry();
             var pathFigure = new PathFigure();
@@ -59,7 +59,7 @@ namespace PCBIM.Helper.Wpf
             return path;
         }
 
-        public static List<Point> GetPathPoints(Path path)
+        public static List<Point> GetPathPoints(this Path path)
         {
             List<Point> points = new List<Point>();
             PathGeometry geometry = path.Data as PathGeometry;
@@ -91,7 +91,7 @@ namespace PCBIM.Helper.Wpf
         /// Returns one table per vertex with keys "point", "dBulge" and "isStroked". The path data
         /// must be a PathGeometry, because a null geometry throws here.
         /// </summary>
-        public static List<Hashtable> GetPathPoints(Path path, Point transPt)
+        public static List<Hashtable> GetPathPoints(this Path path, Point transPt)
         {
             List<Hashtable> points = new List<Hashtable>();
             PathGeometry geometry = path.Data as PathGeometry;
@@ -174,7 +174,7 @@ namespace PCBIM.Helper.Wpf
             return points;
         }
 
-        public static Point GetPathStartPoint(Path path)
+        public static Point GetPathStartPoint(this Path path)
         {
             PathGeometry geometry = path.Data as PathGeometry;
             PathFigureCollection pathFigureCollection = geometry.Figures;
@@ -239,7 +239,7 @@ namespace PCBIM.Helper.Wpf
             return ellipse;
         }
 
-        public static Point GetMinPoint(List<Point> points)
+        public static Point GetMinPoint(this List<Point> points)
         {
             // The seed 100000 means a coordinate above 100000 is never reported as the minimum. An
             // empty list returns (100000,100000).
@@ -261,7 +261,7 @@ namespace PCBIM.Helper.Wpf
             return point;
         }
 
-        public static Point GetMaxPoint(List<Point> points)
+        public static Point GetMaxPoint(this List<Point> points)
         {
             // The seed is the origin, so for all-negative coordinates the maximum stays 0. An
             // empty list returns (0,0).
@@ -321,7 +321,7 @@ namespace PCBIM.Helper.Wpf
             return true;
         }
 
-        public static double String2Double(string inputStr, int dec = 0)
+        public static double String2Double(this string inputStr, int dec = 0)
         {
             if (string.IsNullOrEmpty(inputStr))
             {
@@ -330,7 +330,7 @@ namespace PCBIM.Helper.Wpf
             return Math.Round(double.Parse(inputStr), dec);
         }
 
-        public static int Stringt2Int(string inputStr)
+        public static int Stringt2Int(this string inputStr)
         {
             if (string.IsNullOrEmpty(inputStr))
             {
@@ -536,7 +536,7 @@ namespace PCBIM.Helper.Wpf
             return points;
         }
 
-        public static List<Path> GetRectChildren(DependencyObject dependencyObj,Rect rect,string tagStr)
+        public static List<Path> GetRectChildren(this DependencyObject dependencyObj,Rect rect,string tagStr)
         {
             List<Path> rtPaths = new List<Path>();
             List<Path> listChild = GetChildObjects<Path>(dependencyObj);
@@ -736,7 +736,7 @@ namespace PCBIM.Helper.Wpf
             return result;
         }
 
-        public static ComboBox GetCell(DataGrid dataGrid, int rowIndex)
+        public static ComboBox GetCell(this DataGrid dataGrid, int rowIndex)
         {
             DataGridRow row = GetRow(dataGrid, rowIndex);
             if (row != null)
@@ -747,7 +747,7 @@ namespace PCBIM.Helper.Wpf
             return null;
         }
 
-        public static DataGridRow GetRow(DataGrid dataGrid, int rowIndex)
+        public static DataGridRow GetRow(this DataGrid dataGrid, int rowIndex)
         {
             DataGridRow row = (DataGridRow)dataGrid.ItemContainerGenerator.ContainerFromIndex(rowIndex);
             // Rows that are virtualized have no container yet. Scrolling to the row makes one, and
@@ -925,7 +925,7 @@ namespace PCBIM.Helper.Wpf
         /// <summary>
         /// 通过二进制方式获取拷贝
         /// </summary>
-        public static T DeepCopyByBinary<T>(T obj)
+        public static T DeepCopyByBinary<T>(this T obj)
         {
             object retval;
             using (MemoryStream ms = new MemoryStream())
