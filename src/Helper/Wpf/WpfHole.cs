@@ -77,7 +77,7 @@ namespace PCBIM.Helper.Wpf
 
         private Path CreateHolePath(List<Point> points)
         {
-            Path path = points.CreatePathByPoints(Brushes.Black, WpfPublicHelper.OUTLINEPATHWIDTH, true);
+            Path path = WpfPublicHelper.CreatePathByPoints(points, Brushes.Black, WpfPublicHelper.OUTLINEPATHWIDTH, true);
             path.Fill = Brushes.Transparent;
             return path;
         }

@@ -951,7 +951,7 @@ namespace PCBIM.Helper.Wpf
             return weight;
         }
 
-        public static double GetRebarLength(Model.JsonData.RebarGeom rebarGeom)
+        public static double GetRebarLength(this Model.JsonData.RebarGeom rebarGeom)
         {
             double rebarLen = 0;
             //计算钢筋起点和终点的直线距离
