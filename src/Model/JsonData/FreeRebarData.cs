@@ -1,25 +1,23 @@
 using PCBIM.Helper.Wpf;
-using System.Collections.Generic;
-using System.Windows;
+using System;
 
 namespace PCBIM.Model.JsonData
 {
 	/// <summary>
 	/// A bar drawn freely on the slab: a straight bar of StraightLength centred on (CenterX,
-	/// CenterY), running in RebarDir.
+	/// CenterY), running in RebarDir. It is placed in the model like any other bar geometry.
 	/// </summary>
-	public class FreeRebarData
+	[Serializable]
+	public class FreeRebarData : RebarGeom
 	{
-		public int ID { get; set; }
+		public FreeRebarData()
+		{
+			RebarType = RebarType.FreeRebar;
+		}
+
 		public double CenterX { get; set; }
 		public double CenterY { get; set; }
 		public double StraightLength { get; set; }
-		public List<Point> LocationPts { get; set; }
-		public Direction RebarDir { get; set; }
-		public RebarType RebarType { get; set; } = RebarType.FreeRebar;
 		public string StrType { get; set; }
-		public string RebarGrade { get; set; }
-		public double RebarDia { get; set; }
-		public RebarExtendData RebarExtendData { get; set; }
 	}
 }
