@@ -1,9 +1,16 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Windows;
+using Point = System.Windows.Point;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using Autodesk.Revit.StandIn;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using PCBIM.Enum;
 using PCBIM.Helper.Public;
+using PCBIM.Helper.Revit;
 using PCBIM.Helper.Wpf;
 using PCBIM.Model.JsonData;
 using PCBIM.Model.TreeViewItem;
@@ -93,6 +100,32 @@ namespace PCBIM.Tests
             Assert.Equal(typeof(RebarExtendData), new CustomizedBinder().BindToType("PCBIM, Version=9.9.9.9", typeName));
             // Types outside the add-in are left to the formatter's own lookup.
             Assert.Null(new UBinder().BindToType("mscorlib", typeof(System.Collections.Hashtable).FullName));
+        }
+
+        [Fact]
+        public void SlabPick_TakesOnlyInstancesOfTheSlabFamily()
+        {
+            Document doc = Host.NewApplication().ActiveUIDocument.Document;
+            string dir = Path.Combine(Path.GetTempPath(), "PCBIM.ModelTests");
+            Directory.CreateDirectory(dir);
+            var filter = new FloorSlabSelectionFilter();
+            using (var t = new Transaction(doc, "放置"))
+            {
+                t.Start();
+                FamilyInstance Place(string family)
+                {
+                    string file = Path.Combine(dir, family + ".rfa");
+                    File.WriteAllText(file, "");
+                    doc.LoadFamily(file, out Family loaded);
+                    var symbol = (FamilySymbol)doc.GetElement(loaded.GetFamilySymbolIds().First());
+                    symbol.Activate();
+                    return doc.Create.NewFamilyInstance(XYZ.Zero, symbol, StructuralType.NonStructural);
+                }
+
+                Assert.True(filter.AllowElement(Place(FamilySymbolName.FLOORSLAB)));
+                Assert.False(filter.AllowElement(Place(FamilySymbolName.PCTEXT)));
+                t.Commit();
+            }
         }
     }
 }
