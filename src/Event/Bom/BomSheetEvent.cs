@@ -78,7 +78,6 @@ namespace PCBIM.Event.Bom
                 {
                     File.Delete(filePath);
                 }
-                ExcelPackage.LicenseContext = LicenseContext.Commercial;
                 ExcelPackage package = new ExcelPackage(fileInfo);
                 ProcessBarWnd processBarWnd = new ProcessBarWnd("", "进度");
                 processBarWnd.Show();

@@ -86,7 +86,6 @@ namespace PCBIM.Event.Bom
                     File.Delete(file);
                 }
 
-                ExcelPackage.LicenseContext = LicenseContext.Commercial;
                 ExcelPackage pck = new ExcelPackage(excelFile);
 
                 // The date string is taken once, so every block on every sheet shows the same

@@ -64,7 +64,6 @@ namespace PCBIM.Event.Bom
                     File.Delete(file);
                 }
 
-                ExcelPackage.LicenseContext = LicenseContext.Commercial;
                 ExcelPackage pck = new ExcelPackage(excelFile);
 
                 String currentTime = System.DateTime.Now.ToString("yyyy/MM/dd");

@@ -64,7 +64,6 @@ namespace PCBIM.Event.Bom
                     File.Delete(strExcelFile);
                 }
 
-                ExcelPackage.LicenseContext = LicenseContext.Commercial;
                 ExcelPackage exPackage = new ExcelPackage(exFileExist);
 
                 //设置sheet名称

@@ -34,6 +34,7 @@ namespace PCBIM.Event.Tools
                 GetBuiltInData(jsonStr);
 
                 CreatBuiltIn();
+                TaskDialog.Show("Revit", "预埋完成！");
             }
             catch (Exception)
             {

@@ -55,10 +55,9 @@ namespace PCBIM.Helper.ExcelHelper
             }
             else
             {
-                //必须设置许可证上下文
-                ExcelPackage.LicenseContext = LicenseContext.Commercial;
                 package = new ExcelPackage(fileInfo);
-                // The worksheet index follows EPPlus's collection base for the version in use.
+                // Sheet indexes count from 0, as the callers pass them.
+                package.Compatibility.IsWorksheets1Based = false;
                 ExcelSheet = package.Workbook.Worksheets[sheetIndex];
                 // Dimension is null when the sheet has no cells.
                 if (ExcelSheet.Dimension == null)

@@ -87,7 +87,7 @@ namespace PCBIM.UI.BOM
             //创建数据
             Dictionary<string, string> jsonDataValues = new Dictionary<string, string>()
             {
-                {"selType", _selType},  {"savePath", _savePathTxt.Text},    //基本数据
+                {"selType", _statBasisPanel.Visibility == Visibility.Visible ? _statBasisCmb.Text : _selType},  {"savePath", _savePathTxt.Text},    //基本数据
                 {"proejctName", _projectName},   {"proejctCode", _projectCode},  {"buildingNum", _buildingNum}, //项目信息
                 {"standardFloorsStr", JsonConvert.SerializeObject(standardFloorsList)},             //标准层集合
                 {"reuseFloorsStr", JsonConvert.SerializeObject(reuseFloorList)},               //复用层集合

@@ -299,10 +299,9 @@ namespace PCBIM.UI.Tools
 
         private void _apply_Click(object sender, RoutedEventArgs e)
         {
-            // Raise only queues the external event for Revit to run later, so the message shows
-            // before the embedding has run.
+            // Raise only queues the external event for Revit to run later; the event reports when
+            // the embedding is done.
             CreateEvent.Raise();
-            MessageBox.Show("预埋完成！");
             this.Close();
         }
 

@@ -1,0 +1,16 @@
+// Plain stand-in for the host's API: the imported CAD drawing that the batch embedding window scans.
+// Partial part of the stand-in's classes.
+namespace Autodesk.Revit.DB
+{
+	/// <summary>An imported drawing placed in the model at a point.</summary>
+	public partial class ImportInstance : Element
+	{
+		internal ImportInstance(Document document, XYZ origin) : base(document, null, null)
+		{
+			Location = new LocationPoint(origin);
+		}
+
+		/// <summary>The drawing's placement: a translation to its insertion point.</summary>
+		public Transform GetTransform() => Transform.CreateTranslation(((LocationPoint)Location).Point);
+	}
+}
