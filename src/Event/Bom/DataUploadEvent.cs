@@ -421,7 +421,7 @@ namespace PCBIM.Event.Bom
                     if (bomBuiltInFitting.Type.Equals(trussType) && bomBuiltInFitting.Size.Equals(item.Size))
                     {
                         bomBuiltInFitting.Num++;
-                        bomBuiltInFitting.Quantity++;
+                        bomBuiltInFitting.Quantity += GetTrussWeight(trussTypeInfos, trussGeom);
                         isExistBuiltInFitting = true;
                         break;
                     }
@@ -429,8 +429,8 @@ namespace PCBIM.Event.Bom
                 if (!isExistBuiltInFitting)
                 {
                     item.Num = 1;
-                    // Quantity starts as the kilograms of one girder, and later matches add 1 to
-                    // it.
+                    // Quantity is in kilograms: one girder's here, and each later match adds its
+                    // own.
                     item.Quantity = GetTrussWeight(trussTypeInfos, trussGeom);
                     bomBuiltInFittings.Add(item);
                 }
@@ -474,13 +474,13 @@ namespace PCBIM.Event.Bom
             {
                 string shapeDiscrible = GetRebarShapeDiscrible(rebarGeom);      //钢筋形状描述
                 // Rebars with an identical shape string (diameter, segments, angles, bend
-                // diameters, 2D or 3D) become one record. Later matches only bump Num and
-                // Quantity, and grade is not part of the key.
+                // diameters, 2D or 3D) become one record. Later matches add to Num and their
+                // weight to Quantity, and grade is not part of the key.
                 if (IsExistShape(shapeDiscrible, bomRebars))                    //如果之前已经出现过，则只需++；
                 {
                     BomRebar bomRebar = GetBomRebarByShape(shapeDiscrible, bomRebars);
                     bomRebar.Num++;
-                    bomRebar.Quantity++;
+                    bomRebar.Quantity += Math.Round(WpfPublicHelper.GetRebarWeight(rebarGeom.RebarDia) * RvTransform.MM2M(rebarGeom.Length, 3), 2);
                 }
                 else    //正常添加
                 {
