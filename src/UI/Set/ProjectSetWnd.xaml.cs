@@ -134,9 +134,8 @@ namespace PCBIM.UI.Set
 
         void GetProgectCode()
         {
-            // projectInfo is null when the global parameter is missing and empty after a rejected
-            // code, which makes DeserializeObject return null and the Count check throw.
-            if (projectInfo != null) //工程编号键存在
+            // projectInfo is empty when the global parameter is missing or after a rejected code.
+            if (!string.IsNullOrEmpty(projectInfo)) //工程编号键存在
             {
                 Dictionary<String, String> projectCodeInfo = JsonConvert.DeserializeObject<Dictionary<String, String>>(projectInfo);
 
