@@ -55,7 +55,12 @@ namespace Autodesk.Revit.DB
 			{ BuiltInCategory.OST_Views, "视图" },
 		};
 		private Category(BuiltInCategory id) { Id = new ElementId(id); Name = Names[id]; }
-		internal static Category Of(BuiltInCategory id) => new Category(id);
+		private static readonly Dictionary<BuiltInCategory, Category> Made = new Dictionary<BuiltInCategory, Category>();
+		internal static Category Of(BuiltInCategory id)
+		{
+			lock (Made)
+				return Made.TryGetValue(id, out var c) ? c : Made[id] = new Category(id);
+		}
 		public ElementId Id { get; }
 		public string Name { get; }
 	}
@@ -208,12 +213,6 @@ namespace Autodesk.Revit.DB
 		}
 		/// <summary>Family instances have parameters the stand-in cannot know in advance.</summary>
 		internal virtual bool CreatesParametersOnLookup => false;
-		internal Parameter AddParameter(string name, StorageType type, object value)
-		{
-			var p = new Parameter(this, name, type, value);
-			_parameters[name] = p;
-			return p;
-		}
 		internal void AddParameter(BuiltInParameter id, StorageType type, object value) =>
 			_builtIn[id] = new Parameter(this, id.ToString(), type, value);
 
@@ -316,7 +315,6 @@ namespace Autodesk.Revit.DB
 		public ViewType ViewType { get; }
 		internal override bool NameTaken(string name) => NameTakenAmong<View>(name, v => v.ViewType == ViewType);
 		public Level GenLevel { get; }
-		public bool IsTemplate => false;
 		/// <summary>The host's older name of <see cref="Element.Name"/>.</summary>
 		public string ViewName => Name;
 		public override ElementId GetTypeId() => _typeId;
