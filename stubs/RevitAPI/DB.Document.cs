@@ -852,8 +852,6 @@ namespace Autodesk.Revit.Creation
 			Place(symbol, location, level, null, structuralType);
 		public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, StructuralType structuralType) =>
 			Place(symbol, location, null, null, structuralType);
-		public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Element host, StructuralType structuralType) =>
-			Place(symbol, location, null, host, structuralType);
 
 		private FamilyInstance Place(FamilySymbol symbol, XYZ location, Level level, Element host, StructuralType structuralType)
 		{
