@@ -315,6 +315,8 @@ namespace Autodesk.Revit.DB
 		public ViewType ViewType { get; }
 		internal override bool NameTaken(string name) => NameTakenAmong<View>(name, v => v.ViewType == ViewType);
 		public Level GenLevel { get; }
+		/// <summary>The stand-in makes no view templates.</summary>
+		public bool IsTemplate => false;
 		/// <summary>The host's older name of <see cref="Element.Name"/>.</summary>
 		public string ViewName => Name;
 		public override ElementId GetTypeId() => _typeId;
