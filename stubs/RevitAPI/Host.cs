@@ -10,6 +10,7 @@
 //   Host.QueueDialogAnswer(TaskDialogResult.CommandLink1) // the user's next TaskDialog answer
 //   Host.RunRaisedEvents(app)                           // runs the ExternalEvents raised so far
 //   Host.Reset()                                        // drops queued dialog answers and raised events
+// Raised events and dialog answers are kept per thread, so tests running side by side do not meet.
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;

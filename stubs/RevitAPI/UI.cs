@@ -48,8 +48,12 @@ namespace Autodesk.Revit.UI
 
 	public partial class ExternalEvent : IDisposable
 	{
-		/// <summary>Raised events in the order raised; the host program runs them (Host.RunRaisedEvents).</summary>
-		internal static readonly Queue<ExternalEvent> Raised = new Queue<ExternalEvent>();
+		/// <summary>
+		/// Events raised on this thread, in the order raised; the host program runs them (Host.RunRaisedEvents).
+		/// One queue per thread keeps tests that run side by side apart.
+		/// </summary>
+		internal static Queue<ExternalEvent> Raised => _raised ?? (_raised = new Queue<ExternalEvent>());
+		[ThreadStatic] private static Queue<ExternalEvent> _raised;
 		private bool _disposed;
 		private ExternalEvent(IExternalEventHandler handler) { Handler = handler; }
 		internal IExternalEventHandler Handler { get; }
@@ -269,7 +273,9 @@ namespace Autodesk.Revit.UI
 	/// </summary>
 	public partial class TaskDialog
 	{
-		internal static readonly Queue<TaskDialogResult> Answers = new Queue<TaskDialogResult>();
+		/// <summary>Answers queued on this thread, as for raised events.</summary>
+		internal static Queue<TaskDialogResult> Answers => _answers ?? (_answers = new Queue<TaskDialogResult>());
+		[ThreadStatic] private static Queue<TaskDialogResult> _answers;
 		private readonly List<KeyValuePair<TaskDialogCommandLinkId, string>> _links = new List<KeyValuePair<TaskDialogCommandLinkId, string>>();
 		public TaskDialog(string title) { Title = title; }
 		public string Title { get; }
