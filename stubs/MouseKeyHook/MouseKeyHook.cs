@@ -23,7 +23,7 @@ namespace Gma.System.MouseKeyHook
 		/// <summary>Input events of this application's own windows.</summary>
 		public static IKeyboardMouseEvents AppEvents() => new Events();
 
-		private sealed class Events : IKeyboardMouseEvents
+		private sealed partial class Events : IKeyboardMouseEvents
 		{
 			// No input reaches the stand-in, so handlers are accepted and never called.
 			public event KeyEventHandler KeyUp { add { } remove { } }

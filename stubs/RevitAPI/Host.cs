@@ -11,13 +11,15 @@
 //   Host.RunRaisedEvents(app)                           // runs the ExternalEvents raised so far
 //   Host.Reset()                                        // drops queued dialog answers and raised events
 // Raised events and dialog answers are kept per thread, so tests running side by side do not meet.
+// Families come in through the API: doc.LoadFamily(path) of an existing file (its content is not read) loads a
+// family named after the file, with one type of the same name (see DB.Document.cs).
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
 namespace Autodesk.Revit.StandIn
 {
-	public static class Host
+	public static partial class Host
 	{
 		/// <summary>An application whose active document is an empty project with one level and its floor plan as the active view.</summary>
 		public static UIApplication NewApplication(string levelName = "标高 1", double elevation = 0)
