@@ -209,6 +209,7 @@ namespace PCBIM.ExApp
             // Space triggers the "Finish" click, and a double click may open the slab window.
             _GlobalHook.KeyUp += GlobalHookKeyUpExt;
             _GlobalHook.MouseDoubleClick += M_GlobalHook_MouseDoubleClick;
+            _GlobalHook.MouseUpExt += GlobalHookMouseUpExt;
         }
 
 	    private void Unsubscribe()
@@ -221,6 +222,7 @@ namespace PCBIM.ExApp
 	        // Handlers are removed before Dispose so no callback runs on a freed hook.
 	        _GlobalHook.KeyUp -= GlobalHookKeyUpExt;
 			_GlobalHook.MouseDoubleClick -= M_GlobalHook_MouseDoubleClick;
+			_GlobalHook.MouseUpExt -= GlobalHookMouseUpExt;
 			_GlobalHook.Dispose();
 		}
 	    private void GlobalHookMouseUpExt(object sender, MouseEventExtArgs e)
