@@ -56,15 +56,17 @@ namespace PCBIM.Tests
         {
             string json = JsonConvert.SerializeObject(Slab());
 
-            // The coding, copy and highlight events read these keys out of the stored string.
-            JObject stored = JObject.Parse(json);
-            Assert.Equal("YB001", (string)stored["componentCode"]);
-            Assert.Equal("P0001", (string)stored["pnCodeNum"]);
-            Assert.Equal("YB", (string)stored["code"]["codePrifix"]);
-            Assert.Equal(7, (int)stored["code"]["codeNum"]);
-            Assert.True((bool)stored["code"]["isAlteration"]);
-            Assert.Equal("叠合楼板", (string)stored["floorSlabType"]["typeName"]);
-            Assert.Equal("DB", (string)stored["floorSlabType"]["typeCode"]);
+            // The coding, copy and highlight events read these keys out of the stored string, and
+            // the code block as a dictionary of strings.
+            Assert.Equal("YB001", RvPublic.GetStringFromJsonString(json, "componentCode"));
+            Assert.Equal("P0001", RvPublic.GetStringFromJsonString(json, "pnCodeNum"));
+            var code = JsonConvert.DeserializeObject<Dictionary<string, string>>(RvPublic.GetStringFromJsonString(json, "code"));
+            Assert.Equal("YB", code["codePrifix"]);
+            Assert.Equal("7", code["codeNum"]);
+            Assert.True(bool.Parse(code["isAlteration"]));
+            JObject type = JObject.Parse(RvPublic.GetStringFromJsonString(json, "floorSlabType"));
+            Assert.Equal("叠合楼板", (string)type["typeName"]);
+            Assert.Equal("DB", (string)type["typeCode"]);
 
             FloorSlabInfoData back = JsonConvert.DeserializeObject<FloorSlabInfoData>(json);
             Assert.Equal(7, back.Code.CodeNum);
