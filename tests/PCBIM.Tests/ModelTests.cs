@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Windows;
 using Point = System.Windows.Point;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
