@@ -49,11 +49,11 @@ namespace PCBIM.Helper.Revit
         }
 
         /// <summary>
-        /// 两数在给定小数位内相等，例如位数为1时差小于0.1
+        /// 两数之差小于容差即相等
         /// </summary>
-        public static bool DoubleEquals(double num1, double num2, int digits)
+        public static bool DoubleEquals(double num1, double num2, int tolerance)
         {
-            return Math.Abs(num1 - num2) < Math.Pow(0.1, digits);
+            return Math.Abs(num1 - num2) < tolerance;
         }
 
         /// <summary>
