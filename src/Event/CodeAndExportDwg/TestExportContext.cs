@@ -6,7 +6,7 @@ namespace PCBIM.Event.CodeAndExportDwg
     /// <summary>
     /// Only keeps the document passed in. No other members are shown.
     /// </summary>
-    internal class TestExportContext
+    internal class TestExportContext : IExportContext
     {
         private Document document;
 

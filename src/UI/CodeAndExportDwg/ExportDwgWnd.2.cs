@@ -76,7 +76,7 @@ namespace PCBIM.UI.CodeAndExportDwg
                         // Weight is volume times 2.5, so 1.2 of volume gives 3.0; the same factor
                         // is used for the label text in CreateFlooSlabCode, and both must change
                         // together.
-                        var volume = element.GetElemVolume() * 2.5;
+                        var volume = RvModify.GetElemVolume(element) * 2.5;
                         componentData.Add("weight", volume );
                         // The reuse table must hold an entry for every PnCodeNum; a missing key
                         // throws KeyNotFoundException and aborts the whole export.
@@ -154,7 +154,7 @@ namespace PCBIM.UI.CodeAndExportDwg
         {
             TextBlock block = new TextBlock();
             string text = infoData.ComponentCode.ToString();
-            var volume = elem.GetElemVolume() * 2.5;
+            var volume = RvModify.GetElemVolume(elem) * 2.5;
             text += "\n\n " + volume.ToString() + "t";
             block.Text = text;
             // Margin offsets place the text relative to pos; a rotated label needs a different

@@ -383,9 +383,7 @@ namespace PCBIM.UI.CodeAndExportDwg
             var chamferHeight = 20;
             var ducoChamferHeight = 12;
             var upType = info.Outline.UpChamfer;
-            // Both the up and down shapes read UpChamfer, so the down edge always follows the up
-            // type.
-            var downType = info.Outline.UpChamfer;
+            var downType = info.Outline.DownChamfer;
             // Points go round the outline in the order of oldPts; each chamfer swaps a corner for
             // two points cut back by the chamfer size. Type A keeps square corners; an unknown
             // type adds no points for that edge.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -47,7 +48,6 @@ namespace PCBIM.UI.CodeAndExportDwg
     /// </summary>
     public partial class ExportDwgWnd : frmBase, IWnd
     {
-        private delegate void UpdateProgressBarDelegate(DependencyProperty dp, object value);
 
         void Path_MouseMove(object sender, MouseEventArgs e)
         {
