@@ -116,11 +116,15 @@ namespace PCBIM.UI.CodeAndExportDwg
         //图框: 外框、内框、右侧项目信息网格及象限线
         private void InitializeFrame()
         {
-            _canvas.Children.Remove(_outline);
-            _canvas.Children.Remove(_inside);
-            _canvas.Children.Remove(_projectInfoGrid);
-            _canvas.Children.Remove(_quadrantLines);
-            RemoveDim(_dimsQuadrant);
+            //比例、图幅或分区变化时先清除旧图框
+            if (outlineBorder != null)
+            {
+                _canvas.Children.Remove(_outline);
+                _canvas.Children.Remove(_inside);
+                _canvas.Children.Remove(_projectInfoGrid);
+                _canvas.Children.Remove(_quadrantLines);
+                RemoveDim(_dimsQuadrant);
+            }
 
             double width = _framWidth * _casingRatio;
             double height = _framHeight * _casingRatio;
