@@ -42,13 +42,13 @@ namespace PCBIM.Event.CodeAndExportDwg {
                     // The edited form's JSON; every selected slab is compared against and rebuilt
                     // from this one string.
                     string jsonStr = GlobalWnd.GetJsonString();
-                    bool isDel = false;
+                    List<Element> delElems = new List<Element>();
                     foreach (Element elem in _selElems) {
                         string floorSlabJsonStr = RvModify.ReadDataInInstance(elem, FloorSlabPublic.SCHEMADATANAME);
                         // Slabs already matching the form are left untouched and are not deleted
                         // below.
                         if (!RvPublic.FloorSlabCommonMode(jsonStr, floorSlabJsonStr)) {
-                            isDel = true;
+                            delElems.Add(elem);
                             XYZ pos = RvPublic.GetBoundingBoxCenter(doc, elem);
                             // Removes the single PC text whose location lies within 1 of the
                             // slab's bounding box centre on all three axes, so the old label does
@@ -89,10 +89,8 @@ namespace PCBIM.Event.CodeAndExportDwg {
 
                     // Originals are deleted only after all rebuilds succeed, so a failure never
                     // leaves slabs missing.
-                    if (isDel) {
-                        // Deletes every selected element, including ones skipped as already
-                        // matching the form.
-                        RvCreate.DeleteElems(doc, _selElems);
+                    if (delElems.Count != 0) {
+                        RvCreate.DeleteElems(doc, delElems);
                     }
                     trans.Commit();
                     MessageBox.Show("修改完成");
