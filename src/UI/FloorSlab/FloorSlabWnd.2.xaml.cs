@@ -131,57 +131,7 @@ namespace PCBIM.UI.FloorSlab
                 _rebarEndHookVChk.IsEnabled = true;
             }
 
-            //读取界面参数
-            _protectThickness = WpfPublicHelper.String2Double(_protectThicknessTxt.Text, 0);
-            _prefabricateThickness = WpfPublicHelper.String2Double(_prefabricateThicknessTxt.Text, 0);
-            _rebarGradeU = _rebarGradeUCombx.Text.ToString();
-            _rebarDiameterU = WpfPublicHelper.String2Double(_rebarDiameterUTxt.Text, 0);
-            _rebarSpaceU = WpfPublicHelper.String2Double(_rebarSpaceUTxt.Text, 0);
-            _rebarPlaceU = _rebarPlaceUTxt.Text;
-            _reinforceRebarStartDiameterU = WpfPublicHelper.String2Double(_reinforceRebarStartDiameterUTxt.Text, 0);
-            _reinforceRebarStartDisU = WpfPublicHelper.String2Double(_reinforceRebarStartDisUTxt.Text, 0);
-            _reinforceRebarEndDiameterU = WpfPublicHelper.String2Double(_reinforceRebarEndDiameterUTxt.Text, 0);
-            _reinforceRebarEndDisU = WpfPublicHelper.String2Double(_reinforceRebarEndDisUTxt.Text, 0);
-            _rebarStartExtendLenU = WpfPublicHelper.String2Double(_rebarStartExtendLenUTxt.Text, 0);
-            _rebarEndExtendLenU = WpfPublicHelper.String2Double(_rebarEndExtendLenUTxt.Text, 0);
-            _rebarStartHookAngU = WpfPublicHelper.String2Double(_rebarStartHookAngUTxt.Text, 0);
-            _rebarStartHookDiameterU = _rebarStartHookDiameterUTxt.Text;
-            _rebarStartHookLenU = _rebarStartHookLenUTxt.Text;
-            _rebarEndHookAngU = WpfPublicHelper.String2Double(_rebarEndHookAngUTxt.Text, 0);
-            _rebarEndHookDiameterU = _rebarEndHookDiameterUTxt.Text;
-            _rebarEndHookLenU = _rebarEndHookLenUTxt.Text;
-            _rebarStartOffsetWidthU = WpfPublicHelper.String2Double(_rebarStartOffsetWidthUTxt.Text, 0);
-            _rebarStartOffsetHeightU = WpfPublicHelper.String2Double(_rebarStartOffsetHeightUTxt.Text, 0);
-            _rebarStartBendLaLenU = WpfPublicHelper.String2Double(_rebarStartBendLaLenUTxt.Text, 0);
-            _rebarEndOffsetWidthU = WpfPublicHelper.String2Double(_rebarEndOffsetWidthUTxt.Text, 0);
-            _rebarEndOffsetHeightU = WpfPublicHelper.String2Double(_rebarEndOffsetHeightUTxt.Text, 0);
-            _rebarEndBendLaLenU = WpfPublicHelper.String2Double(_rebarEndBendLaLenUTxt.Text, 0);
-            _rebarGradeV = _rebarGradeVCombx.Text.ToString();
-            _rebarDiameterV = WpfPublicHelper.String2Double(_rebarDiameterVTxt.Text, 0);
-            _rebarSpaceV = WpfPublicHelper.String2Double(_rebarSpaceVTxt.Text, 0);
-            _rebarPlaceV = _rebarPlaceVTxt.Text;
-            // IsChecked.Value throws if the check box is in the indeterminate (null) state. Only
-            // the V edge reinforcement flags are read back here; the U flags are not.
-            _reinforceRebarStartV = _reinforceRebarStartVChk.IsChecked.Value;
-            _reinforceRebarStartDiameterV = WpfPublicHelper.String2Double(_reinforceRebarStartDiameterVTxt.Text, 0);
-            _reinforceRebarStartDisV = WpfPublicHelper.String2Double(_reinforceRebarStartDisVTxt.Text, 0);
-            _reinforceRebarEndV = _reinforceRebarEndVChk.IsChecked.Value;
-            _reinforceRebarEndDiameterV = WpfPublicHelper.String2Double(_reinforceRebarEndDiameterVTxt.Text, 0);
-            _reinforceRebarEndDisV = WpfPublicHelper.String2Double(_reinforceRebarEndDisVTxt.Text, 0);
-            _rebarStartExtendLenV = WpfPublicHelper.String2Double(_rebarStartExtendLenVTxt.Text, 0);
-            _rebarEndExtendLenV = WpfPublicHelper.String2Double(_rebarEndExtendLenVTxt.Text, 0);
-            _rebarStartHookAngV = WpfPublicHelper.String2Double(_rebarStartHookAngVTxt.Text, 0);
-            _rebarStartHookDiameterV = _rebarStartHookDiameterVTxt.Text;
-            _rebarStartHookLenV = _rebarStartHookLenVTxt.Text;
-            _rebarEndHookAngV = WpfPublicHelper.String2Double(_rebarEndHookAngVTxt.Text, 0);
-            _rebarEndHookDiameterV = _rebarEndHookDiameterVTxt.Text;
-            _rebarEndHookLenV = _rebarEndHookLenVTxt.Text;
-            _rebarStartOffsetWidthV = WpfPublicHelper.String2Double(_rebarStartOffsetWidthVTxt.Text, 0);
-            _rebarStartOffsetHeightV = WpfPublicHelper.String2Double(_rebarStartOffsetHeightVTxt.Text, 0);
-            _rebarStartBendLaLenV = WpfPublicHelper.String2Double(_rebarStartBendLaLenVTxt.Text, 0);
-            _rebarEndOffsetWidthV = WpfPublicHelper.String2Double(_rebarEndOffsetWidthVTxt.Text, 0);
-            _rebarEndOffsetHeightV = WpfPublicHelper.String2Double(_rebarEndOffsetHeightVTxt.Text, 0);
-            _rebarEndBendLaLenV = WpfPublicHelper.String2Double(_rebarEndBendLaLenVTxt.Text, 0);
+            ReadRebarParams();
 
 
             //解析Json文件外部配筋线段位置点
@@ -364,6 +314,63 @@ namespace PCBIM.UI.FloorSlab
                 item.CenterY = offsetPt.Y - item.CenterY;
                 CreateFreeRebarAndDim(item, true);
             }
+        }
+        /// <summary>
+        /// Reads the outline thickness and rebar boxes into the working fields.
+        /// </summary>
+        private void ReadRebarParams()
+        {
+            //读取界面参数
+            _protectThickness = WpfPublicHelper.String2Double(_protectThicknessTxt.Text, 0);
+            _prefabricateThickness = WpfPublicHelper.String2Double(_prefabricateThicknessTxt.Text, 0);
+            _rebarGradeU = _rebarGradeUCombx.Text.ToString();
+            _rebarDiameterU = WpfPublicHelper.String2Double(_rebarDiameterUTxt.Text, 0);
+            _rebarSpaceU = WpfPublicHelper.String2Double(_rebarSpaceUTxt.Text, 0);
+            _rebarPlaceU = _rebarPlaceUTxt.Text;
+            _reinforceRebarStartDiameterU = WpfPublicHelper.String2Double(_reinforceRebarStartDiameterUTxt.Text, 0);
+            _reinforceRebarStartDisU = WpfPublicHelper.String2Double(_reinforceRebarStartDisUTxt.Text, 0);
+            _reinforceRebarEndDiameterU = WpfPublicHelper.String2Double(_reinforceRebarEndDiameterUTxt.Text, 0);
+            _reinforceRebarEndDisU = WpfPublicHelper.String2Double(_reinforceRebarEndDisUTxt.Text, 0);
+            _rebarStartExtendLenU = WpfPublicHelper.String2Double(_rebarStartExtendLenUTxt.Text, 0);
+            _rebarEndExtendLenU = WpfPublicHelper.String2Double(_rebarEndExtendLenUTxt.Text, 0);
+            _rebarStartHookAngU = WpfPublicHelper.String2Double(_rebarStartHookAngUTxt.Text, 0);
+            _rebarStartHookDiameterU = _rebarStartHookDiameterUTxt.Text;
+            _rebarStartHookLenU = _rebarStartHookLenUTxt.Text;
+            _rebarEndHookAngU = WpfPublicHelper.String2Double(_rebarEndHookAngUTxt.Text, 0);
+            _rebarEndHookDiameterU = _rebarEndHookDiameterUTxt.Text;
+            _rebarEndHookLenU = _rebarEndHookLenUTxt.Text;
+            _rebarStartOffsetWidthU = WpfPublicHelper.String2Double(_rebarStartOffsetWidthUTxt.Text, 0);
+            _rebarStartOffsetHeightU = WpfPublicHelper.String2Double(_rebarStartOffsetHeightUTxt.Text, 0);
+            _rebarStartBendLaLenU = WpfPublicHelper.String2Double(_rebarStartBendLaLenUTxt.Text, 0);
+            _rebarEndOffsetWidthU = WpfPublicHelper.String2Double(_rebarEndOffsetWidthUTxt.Text, 0);
+            _rebarEndOffsetHeightU = WpfPublicHelper.String2Double(_rebarEndOffsetHeightUTxt.Text, 0);
+            _rebarEndBendLaLenU = WpfPublicHelper.String2Double(_rebarEndBendLaLenUTxt.Text, 0);
+            _rebarGradeV = _rebarGradeVCombx.Text.ToString();
+            _rebarDiameterV = WpfPublicHelper.String2Double(_rebarDiameterVTxt.Text, 0);
+            _rebarSpaceV = WpfPublicHelper.String2Double(_rebarSpaceVTxt.Text, 0);
+            _rebarPlaceV = _rebarPlaceVTxt.Text;
+            // IsChecked.Value throws if the check box is in the indeterminate (null) state. Only
+            // the V edge reinforcement flags are read back here; the U flags are not.
+            _reinforceRebarStartV = _reinforceRebarStartVChk.IsChecked.Value;
+            _reinforceRebarStartDiameterV = WpfPublicHelper.String2Double(_reinforceRebarStartDiameterVTxt.Text, 0);
+            _reinforceRebarStartDisV = WpfPublicHelper.String2Double(_reinforceRebarStartDisVTxt.Text, 0);
+            _reinforceRebarEndV = _reinforceRebarEndVChk.IsChecked.Value;
+            _reinforceRebarEndDiameterV = WpfPublicHelper.String2Double(_reinforceRebarEndDiameterVTxt.Text, 0);
+            _reinforceRebarEndDisV = WpfPublicHelper.String2Double(_reinforceRebarEndDisVTxt.Text, 0);
+            _rebarStartExtendLenV = WpfPublicHelper.String2Double(_rebarStartExtendLenVTxt.Text, 0);
+            _rebarEndExtendLenV = WpfPublicHelper.String2Double(_rebarEndExtendLenVTxt.Text, 0);
+            _rebarStartHookAngV = WpfPublicHelper.String2Double(_rebarStartHookAngVTxt.Text, 0);
+            _rebarStartHookDiameterV = _rebarStartHookDiameterVTxt.Text;
+            _rebarStartHookLenV = _rebarStartHookLenVTxt.Text;
+            _rebarEndHookAngV = WpfPublicHelper.String2Double(_rebarEndHookAngVTxt.Text, 0);
+            _rebarEndHookDiameterV = _rebarEndHookDiameterVTxt.Text;
+            _rebarEndHookLenV = _rebarEndHookLenVTxt.Text;
+            _rebarStartOffsetWidthV = WpfPublicHelper.String2Double(_rebarStartOffsetWidthVTxt.Text, 0);
+            _rebarStartOffsetHeightV = WpfPublicHelper.String2Double(_rebarStartOffsetHeightVTxt.Text, 0);
+            _rebarStartBendLaLenV = WpfPublicHelper.String2Double(_rebarStartBendLaLenVTxt.Text, 0);
+            _rebarEndOffsetWidthV = WpfPublicHelper.String2Double(_rebarEndOffsetWidthVTxt.Text, 0);
+            _rebarEndOffsetHeightV = WpfPublicHelper.String2Double(_rebarEndOffsetHeightVTxt.Text, 0);
+            _rebarEndBendLaLenV = WpfPublicHelper.String2Double(_rebarEndBendLaLenVTxt.Text, 0);
         }
 
         #endregion
