@@ -7,6 +7,7 @@ using PCBIM.Helper.Wpf;
 using PCBIM.Model;
 using PCBIM.Model.Common;
 using PCBIM.Model.JsonData;
+using PCBIM.Model.TreeViewItem;
 using Path = System.Windows.Shapes.Path;
 using Point = System.Windows.Point;
 using TextBox = System.Windows.Controls.TextBox;
