@@ -315,6 +315,8 @@ namespace Autodesk.Revit.DB
 		public ViewType ViewType { get; }
 		internal override bool NameTaken(string name) => NameTakenAmong<View>(name, v => v.ViewType == ViewType);
 		public Level GenLevel { get; }
+		/// <summary>The stand-in makes no view templates.</summary>
+		public bool IsTemplate => false;
 		/// <summary>The host's older name of <see cref="Element.Name"/>.</summary>
 		public string ViewName => Name;
 		public override ElementId GetTypeId() => _typeId;
@@ -852,8 +854,6 @@ namespace Autodesk.Revit.Creation
 			Place(symbol, location, level, null, structuralType);
 		public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, StructuralType structuralType) =>
 			Place(symbol, location, null, null, structuralType);
-		public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Element host, StructuralType structuralType) =>
-			Place(symbol, location, null, host, structuralType);
 
 		private FamilyInstance Place(FamilySymbol symbol, XYZ location, Level level, Element host, StructuralType structuralType)
 		{
