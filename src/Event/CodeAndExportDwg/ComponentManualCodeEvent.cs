@@ -107,7 +107,7 @@ namespace PCBIM.Event.CodeAndExportDwg
             //获取当前构件所在的部件ID
             ElementId assemblyId = GlobalElement.AssemblyInstanceId;
             // Without an assembly there is nowhere to look up or attach the label.
-            if (assemblyId == null)
+            if (assemblyId == ElementId.InvalidElementId)
             {
                 MessageBox.Show("楼板所属部件ID为空!");
                 return false;
