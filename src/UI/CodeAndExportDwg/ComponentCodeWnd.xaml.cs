@@ -154,8 +154,9 @@ namespace PCBIM.UI.CodeAndExportDwg
             }
             
             _typeTreeView.ItemsSource = nodeItems;
-            // The container may not be generated yet right after ItemsSource is set, in which case
-            // the cast yields null and Focus throws.
+            // The containers are made by a layout pass, which has not run yet right after
+            // ItemsSource is set.
+            _typeTreeView.UpdateLayout();
             var firstItem = _typeTreeView.ItemContainerGenerator.ContainerFromItem(_typeTreeView.Items[0]) as TreeViewItem;
             firstItem.Focus();
         }

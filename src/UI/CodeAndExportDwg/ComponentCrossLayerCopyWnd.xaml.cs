@@ -147,6 +147,7 @@ namespace PCBIM.UI.CodeAndExportDwg
             if (nodeItems.Count != 0)
             {
                 _typeTreeView.ItemsSource = nodeItems;
+                _typeTreeView.UpdateLayout();
                 var firstItem = _typeTreeView.ItemContainerGenerator.ContainerFromItem(_typeTreeView.Items[0]) as TreeViewItem;
                 firstItem.Focus();
             }
