@@ -31,7 +31,11 @@ namespace PCBIM.Tests
         {
             Directory.CreateDirectory(App.Instance.RFAPath);
             foreach (string family in new[] { FamilySymbolName.FLOORSLAB, FamilySymbolName.PCTEXT })
-                File.WriteAllText(Path.Combine(App.Instance.RFAPath, family + ".rfa"), "");
+            {
+                // Other test classes lay the same files side by side: write only what is missing.
+                string file = Path.Combine(App.Instance.RFAPath, family + ".rfa");
+                if (!File.Exists(file)) File.WriteAllText(file, "");
+            }
             Document doc = Host.NewApplication("1F").ActiveUIDocument.Document;
             Host.AddLevel(doc, "2F", RvTransform.MM2Feet(3000));
             Host.AddLevel(doc, "3F", RvTransform.MM2Feet(6000));
