@@ -565,13 +565,11 @@ namespace PCBIM.UI.CodeAndExportDwg
                 var usprStartPath = new Point();
                 if (isBottom)
                 {
-                    // The reinforcing bars use a fixed vertical origin of 25000 rather than pos.Y,
-                    // so they line up only when pos.Y is that value.
-                    usprStartPath = new Point(startpt.X - diaUsprStartV / 2 - startHookLenV / 2, 25000d + width / 2 - usprSpaceStartV);
+                    usprStartPath = new Point(startpt.X - diaUsprStartV / 2 - startHookLenV / 2, pos.Y + width / 2 - usprSpaceStartV);
                 }
                 else
                 {
-                    usprStartPath = new Point(startpt.X + diaUsprStartV / 2 + startHookLenV / 2, 25000d + width / 2 - usprSpaceStartV);
+                    usprStartPath = new Point(startpt.X + diaUsprStartV / 2 + startHookLenV / 2, pos.Y + width / 2 - usprSpaceStartV);
                 }
                 path = wpfRebar.CreateSingleRebarSection(usprStartPath, diaUsprStartV, RebarType.ReinforceRebarStartU);
                 if (_draw) _canvas.Children.Add(path);
@@ -582,11 +580,11 @@ namespace PCBIM.UI.CodeAndExportDwg
                 var usprEndPath = new Point();
                 if (isBottom)
                 {
-                    usprEndPath = new Point(startpt.X - diaUsprEndV / 2 - startHookLenV / 2, 25000d - width / 2 + usprSpaceEndV);
+                    usprEndPath = new Point(startpt.X - diaUsprEndV / 2 - startHookLenV / 2, pos.Y - width / 2 + usprSpaceEndV);
                 }
                 else
                 {
-                    usprEndPath = new Point(startpt.X + diaUsprEndV / 2 + startHookLenV / 2, 25000d - width / 2 + usprSpaceEndV);
+                    usprEndPath = new Point(startpt.X + diaUsprEndV / 2 + startHookLenV / 2, pos.Y - width / 2 + usprSpaceEndV);
                 }
                 path = wpfRebar.CreateSingleRebarSection(usprEndPath, diaUsprEndV, RebarType.ReinforceRebarEndU);
                 if (_draw) _canvas.Children.Add(path);

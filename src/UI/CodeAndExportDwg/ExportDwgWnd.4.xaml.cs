@@ -577,14 +577,14 @@ namespace PCBIM.UI.CodeAndExportDwg
                         }
                         if (item2.Tag.ToString().Contains("top"))
                         {
-                            if (topDim < item1.Offset)
+                            if (RebarTopDim < item1.Offset)
                             {
                                 RebarTopDim = item1.Offset;
                             }
                         }
                         if (item2.Tag.ToString().Contains("bottom"))
                         {
-                            if (bottomDim < item1.Offset)
+                            if (RebarBottomDim < item1.Offset)
                             {
                                 RebarBottomDim = item1.Offset;
                             }
@@ -600,14 +600,14 @@ namespace PCBIM.UI.CodeAndExportDwg
                     {
                         if (item2.Tag.ToString().Contains("top"))
                         {
-                            if (topDim < item1.Offset)
+                            if (frontS_topDim < item1.Offset)
                             {
                                 frontS_topDim = item1.Offset;
                             }
                         }
                         if (item2.Tag.ToString().Contains("bottom"))
                         {
-                            if (bottomDim < item1.Offset)
+                            if (frontS_bottomDim < item1.Offset)
                             {
                                 frontS_bottomDim = item1.Offset;
                             }
