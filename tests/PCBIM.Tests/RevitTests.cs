@@ -120,6 +120,29 @@ namespace PCBIM.Tests
         }
 
         [Fact]
+        public void CopiedSlab_IsNumberedAfterTheHighestCodeOfItsTypeOnThePlan()
+        {
+            Document doc = SlabProject().Document;
+            void Coded(string type, string code, double z)
+            {
+                FloorSlabInfoData info = Slab();
+                info.FloorSlabType.Name = type;
+                info.ComponentCode = code;
+                RvModify.WriteDataInInstance(PlaceSlab(doc, info, new XYZ(0, 0, RvTransform.MM2Feet(z))),
+                    JsonConvert.SerializeObject(info), FloorSlabPublic.SCHEMADATANAME);
+            }
+            Coded("普通单向叠合楼板", "YB007", 0);
+            Coded("普通单向叠合楼板", "YB012", 500);
+            Coded("普通单向叠合楼板", "YB030", 3000);
+            Coded("单向桁架叠合楼板", "YB020", 0);
+            Coded("普通单向叠合楼板", null, 0);
+
+            // Slabs within 600 mm of the plan's level count; other storeys and types do not.
+            Assert.Equal(12, RvPublic.GetMaxCodeNum(doc, "普通单向叠合楼板", 2, 600));
+            Assert.Equal(0, RvPublic.GetMaxCodeNum(doc, "普通双向叠合楼板", 2, 600));
+        }
+
+        [Fact]
         public void GlobalParameters_AreCreatedOnceAndUpdated()
         {
             Document doc = SlabProject().Document;
