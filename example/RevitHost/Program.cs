@@ -46,8 +46,11 @@ class Program
 
 	static void PrintPanels(UIApplication app)
 	{
-		foreach (RibbonPanel panel in app.GetRibbonPanels(Tab))
-			Console.WriteLine($"panel {panel.Name}: {(panel.Visible ? "shown" : "hidden")}");
+		Report("ribbon", () =>
+		{
+			foreach (RibbonPanel panel in app.GetRibbonPanels(Tab))
+				Console.WriteLine($"panel {panel.Name}: {(panel.Visible ? "shown" : "hidden")}");
+		});
 	}
 
 	/// <summary>Lays the add-in's files where its App class looks for them, as the installer would.</summary>
