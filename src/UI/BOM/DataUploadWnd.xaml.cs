@@ -212,6 +212,8 @@ namespace PCBIM.UI.BOM
                     pn.IsChecked = false;
                 }
             }
+            // The nodes raise no change notice, so the boxes are redrawn from them.
+            _standardFloorTreeView.Items.Refresh();
         }
 
         /// <summary>
