@@ -31,6 +31,22 @@ namespace PCBIM.Tests
             Assert.Equal(new[] { "用户", "梁类型", "编号" }, shown);
         }
 
+        [Fact]
+        public void EveryRibbonButtonNamesACommandOfTheAddIn()
+        {
+            TestInstall.Ensure();
+            var tabs = Newtonsoft.Json.Linq.JArray.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(App.Instance.ConfigPath, "RibbonConfig.json")));
+            var panels = tabs.Single()["RibbonPanel"];
+            Assert.Equal(Tab, tabs.Single()["RibbonTab"].ToString());
+            foreach (var type in new[] { "叠合楼板类型", "梁类型", "柱类型", "墙类型", "楼梯类型", "阳台/空调板类型" })
+                Assert.Contains(panels, p => p["Name"].ToString() == type);
+            foreach (var button in panels.SelectMany(p => p["PushButton"]))
+            {
+                var command = typeof(App).Assembly.GetType(button["ClassName"].ToString());
+                Assert.True(command != null && typeof(IExternalCommand).IsAssignableFrom(command), button["ClassName"].ToString());
+            }
+        }
+
         private class FailingCommand : CmdBase
         {
             public bool Ended;
