@@ -15,17 +15,9 @@ using Xunit;
 namespace PCBIM.Tests
 {
     /// <summary>
-    /// The stand-in registers extensible storage schemas once per process, as the host does: these
-    /// tests store slab data too, so they run apart from the other test classes.
-    /// </summary>
-    [CollectionDefinition("Coding", DisableParallelization = true)]
-    public class CodingCollection { }
-
-    /// <summary>
     /// Numbering and clearing of slab codes on the host stand-in. The handlers' EventExecute shows
     /// WPF message boxes, so the steps it runs are called one by one, in its order.
     /// </summary>
-    [Collection("Coding")]
     public class CodingTests
     {
         private const string OneWay = "普通单向叠合楼板";

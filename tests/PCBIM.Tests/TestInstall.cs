@@ -2,6 +2,10 @@ using System.IO;
 using PCBIM.UI;
 using Autodesk.Revit.UI;
 
+// The host runs add-in code on one thread, and extensible storage schemas are registered once per process:
+// the test classes run one after another.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace PCBIM.Tests
 {
     /// <summary>
