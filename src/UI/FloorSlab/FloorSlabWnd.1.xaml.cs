@@ -186,28 +186,27 @@ namespace PCBIM.UI.FloorSlab
             }
             foreach (var hoistPt in floorSlabInfo.Hoist.HoistPoints)
             {
-                _hoistPoints.Add(new Point(hoistPt.X + _minPt.X, _maxPt.Y - hoistPt.Y));
+                _hoistPoints.Add(ConvertToCanvasPt(hoistPt));
             }
             // 洞口坐标与RectangleHolesToJson等的换算相反
-            Point originPt = _topViewOutlinePts[3];
             foreach (var hole in floorSlabInfo.Holes.RectangleHoles)
             {
-                _rectHoles.Add(new RectangleHoleComponent { Position = new Point(originPt.X + hole.X1, originPt.Y - hole.Y1), Length = hole.X2 - hole.X1, Width = hole.Y1 - hole.Y2, IsRebarAvoid = hole.IsRebarAvoid, IsTrussAvoid = hole.IsTrussAvoid });
+                _rectHoles.Add(new RectangleHoleComponent { Position = ConvertToCanvasPt(new Point(hole.X1, hole.Y1)), Length = hole.X2 - hole.X1, Width = hole.Y1 - hole.Y2, IsRebarAvoid = hole.IsRebarAvoid, IsTrussAvoid = hole.IsTrussAvoid });
             }
             foreach (var hole in floorSlabInfo.Holes.CircleHoles)
             {
-                _cirHoles.Add(new CircleHoleComponent { Position = new Point(originPt.X + hole.X1, originPt.Y - hole.Y1), Diameter = (hole.X2 - hole.X1) * 2, IsRebarAvoid = hole.IsRebarAvoid, IsTrussAvoid = hole.IsTrussAvoid });
+                _cirHoles.Add(new CircleHoleComponent { Position = ConvertToCanvasPt(new Point(hole.X1, hole.Y1)), Diameter = (hole.X2 - hole.X1) * 2, IsRebarAvoid = hole.IsRebarAvoid, IsTrussAvoid = hole.IsTrussAvoid });
             }
             foreach (var hole in floorSlabInfo.Holes.TriangleHole)
             {
-                _triangleHoles.Add(new TriangleHoleComponent { Position = new Point(_minPt.X + hole.X1, _maxPt.Y - hole.Y1), Length = hole.X2 - hole.X1, Width = hole.Y1 - hole.Y2 });
+                _triangleHoles.Add(new TriangleHoleComponent { Position = ConvertToCanvasPt(new Point(hole.X1, hole.Y1)), Length = hole.X2 - hole.X1, Width = hole.Y1 - hole.Y2 });
             }
 
             ParseRebar(floorSlabInfo);
             CreateView(true);
             foreach (var builtInFitting in floorSlabInfo.BuiltInFitting)
             {
-                CreateBuiltInFittingAndDim(builtInFitting.BuiltInFittingItem, new Point(CENTER_X - _floorSlabLength / 2 + builtInFitting.X, CENTER_Y + _floorSlabWidth / 2 - builtInFitting.Y));
+                CreateBuiltInFittingAndDim(builtInFitting.BuiltInFittingItem, ConvertToCanvasPt(new Point(builtInFitting.X, builtInFitting.Y)));
             }
         }
 
