@@ -382,17 +382,6 @@ namespace PCBIM.UI.FloorSlab
             _isDoubleClick = false;
         }
 
-        /// <summary>
-        /// 清空画布到第一个子元素后重绘
-        /// </summary>
-        private void RedrawView()
-        {
-            _canvas.Children.RemoveRange(1, _canvas.Children.Count - 1);
-            _rebarPathGeoms.Clear();
-            _prestressRebarPathGeoms.Clear();
-            CreateView(false);
-        }
-
         private void SetChamferChk()
         {
             _upChamferChk.IsChecked = _upChamfer != ChamferType.A;

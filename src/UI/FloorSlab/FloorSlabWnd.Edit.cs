@@ -269,13 +269,13 @@ namespace PCBIM.UI.FloorSlab
             {
                 _reinforceRebarStartDisVTxt.Text = dimNum.Text;
                 _reinforceRebarStartDisV = value;
-                RedrawView();
+                _DisplayHoistPointDim_Click(null, null);
             }
             else if (tag.Equals(DimTag.ReinforceRebarEndV.ToString()) && value != _reinforceRebarEndDisV)
             {
                 _reinforceRebarEndDisVTxt.Text = dimNum.Text;
                 _reinforceRebarEndDisV = value;
-                RedrawView();
+                _DisplayHoistPointDim_Click(null, null);
             }
         }
 
@@ -302,14 +302,14 @@ namespace PCBIM.UI.FloorSlab
                 _rebarStartDisVTxt.Text = dimNum.Text;
                 _rebarStartDisV = value;
                 _rebarDisListV.Clear();
-                RedrawView();
+                _DisplayHoistPointDim_Click(null, null);
             }
             else if (tag.Equals(DimTag.RebarMiddleV.ToString()) && value != _rebarSpaceV)
             {
                 _rebarSpaceVTxt.Text = dimNum.Text;
                 _rebarSpaceV = value;
                 _rebarDisListV.Clear();
-                RedrawView();
+                _DisplayHoistPointDim_Click(null, null);
             }
         }
 
@@ -452,7 +452,7 @@ namespace PCBIM.UI.FloorSlab
             BuiltInFittingItem builtInFittingItem = _builtInFittingPaths[path];
             _builtInFittingPaths.Remove(path);
             _builtInFittingPaths.Add(new WpfBuiltInFitting().CreateOutline(builtInFittingItem.MaterialOtherName, pt), builtInFittingItem);
-            RedrawView();
+            _DisplayHoistPointDim_Click(null, null);
         }
 
         /// <summary>
@@ -491,7 +491,7 @@ namespace PCBIM.UI.FloorSlab
             {
                 return;
             }
-            RedrawView();
+            _DisplayHoistPointDim_Click(null, null);
         }
 
         /// <summary>
@@ -600,7 +600,7 @@ namespace PCBIM.UI.FloorSlab
             {
                 _rebarDisListV = newDisList;
             }
-            RedrawView();
+            _DisplayHoistPointDim_Click(null, null);
         }
 
         /// <summary>
@@ -612,7 +612,7 @@ namespace PCBIM.UI.FloorSlab
             if (value != _prestressWidthOffset)
             {
                 _prestressWidthOffset = value;
-                RedrawView();
+                _DisplayHoistPointDim_Click(null, null);
             }
         }
 
@@ -661,7 +661,7 @@ namespace PCBIM.UI.FloorSlab
             }
             _hoistPoints[index] = point;
             _selectedHoistPoint = null;
-            RedrawView();
+            _DisplayHoistPointDim_Click(null, null);
         }
 
         /// <summary>
@@ -688,7 +688,7 @@ namespace PCBIM.UI.FloorSlab
                 trussPlaceDisList.Add(key, new List<TrussGeom> { CreateNewTrussGeom(dis, trussDir, _trussGrade) });
             }
             _trussPlaceDisList = trussPlaceDisList;
-            RedrawView();
+            _DisplayHoistPointDim_Click(null, null);
         }
 
         #endregion
