@@ -621,12 +621,12 @@ namespace PCBIM.UI.CodeAndExportDwg
         private Hashtable GetComponentSheetInfo()
         {
             OutlineData outline = _currentInfo.Outline;
-            double volume = Math.Round(outline.Length * outline.Width * outline.PrefabricateThickness / 1e9, 3);
+            Autodesk.Revit.DB.Element elem = _doc.GetElement(new Autodesk.Revit.DB.ElementId(_currentInfo.Id.Stringt2Int()));
             Hashtable info = new Hashtable();
             info.Add("code", _currentCode);
             info.Add("size", outline.Length + "x" + outline.Width + "x" + outline.PrefabricateThickness);
-            info.Add("volume", volume);
-            info.Add("weight", Math.Round(volume * 2.5, 3));
+            info.Add("volume", Math.Round(RvModify.GetElemVolume(elem), 3));
+            info.Add("weight", RvModify.GetElemWeight(elem));
             return info;
         }
 
