@@ -6,11 +6,8 @@
 //   ViewPlan plan = Host.AddLevel(doc, "2F", 9.84);     // one more level (elevation in feet) with its plan
 //   Host.ControlledApplication(app)                     // what IExternalApplication.OnStartup/OnShutdown take
 //   Host.CommandData(app)                               // what IExternalCommand.Execute takes
-//   Host.QueuePoint(uidoc, xyz) / Host.QueuePick(uidoc, ids...)   // the user's next pick(s), in order
-//   Host.QueueDialogAnswer(TaskDialogResult.CommandLink1) // the user's next TaskDialog answer
 //   Host.RunRaisedEvents(app)                           // runs the ExternalEvents raised so far
-//   Host.Reset()                                        // drops queued dialog answers and raised events
-// Raised events and dialog answers are kept per thread, so tests running side by side do not meet.
+// Raised events are kept per thread, so tests running side by side do not meet.
 // Families come in through the API: doc.LoadFamily(path) of an existing file (its content is not read) loads a
 // family named after the file, with one type of the same name (see DB.Document.cs).
 using System.Linq;
@@ -52,15 +49,6 @@ namespace Autodesk.Revit.StandIn
 
 		public static ExternalCommandData CommandData(UIApplication app) => new ExternalCommandData(app);
 
-		/// <summary>The point the user clicks at the next PickPoint.</summary>
-		public static void QueuePoint(UIDocument uidoc, XYZ point) => uidoc.Selection.Picks.Enqueue(point);
-
-		/// <summary>The element(s) the user picks at the next PickObject (one) or PickObjects (any number).</summary>
-		public static void QueuePick(UIDocument uidoc, params ElementId[] elementIds) => uidoc.Selection.Picks.Enqueue(elementIds.ToList());
-
-		/// <summary>The user's answer to the next TaskDialog shown.</summary>
-		public static void QueueDialogAnswer(TaskDialogResult answer) => TaskDialog.Answers.Enqueue(answer);
-
 		/// <summary>Runs the raised external events in order, also those raised while running; returns how many ran.</summary>
 		public static int RunRaisedEvents(UIApplication app)
 		{
@@ -74,13 +62,6 @@ namespace Autodesk.Revit.StandIn
 				ran++;
 			}
 			return ran;
-		}
-
-		public static void Reset()
-		{
-			TaskDialog.Answers.Clear();
-			foreach (var e in ExternalEvent.Raised) e.IsPending = false;
-			ExternalEvent.Raised.Clear();
 		}
 	}
 }

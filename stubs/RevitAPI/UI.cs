@@ -1,7 +1,6 @@
 // Plain stand-in for the host's API: Autodesk.Revit.UI (+ .Selection), only the members the add-in calls.
-// Nothing here waits for a user: picks and dialog answers come from what the host program queued through
-// Autodesk.Revit.StandIn.Host (see Host.cs), and raised external events run when the host program calls
-// Host.RunRaisedEvents.
+// Nothing here waits for a user: there is none, so every pick is cancelled and every dialog closed; raised
+// external events run when the host program calls Autodesk.Revit.StandIn.Host.RunRaisedEvents (see Host.cs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,22 +9,21 @@ using Autodesk.Revit.UI.Selection;
 
 namespace Autodesk.Revit.DB
 {
-	public partial class ElementSet : System.Collections.IEnumerable
+	/// <summary>Handed to commands; the add-in does not read it.</summary>
+	public partial class ElementSet
 	{
-		private readonly List<Element> _elements = new List<Element>();
-		public System.Collections.IEnumerator GetEnumerator() => _elements.GetEnumerator();
 	}
 
 	public partial class Reference
 	{
-		public Reference(Element element) { ElementId = element.Id; }
+		internal Reference(Element element) { ElementId = element.Id; }
 		public ElementId ElementId { get; }
 	}
 }
 
 namespace Autodesk.Revit.UI
 {
-	public enum Result { Failed = -1, Succeeded = 0, Cancelled = 1 }
+	public enum Result { Failed = -1, Succeeded = 0 }
 
 	public partial interface IExternalCommand
 	{
@@ -44,7 +42,7 @@ namespace Autodesk.Revit.UI
 		string GetName();
 	}
 
-	public enum ExternalEventRequest { Accepted = 0, Pending = 1, Denied = 2, TimedOut = 3 }
+	public enum ExternalEventRequest { Accepted = 0, Pending = 1, Denied = 2 }
 
 	public partial class ExternalEvent : IDisposable
 	{
@@ -58,8 +56,8 @@ namespace Autodesk.Revit.UI
 		private ExternalEvent(IExternalEventHandler handler) { Handler = handler; }
 		internal IExternalEventHandler Handler { get; }
 		public static ExternalEvent Create(IExternalEventHandler handler) =>
-			new ExternalEvent(handler ?? throw new Autodesk.Revit.Exceptions.ArgumentNullException(nameof(handler)));
-		public bool IsPending { get; internal set; }
+			new ExternalEvent(handler ?? throw new Autodesk.Revit.Exceptions.ArgumentException("The input argument \"handler\" of function is null."));
+		internal bool IsPending { get; set; }
 		public ExternalEventRequest Raise()
 		{
 			if (_disposed) return ExternalEventRequest.Denied;
@@ -152,11 +150,11 @@ namespace Autodesk.Revit.UI
 	}
 
 	#region Ribbon
+	// Names and images only: the stand-in has no screen to show a button on and no user to press it.
 	public abstract partial class RibbonItemData
 	{
-		protected RibbonItemData(string name, string text) { Name = name; Text = text; }
+		protected RibbonItemData(string name) { Name = name; }
 		public string Name { get; }
-		public string Text { get; set; }
 		internal abstract RibbonItem Make();
 	}
 
@@ -165,80 +163,58 @@ namespace Autodesk.Revit.UI
 		// Images are kept in object fields so the type loads where WPF does not (Mono); only the
 		// accessors need WPF.
 		internal object ImageValue, LargeImageValue;
-		protected ButtonData(string name, string text) : base(name, text) { }
+		protected ButtonData(string name) : base(name) { }
 		public System.Windows.Media.ImageSource Image { get => (System.Windows.Media.ImageSource)ImageValue; set => ImageValue = value; }
 		public System.Windows.Media.ImageSource LargeImage { get => (System.Windows.Media.ImageSource)LargeImageValue; set => LargeImageValue = value; }
 	}
 
 	public partial class PushButtonData : ButtonData
 	{
-		public PushButtonData(string name, string text, string assemblyName, string className) : base(name, text)
-		{
-			AssemblyName = assemblyName; ClassName = className;
-		}
-		public string AssemblyName { get; set; }
-		public string ClassName { get; set; }
+		public PushButtonData(string name, string text, string assemblyName, string className) : base(name) { }
 		internal override RibbonItem Make() => new PushButton(this);
 	}
 
-	public partial class PulldownButtonData : ButtonData
+	public partial class SplitButtonData : ButtonData
 	{
-		public PulldownButtonData(string name, string text) : base(name, text) { }
-		internal override RibbonItem Make() => new PulldownButton(this);
-	}
-
-	public partial class SplitButtonData : PulldownButtonData
-	{
-		public SplitButtonData(string name, string text) : base(name, text) { }
+		public SplitButtonData(string name, string text) : base(name) { }
 		internal override RibbonItem Make() => new SplitButton(this);
 	}
 
 	public abstract partial class RibbonItem
 	{
-		protected RibbonItem(RibbonItemData data) { Name = data.Name; ItemText = data.Text; }
+		protected RibbonItem(RibbonItemData data) { Name = data.Name; }
 		public string Name { get; }
-		public string ItemText { get; set; }
 		public bool Visible { get; set; } = true;
 	}
 
 	public abstract partial class RibbonButton : RibbonItem
 	{
-		private object _image, _largeImage;
-		protected RibbonButton(ButtonData data) : base(data) { _image = data.ImageValue; _largeImage = data.LargeImageValue; }
-		public System.Windows.Media.ImageSource Image { get => (System.Windows.Media.ImageSource)_image; set => _image = value; }
+		private object _largeImage;
+		protected RibbonButton(ButtonData data) : base(data) { _largeImage = data.LargeImageValue; }
 		public System.Windows.Media.ImageSource LargeImage { get => (System.Windows.Media.ImageSource)_largeImage; set => _largeImage = value; }
 	}
 
 	public partial class PushButton : RibbonButton
 	{
-		internal PushButton(PushButtonData data) : base(data) { AssemblyName = data.AssemblyName; ClassName = data.ClassName; }
-		public string AssemblyName { get; }
-		public string ClassName { get; }
+		internal PushButton(PushButtonData data) : base(data) { }
 	}
 
-	public partial class PulldownButton : RibbonButton
+	public partial class SplitButton : RibbonButton
 	{
-		private readonly List<PushButton> _items = new List<PushButton>();
-		internal PulldownButton(PulldownButtonData data) : base(data) { }
+		private readonly List<string> _names = new List<string>();
+		internal SplitButton(SplitButtonData data) : base(data) { }
 		public PushButton AddPushButton(PushButtonData buttonData)
 		{
-			if (_items.Any(i => i.Name == buttonData.Name))
+			if (_names.Contains(buttonData.Name))
 				throw new Autodesk.Revit.Exceptions.ArgumentException("An item with the same name already exists.");
-			var button = new PushButton(buttonData);
-			_items.Add(button);
-			return button;
+			_names.Add(buttonData.Name);
+			return new PushButton(buttonData);
 		}
-		public IList<PushButton> GetItems() => _items.ToList();
-	}
-
-	public partial class SplitButton : PulldownButton
-	{
-		internal SplitButton(SplitButtonData data) : base(data) { }
 	}
 
 	public partial class RibbonPanel
 	{
-		private readonly List<RibbonItem> _items = new List<RibbonItem>();
+		private readonly List<string> _names = new List<string>();
 		internal RibbonPanel(string name) { Name = name; }
 		public string Name { get; }
 		public bool Visible { get; set; } = true;
@@ -247,38 +223,31 @@ namespace Autodesk.Revit.UI
 		public IList<RibbonItem> AddStackedItems(RibbonItemData item1, RibbonItemData item2) => new List<RibbonItem> { Add(item1), Add(item2) };
 		public IList<RibbonItem> AddStackedItems(RibbonItemData item1, RibbonItemData item2, RibbonItemData item3) =>
 			new List<RibbonItem> { Add(item1), Add(item2), Add(item3) };
-		/// <summary>Items in the order added; stacked items follow one another.</summary>
-		public IList<RibbonItem> GetItems() => _items.ToList();
 		private RibbonItem Add(RibbonItemData data)
 		{
-			if (_items.Any(i => i.Name == data.Name))
+			if (_names.Contains(data.Name))
 				throw new Autodesk.Revit.Exceptions.ArgumentException("An item with the same name already exists in the panel.");
-			var item = data.Make();
-			_items.Add(item);
-			return item;
+			_names.Add(data.Name);
+			return data.Make();
 		}
 	}
 	#endregion
 
 	#region TaskDialog
-	public enum TaskDialogResult { None = 0, Ok = 1, Cancel = 2, Retry = 4, Yes = 6, No = 7, Close = 8, CommandLink1 = 1001, CommandLink2 = 1002, CommandLink3 = 1003, CommandLink4 = 1004 }
+	public enum TaskDialogResult { Cancel = 2, Close = 8, CommandLink1 = 1001, CommandLink2 = 1002 }
 
-	public enum TaskDialogCommandLinkId { CommandLink1 = 1001, CommandLink2 = 1002, CommandLink3 = 1003, CommandLink4 = 1004 }
+	public enum TaskDialogCommandLinkId { CommandLink1 = 1001, CommandLink2 = 1002 }
 
 	/// <summary>
-	/// Writes what it shows to the console. The answer is the next one the host program queued
-	/// (Host.QueueDialogAnswer), which must be one the dialog offers. With none queued the user is taken
-	/// to back out, not to accept: a dialog with command links is closed (Cancel); the plain message
-	/// of Show(title, text) is closed with its only button (Close).
+	/// Writes what it shows to the console. There is no user to choose, so the dialog is backed out of,
+	/// not accepted: a dialog with command links is closed (Cancel); the plain message of
+	/// Show(title, text) is closed with its only button (Close).
 	/// </summary>
 	public partial class TaskDialog
 	{
-		/// <summary>Answers queued on this thread, as for raised events.</summary>
-		internal static Queue<TaskDialogResult> Answers => _answers ?? (_answers = new Queue<TaskDialogResult>());
-		[ThreadStatic] private static Queue<TaskDialogResult> _answers;
+		private readonly string _title;
 		private readonly List<KeyValuePair<TaskDialogCommandLinkId, string>> _links = new List<KeyValuePair<TaskDialogCommandLinkId, string>>();
-		public TaskDialog(string title) { Title = title; }
-		public string Title { get; }
+		public TaskDialog(string title) { _title = title; }
 		public string MainInstruction { get; set; }
 		public string MainContent { get; set; }
 		public string ExpandedContent { get; set; }
@@ -289,16 +258,10 @@ namespace Autodesk.Revit.UI
 
 		public TaskDialogResult Show()
 		{
-			Console.WriteLine("[" + Title + "] " + MainInstruction);
+			Console.WriteLine("[" + _title + "] " + MainInstruction);
 			if (!string.IsNullOrEmpty(MainContent)) Console.WriteLine(MainContent);
 			foreach (var link in _links) Console.WriteLine("  " + link.Key + ": " + link.Value);
-
-			var offered = _links.Count == 0
-				? new List<TaskDialogResult> { TaskDialogResult.Close }
-				: _links.Select(l => (TaskDialogResult)(int)l.Key).Concat(new[] { TaskDialogResult.Cancel }).ToList();
-			TaskDialogResult answer = Answers.Count > 0 ? Answers.Dequeue() : offered.Last();
-			if (!offered.Contains(answer))
-				throw new System.InvalidOperationException("The queued dialog answer " + answer + " is not among the choices of \"" + Title + "\".");
+			TaskDialogResult answer = _links.Count == 0 ? TaskDialogResult.Close : TaskDialogResult.Cancel;
 			Console.WriteLine("  -> " + answer);
 			return answer;
 		}
@@ -326,7 +289,7 @@ namespace Autodesk.Revit.UI
 
 namespace Autodesk.Revit.UI.Selection
 {
-	public enum ObjectType { Nothing = 0, Element = 1, PointOnElement = 2, Edge = 3, Face = 4, LinkedElement = 5, Subelement = 6 }
+	public enum ObjectType { Element = 1 }
 
 	public partial interface ISelectionFilter
 	{
@@ -335,55 +298,26 @@ namespace Autodesk.Revit.UI.Selection
 	}
 
 	/// <summary>
-	/// Answers picks from what the host program queued (Host.QueuePoint, Host.QueuePick), one queued
-	/// answer per pick call; with nothing queued a pick throws OperationCanceledException, as when the
-	/// user presses Esc.
+	/// Holds the selected elements. There is no user to pick, so every pick throws
+	/// OperationCanceledException, as when the user presses Esc.
 	/// </summary>
 	public partial class Selection
 	{
 		private readonly Document _document;
 		private List<ElementId> _selected = new List<ElementId>();
-		internal readonly Queue<object> Picks = new Queue<object>();
 		internal Selection(Document document) { _document = document; }
 
 		public ICollection<ElementId> GetElementIds() => _selected.Where(id => _document.GetElement(id) != null).ToList();
 		public void SetElementIds(ICollection<ElementId> elementIds) => _selected = new List<ElementId>(elementIds);
 
-		public XYZ PickPoint() => PickPoint("");
-		public XYZ PickPoint(string statusPrompt) => Next<XYZ>(statusPrompt);
+		public XYZ PickPoint(string statusPrompt) => throw Cancelled(statusPrompt);
+		public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt) => throw Cancelled(statusPrompt);
+		public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt) => throw Cancelled(statusPrompt);
 
-		public Reference PickObject(ObjectType objectType, string statusPrompt) => PickObject(objectType, null, statusPrompt);
-		public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
-		{
-			var ids = Next<IList<ElementId>>(statusPrompt);
-			if (ids.Count != 1)
-				throw new System.InvalidOperationException("A single pick was asked for but " + ids.Count + " elements were queued.");
-			var picked = Allowed(ids, selectionFilter);
-			if (picked.Count == 0)
-				throw new System.InvalidOperationException("The queued element cannot be picked: it is missing or the selection filter refuses it.");
-			return picked[0];
-		}
-
-		public IList<Reference> PickObjects(ObjectType objectType, string statusPrompt) => PickObjects(objectType, null, statusPrompt);
-		/// <summary>Queued elements the filter refuses are left out, as a user's window selection skips them.</summary>
-		public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt) =>
-			Allowed(Next<IList<ElementId>>(statusPrompt), selectionFilter);
-
-		private IList<Reference> Allowed(IEnumerable<ElementId> ids, ISelectionFilter filter) =>
-			ids.Select(_document.GetElement)
-				.Where(e => e != null && (filter == null || filter.AllowElement(e)))
-				.Select(e => new Reference(e))
-				.ToList();
-
-		private T Next<T>(string prompt) where T : class
+		private static Exception Cancelled(string prompt)
 		{
 			Console.WriteLine("[pick] " + prompt);
-			if (Picks.Count == 0)
-				throw new Autodesk.Revit.Exceptions.OperationCanceledException("The user aborted the pick operation.");
-			if (!(Picks.Peek() is T answer))
-				throw new System.InvalidOperationException("The next queued pick is a " + Picks.Peek().GetType().Name + ", not what this pick asks for.");
-			Picks.Dequeue();
-			return answer;
+			return new Autodesk.Revit.Exceptions.OperationCanceledException("The user aborted the pick operation.");
 		}
 	}
 }
