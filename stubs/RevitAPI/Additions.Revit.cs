@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Structure;
 
 namespace Autodesk.Revit.DB
 {
@@ -32,7 +31,7 @@ namespace Autodesk.Revit.Creation
 		public FamilyInstance NewFamilyInstance(Reference reference, XYZ location, XYZ referenceDirection, FamilySymbol symbol)
 		{
 			Element host = _document.GetElement(reference.ElementId);
-			FamilyInstance instance = Place(symbol, location, null, host, StructuralType.NonStructural);
+			FamilyInstance instance = Place(symbol, location, null, host);
 			((LocationPoint)instance.Location).Rotate(Line.CreateBound(location, location + XYZ.BasisZ),
 				Math.Atan2(referenceDirection.Y, referenceDirection.X));
 			return instance;

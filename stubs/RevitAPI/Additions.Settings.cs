@@ -11,6 +11,6 @@ namespace Autodesk.Revit.DB
 		}
 
 		/// <summary>The drawing's placement: a translation to its insertion point.</summary>
-		public Transform GetTransform() => Transform.CreateTranslation(((LocationPoint)Location).Point);
+		public Transform GetTransform() => new Transform(((LocationPoint)Location).Point);
 	}
 }

@@ -20,24 +20,22 @@ using Autodesk.Revit.DB.Structure;
 
 namespace Autodesk.Revit.DB
 {
-	public partial class ElementId : IEquatable<ElementId>, IComparable<ElementId>
+	public partial class ElementId : IEquatable<ElementId>
 	{
 		public ElementId(int id) { IntegerValue = id; }
-		public ElementId(BuiltInCategory id) { IntegerValue = (int)id; }
 		public int IntegerValue { get; }
 		public static ElementId InvalidElementId => new ElementId(-1);
 		public bool Equals(ElementId other) => !ReferenceEquals(other, null) && other.IntegerValue == IntegerValue;
 		public override bool Equals(object obj) => Equals(obj as ElementId);
 		public override int GetHashCode() => IntegerValue;
-		public int CompareTo(ElementId other) => IntegerValue.CompareTo(other.IntegerValue);
 		public static bool operator ==(ElementId a, ElementId b) => ReferenceEquals(a, null) ? ReferenceEquals(b, null) : a.Equals(b);
 		public static bool operator !=(ElementId a, ElementId b) => !(a == b);
 		public override string ToString() => IntegerValue.ToString();
 	}
 
-	public enum BuiltInCategory
+	/// <summary>The categories the stand-in gives its elements; the add-in names none.</summary>
+	internal enum BuiltInCategory
 	{
-		INVALID = -1,
 		OST_GenericModel = -2000151,
 		OST_Levels = -2000240,
 		OST_Assemblies = -2000267,
@@ -54,7 +52,7 @@ namespace Autodesk.Revit.DB
 			{ BuiltInCategory.OST_Assemblies, "部件" },
 			{ BuiltInCategory.OST_Views, "视图" },
 		};
-		private Category(BuiltInCategory id) { Id = new ElementId(id); Name = Names[id]; }
+		private Category(BuiltInCategory id) { Id = new ElementId((int)id); Name = Names[id]; }
 		private static readonly Dictionary<BuiltInCategory, Category> Made = new Dictionary<BuiltInCategory, Category>();
 		internal static Category Of(BuiltInCategory id)
 		{
@@ -67,38 +65,28 @@ namespace Autodesk.Revit.DB
 
 	public enum BuiltInParameter
 	{
-		INVALID = -1,
 		VIEW_DETAIL_LEVEL,
 	}
 
-	public enum StorageType { None, Integer, Double, String, ElementId }
-
-	public partial class Definition
-	{
-		internal Definition(string name) { Name = name; }
-		public string Name { get; }
-	}
+	internal enum StorageType { None, Integer, Double, String }
 
 	public partial class Parameter
 	{
 		private readonly Element _owner;
 		private object _value;
-		internal Parameter(Element owner, string name, StorageType storageType, object value = null)
+		internal Parameter(Element owner, StorageType storageType, object value = null)
 		{
-			_owner = owner; Definition = new Definition(name); StorageType = storageType; _value = value;
+			_owner = owner; StorageType = storageType; _value = value;
 		}
-		public Definition Definition { get; }
-		public StorageType StorageType { get; private set; }
+		private StorageType StorageType { get; set; }
 
 		public double AsDouble() => _value is double d ? d : _value is int i ? i : 0;
 		public int AsInteger() => _value is int i ? i : 0;
 		public string AsString() => _value as string;
-		public ElementId AsElementId() => _value as ElementId ?? ElementId.InvalidElementId;
 
 		public bool Set(double value) => SetValue(StorageType.Double, value);
 		public bool Set(int value) => SetValue(StorageType.Integer, value);
 		public bool Set(string value) => SetValue(StorageType.String, value);
-		public bool Set(ElementId value) => SetValue(StorageType.ElementId, value);
 
 		private bool SetValue(StorageType type, object value)
 		{
@@ -132,21 +120,22 @@ namespace Autodesk.Revit.DB
 		public XYZ Point
 		{
 			get => _point;
-			set { var old = _point; Owner.Document.Change(() => _point = old); _point = value; }
+			internal set { var old = _point; Owner.Document.Change(() => _point = old); _point = value; }
 		}
 		/// <summary>Angle in the XY plane about the Z axis, radians.</summary>
 		public double Rotation => _rotation;
 		internal void SetRotation(double value) { var old = _rotation; Owner.Document.Change(() => _rotation = old); _rotation = value; }
-		public bool Move(XYZ translation) { Point = Point + translation; return true; }
-		public bool Rotate(Line axis, double angle)
+		internal void Move(XYZ translation) => Point = Point + translation;
+		/// <summary>Turns the point about a vertical axis, the only kind the add-in turns about.</summary>
+		internal void Rotate(Line axis, double angle)
 		{
-			Transform t = Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin);
-			Point = t.OfPoint(Point);
-			// Only a turn about a vertical axis changes the plan rotation.
-			double vertical = axis.Direction.DotProduct(XYZ.BasisZ);
-			if (Math.Abs(Math.Abs(vertical) - 1) < 1e-9)
-				SetRotation(Rotation + Math.Sign(vertical) * angle);
-			return true;
+			double vertical = axis.Direction.Z;
+			if (Math.Abs(Math.Abs(vertical) - 1) > 1e-9)
+				throw new Autodesk.Revit.Exceptions.ArgumentException("The stand-in turns elements about vertical axes only.");
+			angle *= Math.Sign(vertical);
+			double x = Point.X - axis.Origin.X, y = Point.Y - axis.Origin.Y, c = Math.Cos(angle), sin = Math.Sin(angle);
+			Point = new XYZ(axis.Origin.X + x * c - y * sin, axis.Origin.Y + x * sin + y * c, Point.Z);
+			SetRotation(Rotation + angle);
 		}
 	}
 
@@ -167,7 +156,7 @@ namespace Autodesk.Revit.DB
 		public ElementId Id { get; internal set; } = ElementId.InvalidElementId;
 		public Document Document { get; }
 		public Category Category { get; internal set; }
-		public bool IsValidObject => !_deleted && Document.IsElement(this);
+		internal bool IsValidObject => !_deleted && Document.IsElement(this);
 		public virtual string Name
 		{
 			get { Check(); return _name; }
@@ -202,7 +191,7 @@ namespace Autodesk.Revit.DB
 		{
 			Check();
 			if (!_parameters.TryGetValue(name, out var p) && CreatesParametersOnLookup)
-				_parameters[name] = p = new Parameter(this, name, StorageType.None);
+				_parameters[name] = p = new Parameter(this, StorageType.None);
 			return p;
 		}
 		public Parameter get_Parameter(BuiltInParameter parameterId)
@@ -214,7 +203,7 @@ namespace Autodesk.Revit.DB
 		/// <summary>Family instances have parameters the stand-in cannot know in advance.</summary>
 		internal virtual bool CreatesParametersOnLookup => false;
 		internal void AddParameter(BuiltInParameter id, StorageType type, object value) =>
-			_builtIn[id] = new Parameter(this, id.ToString(), type, value);
+			_builtIn[id] = new Parameter(this, type, value);
 
 		public BoundingBoxXYZ get_BoundingBox(View view) { Check(); return GetBox(); }
 		internal virtual BoundingBoxXYZ GetBox() =>
@@ -235,26 +224,15 @@ namespace Autodesk.Revit.DB
 			Document.Change(() => { if (old == null) _entities.Remove(guid); else _entities[guid] = old; });
 			_entities[guid] = new Entity(entity);
 		}
-		public bool DeleteEntity(Schema schema)
-		{
-			Check();
-			if (!_entities.TryGetValue(schema.GUID, out var old))
-				return false;
-			Document.Change(() => _entities[schema.GUID] = old);
-			_entities.Remove(schema.GUID);
-			return true;
-		}
 
 		internal void Check()
 		{
 			if (!IsValidObject)
-				throw new Autodesk.Revit.Exceptions.InvalidObjectException("The referenced object is not valid, possibly because it has been deleted from the database, or its creation was undone.");
+				throw new Autodesk.Revit.Exceptions.InvalidOperationException("The referenced object is not valid, possibly because it has been deleted from the database, or its creation was undone.");
 		}
-		/// <summary>Elements removed along with this one.</summary>
+		/// <summary>Elements removed, moved and turned along with this one.</summary>
 		internal virtual IEnumerable<Element> Dependents() =>
-			Document.Elements.Where(e => e is FamilyInstance fi && fi.HostElement == this);
-		/// <summary>Elements moved and turned along with this one.</summary>
-		internal virtual IEnumerable<Element> Followers() => Dependents();
+			Document.Elements.Where(e => e is FamilyInstance fi && fi.Host == this);
 	}
 
 	public partial class ElementType : Element
@@ -289,9 +267,9 @@ namespace Autodesk.Revit.DB
 			base.Dependents().Concat(Document.Elements.Where(e => e.LevelId == Id || (e is View v && v.GenLevel == this)));
 	}
 
-	public enum ViewType { Undefined = 0, FloorPlan = 1, CeilingPlan = 2, Elevation = 3, ThreeD = 4, Section = 117, EngineeringPlan = 115 }
+	public enum ViewType { FloorPlan = 1, ThreeD = 4 }
 
-	public enum ViewFamily { Invalid = 0, ThreeDimensional = 101, FloorPlan = 109 }
+	public enum ViewFamily { ThreeDimensional = 101, FloorPlan = 109 }
 
 	public partial class ViewFamilyType : ElementType
 	{
@@ -342,7 +320,7 @@ namespace Autodesk.Revit.DB
 		public OverrideGraphicSettings SetSurfaceTransparency(int transparency)
 		{
 			if (transparency < 0 || transparency > 100)
-				throw new Autodesk.Revit.Exceptions.ArgumentOutOfRangeException(nameof(transparency));
+				throw new Autodesk.Revit.Exceptions.ArgumentException("The input argument \"transparency\" is out of range.");
 			Transparency = transparency;
 			return this;
 		}
@@ -369,12 +347,8 @@ namespace Autodesk.Revit.DB
 		public ViewOrientation3D(XYZ eyePosition, XYZ upDirection, XYZ forwardDirection)
 		{
 			if (Math.Abs(upDirection.Normalize().DotProduct(forwardDirection.Normalize())) > 1e-9)
-				throw new Autodesk.Revit.Exceptions.ArgumentsInconsistentException("The vectors upDirection and forwardDirection are not perpendicular.");
-			EyePosition = eyePosition; UpDirection = upDirection; ForwardDirection = forwardDirection;
+				throw new Autodesk.Revit.Exceptions.ArgumentException("The vectors upDirection and forwardDirection are not perpendicular.");
 		}
-		internal XYZ EyePosition { get; }
-		internal XYZ UpDirection { get; }
-		internal XYZ ForwardDirection { get; }
 	}
 
 	public partial class View3D : View
@@ -403,8 +377,6 @@ namespace Autodesk.Revit.DB
 	public partial class Family : Element
 	{
 		internal Family(Document document, string name) : base(document, name, null) { }
-		/// <summary>Family files are not read, so every family is taken as a generic model.</summary>
-		public Category FamilyCategory { get; } = Category.Of(BuiltInCategory.OST_GenericModel);
 		internal override bool NameTaken(string name) => NameTakenAmong<Family>(name);
 		public ISet<ElementId> GetFamilySymbolIds() =>
 			new HashSet<ElementId>(Document.Elements.OfType<FamilySymbol>().Where(s => s.Family == this).Select(s => s.Id));
@@ -415,7 +387,8 @@ namespace Autodesk.Revit.DB
 	public partial class FamilySymbol : ElementType
 	{
 		private bool _active;
-		internal FamilySymbol(Family family, string name) : base(family.Document, name, family.FamilyCategory) { Family = family; }
+		/// <summary>Family files are not read, so every family is taken as a generic model.</summary>
+		internal FamilySymbol(Family family, string name) : base(family.Document, name, Category.Of(BuiltInCategory.OST_GenericModel)) { Family = family; }
 		public Family Family { get; }
 		public string FamilyName => Family.Name;
 		internal override bool NameTaken(string name) => NameTakenAmong<FamilySymbol>(name, s => s.Family == Family);
@@ -437,7 +410,7 @@ namespace Autodesk.Revit.DB
 			: base(symbol.Document, null, symbol.Category)
 		{
 			Symbol = symbol;
-			HostElement = host;
+			Host = host;
 			Location = new LocationPoint(location);
 			if (level != null) LevelId = level.Id;
 			else if (host != null) LevelId = host.LevelId;
@@ -448,30 +421,16 @@ namespace Autodesk.Revit.DB
 			get { Check(); return Symbol.Name; }
 			set => throw new Autodesk.Revit.Exceptions.InvalidOperationException("The name of a family instance is its type's name and cannot be set.");
 		}
-		public FamilySymbol Symbol { get; }
-		internal Element HostElement { get; }
-		public Element Host => HostElement;
-		public StructuralType StructuralType { get; internal set; } = StructuralType.NonStructural;
+		internal FamilySymbol Symbol { get; }
+		public Element Host { get; }
 		public override ElementId GetTypeId() => Symbol.Id;
 		internal override bool CreatesParametersOnLookup => true;
-		/// <summary>Position and plan rotation of the instance.</summary>
-		public Transform GetTransform()
-		{
-			var lp = (LocationPoint)Location;
-			Transform t = Transform.CreateRotation(XYZ.BasisZ, lp.Rotation);
-			t.Origin = lp.Point;
-			return t;
-		}
 	}
 
 	public partial class AssemblyInstance : Element
 	{
 		private readonly List<ElementId> _members = new List<ElementId>();
-		private AssemblyInstance(Document document, ElementId namingCategoryId) : base(document, null, Category.Of(BuiltInCategory.OST_Assemblies))
-		{
-			NamingCategoryId = namingCategoryId;
-		}
-		public ElementId NamingCategoryId { get; }
+		private AssemblyInstance(Document document) : base(document, null, Category.Of(BuiltInCategory.OST_Assemblies)) { }
 		public static AssemblyInstance Create(Document document, ICollection<ElementId> assemblyMemberIds, ElementId namingCategoryId)
 		{
 			if (assemblyMemberIds == null || assemblyMemberIds.Count == 0)
@@ -479,7 +438,7 @@ namespace Autodesk.Revit.DB
 			var members = assemblyMemberIds.Select(document.GetElement).ToList();
 			if (members.Any(m => m == null || m is AssemblyInstance || m.AssemblyInstanceId != ElementId.InvalidElementId || m is ElementType))
 				throw new Autodesk.Revit.Exceptions.ArgumentException("One or more elements cannot be assembled.");
-			var assembly = new AssemblyInstance(document, namingCategoryId);
+			var assembly = new AssemblyInstance(document);
 			int n = 1;
 			while (document.Elements.OfType<AssemblyInstance>().Any(a => a.Name == "部件 " + n.ToString("000"))) n++;
 			assembly.InitName("部件 " + n.ToString("000"));
@@ -537,8 +496,7 @@ namespace Autodesk.Revit.DB
 		public Autodesk.Revit.Creation.Document Create { get; }
 		/// <summary>The host's new project is not saved yet, so it has no path.</summary>
 		public string PathName => "";
-		public bool IsFamilyDocument => false;
-		public bool IsModifiable => UndoLog != null;
+		internal bool IsModifiable => UndoLog != null;
 		public View ActiveView => ActiveViewSlot;
 
 		internal IEnumerable<Element> Elements => _elements.Values.ToList();
@@ -548,7 +506,7 @@ namespace Autodesk.Revit.DB
 		internal void Change(Action undo)
 		{
 			if (UndoLog == null)
-				throw new Autodesk.Revit.Exceptions.ModificationOutsideTransactionException("Attempt to modify the model outside of transaction.");
+				throw new Autodesk.Revit.Exceptions.InvalidOperationException("Attempt to modify the model outside of transaction.");
 			UndoLog.Add(undo);
 		}
 		internal T Add<T>(T element) where T : Element
@@ -599,12 +557,10 @@ namespace Autodesk.Revit.DB
 			deleted.Add(element.Id);
 			if (GetElement(element.AssemblyInstanceId) is AssemblyInstance assembly)
 				assembly.Release(element);
-			InstanceVoidCutUtils.Forget(this, element);
 			foreach (var dependent in element.Dependents().ToList())
 				Remove(dependent, deleted);
 		}
 
-		public bool LoadFamily(string filename) => LoadFamily(filename, out _);
 		public bool LoadFamily(string filename, out Family family)
 		{
 			family = null;
@@ -629,11 +585,11 @@ namespace Autodesk.Revit.DB
 
 	public partial class FailureHandlingOptions
 	{
-		internal IFailuresPreprocessor Preprocessor;
-		public FailureHandlingOptions SetFailuresPreprocessor(IFailuresPreprocessor preprocessor) { Preprocessor = preprocessor; return this; }
+		/// <summary>The stand-in's model posts no failures, and the host calls a preprocessor only when there are some.</summary>
+		public FailureHandlingOptions SetFailuresPreprocessor(IFailuresPreprocessor preprocessor) => this;
 	}
 
-	public enum FailureProcessingResult { Continue = 0, ProceedWithRollBack = 1, ProceedWithCommit = 2, WaitForUserInput = 3 }
+	public enum FailureProcessingResult { Continue = 0 }
 
 	/// <summary>Handed to a preprocessor only when failures are posted, which the stand-in's model never does.</summary>
 	public partial class FailuresAccessor
@@ -668,8 +624,6 @@ namespace Autodesk.Revit.DB
 		public TransactionStatus Commit()
 		{
 			CheckStarted();
-			// The stand-in's model posts no failures, and the host calls a preprocessor only when
-			// there are some.
 			_document.UndoLog = null;
 			return _status = TransactionStatus.Committed;
 		}
@@ -692,7 +646,6 @@ namespace Autodesk.Revit.DB
 			if (_status != TransactionStatus.Started)
 				throw new Autodesk.Revit.Exceptions.InvalidOperationException("The transaction has not been started yet (or has been already finished).");
 		}
-		public TransactionStatus GetStatus() => _status;
 		public FailureHandlingOptions GetFailureHandlingOptions() => _options;
 		public void SetFailureHandlingOptions(FailureHandlingOptions options) => _options = options;
 		/// <summary>A transaction left open is rolled back, as the host does.</summary>
@@ -732,7 +685,6 @@ namespace Autodesk.Revit.DB
 			if (_status != TransactionStatus.Started || _document.UndoLog == null)
 				throw new Autodesk.Revit.Exceptions.InvalidOperationException("The sub-transaction has not been started yet (or has been already finished).");
 		}
-		public TransactionStatus GetStatus() => _status;
 		public void Dispose()
 		{
 			if (_status == TransactionStatus.Started && _document.UndoLog != null)
@@ -747,27 +699,17 @@ namespace Autodesk.Revit.DB
 		private FilteredElementCollector Where(Func<Element, bool> pass) { _elements = _elements.Where(pass).ToList(); return this; }
 
 		public FilteredElementCollector OfClass(Type type) => Where(e => type.IsInstanceOfType(e));
-		public FilteredElementCollector OfCategory(BuiltInCategory category) =>
-			Where(e => e.Category != null && e.Category.Id.IntegerValue == (int)category);
-		public FilteredElementCollector WhereElementIsNotElementType() => Where(e => !(e is ElementType));
-		public FilteredElementCollector WhereElementIsElementType() => Where(e => e is ElementType);
 		public IList<Element> ToElements() => _elements.ToList();
-		public ICollection<ElementId> ToElementIds() => _elements.Select(e => e.Id).ToList();
-		public Element FirstElement() => _elements.FirstOrDefault();
 		public IEnumerator<Element> GetEnumerator() => _elements.GetEnumerator();
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
 	}
 
 	public static partial class ElementTransformUtils
 	{
-		public static void MoveElement(Document document, ElementId elementToMove, XYZ translation) =>
-			Apply(document, new[] { elementToMove }, lp => lp.Move(translation));
 		public static void MoveElements(Document document, ICollection<ElementId> elementsToMove, XYZ translation) =>
 			Apply(document, elementsToMove, lp => lp.Move(translation));
 		public static void RotateElement(Document document, ElementId elementToRotate, Line axis, double angle) =>
 			Apply(document, new[] { elementToRotate }, lp => lp.Rotate(axis, angle));
-		public static void RotateElements(Document document, ICollection<ElementId> elementsToRotate, Line axis, double angle) =>
-			Apply(document, elementsToRotate, lp => lp.Rotate(axis, angle));
 		/// <summary>Moves each element once, with what follows it (assembly members, hosted instances).</summary>
 		private static void Apply(Document document, IEnumerable<ElementId> ids, Action<LocationPoint> act)
 		{
@@ -776,7 +718,7 @@ namespace Autodesk.Revit.DB
 			{
 				if (e == null || !done.Add(e)) return;
 				if (e.Location is LocationPoint lp) act(lp);
-				foreach (var f in e.Followers()) Visit(f);
+				foreach (var f in e.Dependents()) Visit(f);
 			}
 			foreach (var id in ids)
 			{
@@ -786,38 +728,18 @@ namespace Autodesk.Revit.DB
 		}
 	}
 
+	/// <summary>The stand-in has no geometry to cut: it checks the arguments, as the host does.</summary>
 	public static partial class InstanceVoidCutUtils
 	{
-		private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Document, List<KeyValuePair<Element, Element>>> Cuts =
-			new System.Runtime.CompilerServices.ConditionalWeakTable<Document, List<KeyValuePair<Element, Element>>>();
-		private static List<KeyValuePair<Element, Element>> Of(Document document) => Cuts.GetOrCreateValue(document);
-
 		public static void AddInstanceVoidCut(Document document, Element element, Element cuttingInstance)
 		{
 			if (!(cuttingInstance is FamilyInstance) || element == null || element == cuttingInstance || !element.IsValidObject || !cuttingInstance.IsValidObject)
 				throw new Autodesk.Revit.Exceptions.ArgumentException("The element cannot be cut by the cutting instance.");
-			if (InstanceVoidCutExists(element, cuttingInstance))
-				throw new Autodesk.Revit.Exceptions.ArgumentException("The element is already cut by the cutting instance.");
-			var pair = new KeyValuePair<Element, Element>(element, cuttingInstance);
-			document.Change(() => Of(document).Remove(pair));
-			Of(document).Add(pair);
-		}
-		public static bool InstanceVoidCutExists(Element element, Element cuttingInstance) =>
-			Of(element.Document).Any(p => p.Key == element && p.Value == cuttingInstance);
-		public static ICollection<ElementId> GetCuttingVoidInstances(Element element) =>
-			Of(element.Document).Where(p => p.Key == element).Select(p => p.Value.Id).ToList();
-		internal static void Forget(Document document, Element element)
-		{
-			var list = Of(document);
-			foreach (var pair in list.Where(p => p.Key == element || p.Value == element).ToList())
-			{
-				list.Remove(pair);
-				document.Change(() => list.Add(pair));
-			}
 		}
 	}
 
-	public enum DisplayUnit { IMPERIAL = 0, METRIC = 1 }
+	/// <summary>Named by the add-in in a using static only.</summary>
+	public enum DisplayUnit { }
 
 	public partial interface IExportContext
 	{
@@ -826,8 +748,7 @@ namespace Autodesk.Revit.DB
 	public partial class CustomExporter : IDisposable
 	{
 		private readonly Document _document;
-		private readonly IExportContext _context;
-		public CustomExporter(Document document, IExportContext context) { _document = document; _context = context; }
+		public CustomExporter(Document document, IExportContext context) { _document = document; }
 		public bool IncludeGeometricObjects { get; set; } = true;
 		public bool ShouldStopOnError { get; set; } = true;
 		/// <summary>The stand-in has no geometry to walk: exporting a view calls nothing on the context.</summary>
@@ -851,17 +772,18 @@ namespace Autodesk.Revit.Creation
 		internal Document(Autodesk.Revit.DB.Document document) { _document = document; }
 
 		public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Level level, StructuralType structuralType) =>
-			Place(symbol, location, level, null, structuralType);
+			Place(symbol, location, level, null);
 		public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, StructuralType structuralType) =>
-			Place(symbol, location, null, null, structuralType);
+			Place(symbol, location, null, null);
 
-		private FamilyInstance Place(FamilySymbol symbol, XYZ location, Level level, Element host, StructuralType structuralType)
+		/// <summary>The structural type is not kept: the stand-in places non-structural families only.</summary>
+		private FamilyInstance Place(FamilySymbol symbol, XYZ location, Level level, Element host)
 		{
 			if (symbol == null || symbol.Document != _document || !symbol.IsValidObject)
 				throw new Autodesk.Revit.Exceptions.ArgumentException("The symbol is not in this document.");
 			if (!symbol.IsActive)
 				throw new Autodesk.Revit.Exceptions.ArgumentException("The symbol is not active.");
-			var instance = new FamilyInstance(symbol, location, level, host) { StructuralType = structuralType };
+			var instance = new FamilyInstance(symbol, location, level, host);
 			return _document.Add(instance);
 		}
 	}

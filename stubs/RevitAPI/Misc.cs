@@ -4,39 +4,15 @@ using System;
 
 namespace Autodesk.Revit.Exceptions
 {
-	public partial class ApplicationException : System.ApplicationException
-	{
-		public ApplicationException(string message) : base(message) { }
-	}
-	public partial class ArgumentException : ApplicationException
+	public partial class ArgumentException : System.ApplicationException
 	{
 		public ArgumentException(string message) : base(message) { }
 	}
-	public partial class ArgumentNullException : ArgumentException
-	{
-		public ArgumentNullException(string parameterName) : base("The input argument \"" + parameterName + "\" of function is null.") { }
-	}
-	public partial class ArgumentOutOfRangeException : ArgumentException
-	{
-		public ArgumentOutOfRangeException(string parameterName) : base("The input argument \"" + parameterName + "\" is out of range.") { }
-	}
-	public partial class ArgumentsInconsistentException : ArgumentException
-	{
-		public ArgumentsInconsistentException(string message) : base(message) { }
-	}
-	public partial class InvalidOperationException : ApplicationException
+	public partial class InvalidOperationException : System.ApplicationException
 	{
 		public InvalidOperationException(string message) : base(message) { }
 	}
-	public partial class InvalidObjectException : InvalidOperationException
-	{
-		public InvalidObjectException(string message) : base(message) { }
-	}
-	public partial class ModificationOutsideTransactionException : InvalidOperationException
-	{
-		public ModificationOutsideTransactionException(string message) : base(message) { }
-	}
-	public partial class OperationCanceledException : ApplicationException
+	public partial class OperationCanceledException : System.ApplicationException
 	{
 		public OperationCanceledException(string message) : base(message) { }
 	}
