@@ -155,7 +155,7 @@ namespace Autodesk.Revit.DB
 
 		public ElementId Id { get; internal set; } = ElementId.InvalidElementId;
 		public Document Document { get; }
-		public Category Category { get; internal set; }
+		public Category Category { get; }
 		internal bool IsValidObject => !_deleted && Document.IsElement(this);
 		public virtual string Name
 		{
@@ -242,16 +242,12 @@ namespace Autodesk.Revit.DB
 
 	public partial class Level : Element
 	{
-		private double _elevation;
+		private readonly double _elevation;
 		private Level(Document document, double elevation) : base(document, null, Category.Of(BuiltInCategory.OST_Levels))
 		{
 			_elevation = elevation;
 		}
-		public double Elevation
-		{
-			get { Check(); return _elevation; }
-			set { Check(); var old = _elevation; Document.Change(() => _elevation = old); _elevation = value; }
-		}
+		public double Elevation { get { Check(); return _elevation; } }
 		internal override bool NameTaken(string name) => NameTakenAmong<Level>(name);
 		/// <summary>Creates a level named after the host's pattern "标高 n".</summary>
 		public static Level Create(Document document, double elevation)
@@ -389,7 +385,7 @@ namespace Autodesk.Revit.DB
 		private bool _active;
 		/// <summary>Family files are not read, so every family is taken as a generic model.</summary>
 		internal FamilySymbol(Family family, string name) : base(family.Document, name, Category.Of(BuiltInCategory.OST_GenericModel)) { Family = family; }
-		public Family Family { get; }
+		internal Family Family { get; }
 		public string FamilyName => Family.Name;
 		internal override bool NameTaken(string name) => NameTakenAmong<FamilySymbol>(name, s => s.Family == Family);
 		internal override bool CreatesParametersOnLookup => true;
@@ -486,13 +482,8 @@ namespace Autodesk.Revit.DB
 		/// <summary>Undo log of the open transaction; null when none is open.</summary>
 		internal List<Action> UndoLog;
 		internal View ActiveViewSlot;
-		internal Document(Autodesk.Revit.ApplicationServices.Application application)
-		{
-			Application = application;
-			Create = new Autodesk.Revit.Creation.Document(this);
-		}
+		internal Document() { Create = new Autodesk.Revit.Creation.Document(this); }
 
-		public Autodesk.Revit.ApplicationServices.Application Application { get; }
 		public Autodesk.Revit.Creation.Document Create { get; }
 		/// <summary>The host's new project is not saved yet, so it has no path.</summary>
 		public string PathName => "";
@@ -607,15 +598,14 @@ namespace Autodesk.Revit.DB
 		private readonly Document _document;
 		private TransactionStatus _status = TransactionStatus.Uninitialized;
 		private FailureHandlingOptions _options = new FailureHandlingOptions();
-		public Transaction(Document document) : this(document, null) { }
-		public Transaction(Document document, string name) { _document = document; Name = name; }
-		public string Name { get; set; }
+		private readonly string _name;
+		public Transaction(Document document, string name) { _document = document; _name = name; }
 
 		public TransactionStatus Start()
 		{
 			if (_document.UndoLog != null)
 				throw new Autodesk.Revit.Exceptions.InvalidOperationException("Starting a new transaction is not permitted. It could be because another transaction already started and has not been completed yet, or the document is in a state in which it cannot start a new transaction (e.g. during failure handling or a read-only mode, which could be either permanent or temporary).");
-			if (string.IsNullOrEmpty(Name))
+			if (string.IsNullOrEmpty(_name))
 				throw new Autodesk.Revit.Exceptions.InvalidOperationException("The transaction's name is not set.");
 			_document.UndoLog = new List<Action>();
 			return _status = TransactionStatus.Started;

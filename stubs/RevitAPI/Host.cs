@@ -21,12 +21,11 @@ namespace Autodesk.Revit.StandIn
 		/// <summary>An application whose active document is an empty project with one level and its floor plan as the active view.</summary>
 		public static UIApplication NewApplication(string levelName = "标高 1", double elevation = 0)
 		{
-			var application = new Autodesk.Revit.ApplicationServices.Application();
-			var doc = new Document(application);
+			var doc = new Document();
 			doc.AddUnlogged(new ViewFamilyType(doc, "楼层平面", ViewFamily.FloorPlan));
 			doc.AddUnlogged(new ViewFamilyType(doc, "三维视图", ViewFamily.ThreeDimensional));
 			doc.ActiveViewSlot = AddLevel(doc, levelName, elevation);
-			return new UIApplication(application) { ActiveUIDocument = new UIDocument(doc) };
+			return new UIApplication { ActiveUIDocument = new UIDocument(doc) };
 		}
 
 		/// <summary>Adds a level (elevation in feet) and its floor plan, inside the open transaction or in one of its own.</summary>

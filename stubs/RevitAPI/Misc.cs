@@ -20,21 +20,22 @@ namespace Autodesk.Revit.Exceptions
 
 namespace Autodesk.Revit.Attributes
 {
-	public enum TransactionMode { Automatic = 0, Manual = 1, ReadOnly = 2 }
+	public enum TransactionMode { Manual = 1 }
 
 	[AttributeUsage(AttributeTargets.Class, Inherited = false)]
 	public partial class TransactionAttribute : Attribute
 	{
-		public TransactionAttribute(TransactionMode mode) { Mode = mode; }
-		public TransactionMode Mode { get; }
+		/// <summary>The stand-in's commands all run as the add-in's do: they open their own transactions.</summary>
+		public TransactionAttribute(TransactionMode mode) { }
 	}
 }
 
 namespace Autodesk.Revit.ApplicationServices
 {
+	/// <summary>Named by the add-in in using aliases only.</summary>
 	public partial class Application
 	{
-		internal Application() { }
+		private Application() { }
 	}
 }
 

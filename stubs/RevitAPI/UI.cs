@@ -80,8 +80,7 @@ namespace Autodesk.Revit.UI
 	{
 		/// <summary>Ribbon tabs and their panels, in the order created.</summary>
 		internal readonly List<KeyValuePair<string, List<RibbonPanel>>> Tabs = new List<KeyValuePair<string, List<RibbonPanel>>>();
-		public UIApplication(Autodesk.Revit.ApplicationServices.Application application) { Application = application; }
-		public Autodesk.Revit.ApplicationServices.Application Application { get; }
+		internal UIApplication() { }
 		public UIDocument ActiveUIDocument { get; internal set; }
 
 		public List<RibbonPanel> GetRibbonPanels(string tabName) => Tab(tabName).ToList();
@@ -126,7 +125,7 @@ namespace Autodesk.Revit.UI
 
 	public partial class UIDocument
 	{
-		public UIDocument(Document document) { Document = document; Selection = new Autodesk.Revit.UI.Selection.Selection(document); }
+		internal UIDocument(Document document) { Document = document; Selection = new Autodesk.Revit.UI.Selection.Selection(document); }
 		public Document Document { get; }
 		public Autodesk.Revit.UI.Selection.Selection Selection { get; }
 		public View ActiveView
