@@ -7,8 +7,8 @@ namespace Gma.System.MouseKeyHook
 {
 	public partial class MouseEventExtArgs : MouseEventArgs
 	{
-		internal MouseEventExtArgs(MouseButtons buttons, int clicks, int x, int y, int delta) : base(buttons, clicks, x, y, delta) { }
-		public bool Handled { get; set; }
+		// Never made: no input reaches the stand-in.
+		private MouseEventExtArgs() : base(MouseButtons.None, 0, 0, 0, 0) { }
 	}
 
 	public partial interface IKeyboardMouseEvents : IDisposable
