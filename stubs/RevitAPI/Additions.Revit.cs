@@ -11,7 +11,10 @@ namespace Autodesk.Revit.DB
 
 	public partial class FamilyInstance
 	{
-		/// <summary>The instance's top or bottom reference, on which face-based families are placed.</summary>
+		/// <summary>
+		/// The instance's top or bottom reference, on which face-based families are placed. The stand-in's
+		/// families have no faces, so the reference names the instance; the caller gives the point on the face.
+		/// </summary>
 		public IList<Reference> GetReferences(FamilyInstanceReferenceType referenceType) =>
 			new List<Reference> { new Reference(this) };
 	}

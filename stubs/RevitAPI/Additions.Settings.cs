@@ -5,10 +5,8 @@ namespace Autodesk.Revit.DB
 	/// <summary>An imported drawing placed in the model at a point.</summary>
 	public partial class ImportInstance : Element
 	{
-		internal ImportInstance(Document document, XYZ origin) : base(document, null, null)
-		{
-			Location = new LocationPoint(origin);
-		}
+		/// <summary>The stand-in imports no drawings, so none is made.</summary>
+		private ImportInstance(Document document) : base(document, null, null) { }
 
 		/// <summary>The drawing's placement: a translation to its insertion point.</summary>
 		public Transform GetTransform() => new Transform(((LocationPoint)Location).Point);
