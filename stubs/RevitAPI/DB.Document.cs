@@ -124,7 +124,6 @@ namespace Autodesk.Revit.DB
 		}
 		/// <summary>Angle in the XY plane about the Z axis, radians.</summary>
 		public double Rotation => _rotation;
-		internal void SetRotation(double value) { var old = _rotation; Owner.Document.Change(() => _rotation = old); _rotation = value; }
 		internal void Move(XYZ translation) => Point = Point + translation;
 		/// <summary>Turns the point about a vertical axis, the only kind the add-in turns about.</summary>
 		internal void Rotate(Line axis, double angle)
@@ -135,7 +134,9 @@ namespace Autodesk.Revit.DB
 			angle *= Math.Sign(vertical);
 			double x = Point.X - axis.Origin.X, y = Point.Y - axis.Origin.Y, c = Math.Cos(angle), sin = Math.Sin(angle);
 			Point = new XYZ(axis.Origin.X + x * c - y * sin, axis.Origin.Y + x * sin + y * c, Point.Z);
-			SetRotation(Rotation + angle);
+			var old = _rotation;
+			Owner.Document.Change(() => _rotation = old);
+			_rotation += angle;
 		}
 	}
 
@@ -310,8 +311,8 @@ namespace Autodesk.Revit.DB
 
 	public partial class OverrideGraphicSettings
 	{
-		public OverrideGraphicSettings() { }
-		public OverrideGraphicSettings(OverrideGraphicSettings other) { Transparency = other.Transparency; }
+		internal OverrideGraphicSettings() { }
+		internal OverrideGraphicSettings(OverrideGraphicSettings other) { Transparency = other.Transparency; }
 		internal int Transparency { get; private set; }
 		public OverrideGraphicSettings SetSurfaceTransparency(int transparency)
 		{
@@ -361,13 +362,8 @@ namespace Autodesk.Revit.DB
 			document.Add(view);
 			return view;
 		}
-		public void SetOrientation(ViewOrientation3D newViewOrientation3D)
-		{
-			var old = _orientation;
-			Document.Change(() => _orientation = old);
-			_orientation = newViewOrientation3D;
-		}
-		private ViewOrientation3D _orientation = new ViewOrientation3D(new XYZ(-1, 1, 1), new XYZ(1, -1, 2).Normalize(), new XYZ(1, -1, -1).Normalize());
+		/// <summary>The stand-in draws no views, so nothing keeps the orientation; changing it needs an open transaction, as in the host.</summary>
+		public void SetOrientation(ViewOrientation3D newViewOrientation3D) => Document.Change(() => { });
 	}
 
 	public partial class Family : Element
