@@ -4,7 +4,7 @@
 // - Changes to the model (creating, deleting, moving elements, setting parameters, entities and global
 //   parameter values) need an open Transaction, as in the host; each change is logged so RollBack of a
 //   Transaction or SubTransaction undoes it. Loading a family is allowed outside a transaction.
-// - Family definitions are not available: doc.LoadFamily(path[, out Family]) needs an existing file (its
+// - Family definitions are not available: doc.LoadFamily(path, out Family) needs an existing file (its
 //   content is not read; a missing file returns false), names the family after the file name without
 //   extension and gives it one type (FamilySymbol) of the same name, in the generic model category.
 //   A family type's or instance's parameters by name are created on first lookup (LookupParameter);

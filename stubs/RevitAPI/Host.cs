@@ -8,8 +8,8 @@
 //   Host.CommandData(app)                               // what IExternalCommand.Execute takes
 //   Host.RunRaisedEvents(app)                           // runs the ExternalEvents raised so far
 // Raised events are kept per thread, so tests running side by side do not meet.
-// Families come in through the API: doc.LoadFamily(path) of an existing file (its content is not read) loads a
-// family named after the file, with one type of the same name (see DB.Document.cs).
+// Families come in through the API: doc.LoadFamily(path, out family) of an existing file (its content is not
+// read) loads a family named after the file, with one type of the same name (see DB.Document.cs).
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
