@@ -1,8 +1,8 @@
 /*
  * Stand-in for the native ExportDXF.dll that ExportDwgEvent calls through DllImport.
  * It renders no drawing: ExportFloorSlabSheet writes a DXF file that holds the request's
- * JSON as a comment and no entities, reports progress through the callback, and returns
- * 0, or -1 with the error kept for GetExportLastError.
+ * JSON as a comment and no entities, reports 100% through the callback once it is written,
+ * and returns 0, or -1 with the error kept for GetExportLastError.
  * Strings arrive as UTF-16 (CharSet.Unicode); the export's bool arrives as a 4-byte BOOL.
  */
 #include <errno.h>
@@ -51,7 +51,6 @@ int ExportFloorSlabSheet(const uint16_t *workdir, const uint16_t *filePath, cons
         last_error = errno;
     } else {
         fprintf(f, "999\n%s\n0\nSECTION\n2\nENTITIES\n0\nENDSEC\n0\nEOF\n", text);
-        if (progress) progress(90.0);
         if (fclose(f) == 0) {
             result = 0;
             if (progress) progress(100.0);
