@@ -170,44 +170,41 @@ namespace Autodesk.Revit.UI
 	public partial class PushButtonData : ButtonData
 	{
 		public PushButtonData(string name, string text, string assemblyName, string className) : base(name) { }
-		internal override RibbonItem Make() => new PushButton(this);
+		internal override RibbonItem Make() => new PushButton();
 	}
 
 	public partial class SplitButtonData : ButtonData
 	{
 		public SplitButtonData(string name, string text) : base(name) { }
-		internal override RibbonItem Make() => new SplitButton(this);
+		internal override RibbonItem Make() => new SplitButton();
 	}
 
 	public abstract partial class RibbonItem
 	{
-		protected RibbonItem(RibbonItemData data) { Name = data.Name; }
-		public string Name { get; }
 		public bool Visible { get; set; } = true;
 	}
 
 	public abstract partial class RibbonButton : RibbonItem
 	{
 		private object _largeImage;
-		protected RibbonButton(ButtonData data) : base(data) { _largeImage = data.LargeImageValue; }
 		public System.Windows.Media.ImageSource LargeImage { get => (System.Windows.Media.ImageSource)_largeImage; set => _largeImage = value; }
 	}
 
 	public partial class PushButton : RibbonButton
 	{
-		internal PushButton(PushButtonData data) : base(data) { }
+		internal PushButton() { }
 	}
 
 	public partial class SplitButton : RibbonButton
 	{
 		private readonly List<string> _names = new List<string>();
-		internal SplitButton(SplitButtonData data) : base(data) { }
+		internal SplitButton() { }
 		public PushButton AddPushButton(PushButtonData buttonData)
 		{
 			if (_names.Contains(buttonData.Name))
 				throw new Autodesk.Revit.Exceptions.ArgumentException("An item with the same name already exists.");
 			_names.Add(buttonData.Name);
-			return new PushButton(buttonData);
+			return new PushButton();
 		}
 	}
 
