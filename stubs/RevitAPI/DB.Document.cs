@@ -565,6 +565,7 @@ namespace Autodesk.Revit.DB
 		}
 		private T Add<T>(T element, bool logged) where T : Element => logged ? Add(element) : AddUnlogged(element);
 
+		/// <summary>The stand-in keeps no derived geometry: every change is in place at once, so there is nothing to bring up to date.</summary>
 		public void Regenerate() { }
 	}
 
