@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Structure;
 
 namespace Autodesk.Revit.DB
 {
@@ -12,7 +11,10 @@ namespace Autodesk.Revit.DB
 
 	public partial class FamilyInstance
 	{
-		/// <summary>The instance's top or bottom reference, on which face-based families are placed.</summary>
+		/// <summary>
+		/// The instance's top or bottom reference, on which face-based families are placed. The stand-in's
+		/// families have no faces, so the reference names the instance; the caller gives the point on the face.
+		/// </summary>
 		public IList<Reference> GetReferences(FamilyInstanceReferenceType referenceType) =>
 			new List<Reference> { new Reference(this) };
 	}
@@ -32,7 +34,7 @@ namespace Autodesk.Revit.Creation
 		public FamilyInstance NewFamilyInstance(Reference reference, XYZ location, XYZ referenceDirection, FamilySymbol symbol)
 		{
 			Element host = _document.GetElement(reference.ElementId);
-			FamilyInstance instance = Place(symbol, location, null, host, StructuralType.NonStructural);
+			FamilyInstance instance = Place(symbol, location, null, host);
 			((LocationPoint)instance.Location).Rotate(Line.CreateBound(location, location + XYZ.BasisZ),
 				Math.Atan2(referenceDirection.Y, referenceDirection.X));
 			return instance;

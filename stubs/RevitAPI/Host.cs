@@ -6,13 +6,10 @@
 //   ViewPlan plan = Host.AddLevel(doc, "2F", 9.84);     // one more level (elevation in feet) with its plan
 //   Host.ControlledApplication(app)                     // what IExternalApplication.OnStartup/OnShutdown take
 //   Host.CommandData(app)                               // what IExternalCommand.Execute takes
-//   Host.QueuePoint(uidoc, xyz) / Host.QueuePick(uidoc, ids...)   // the user's next pick(s), in order
-//   Host.QueueDialogAnswer(TaskDialogResult.CommandLink1) // the user's next TaskDialog answer
 //   Host.RunRaisedEvents(app)                           // runs the ExternalEvents raised so far
-//   Host.Reset()                                        // drops queued dialog answers and raised events
-// Raised events and dialog answers are kept per thread, so tests running side by side do not meet.
-// Families come in through the API: doc.LoadFamily(path) of an existing file (its content is not read) loads a
-// family named after the file, with one type of the same name (see DB.Document.cs).
+// Raised events are kept per thread, so tests running side by side do not meet.
+// Families come in through the API: doc.LoadFamily(path, out family) of an existing file (its content is not
+// read) loads a family named after the file, with one type of the same name (see DB.Document.cs).
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -24,12 +21,11 @@ namespace Autodesk.Revit.StandIn
 		/// <summary>An application whose active document is an empty project with one level and its floor plan as the active view.</summary>
 		public static UIApplication NewApplication(string levelName = "标高 1", double elevation = 0)
 		{
-			var application = new Autodesk.Revit.ApplicationServices.Application();
-			var doc = new Document(application);
+			var doc = new Document();
 			doc.AddUnlogged(new ViewFamilyType(doc, "楼层平面", ViewFamily.FloorPlan));
 			doc.AddUnlogged(new ViewFamilyType(doc, "三维视图", ViewFamily.ThreeDimensional));
 			doc.ActiveViewSlot = AddLevel(doc, levelName, elevation);
-			return new UIApplication(application) { ActiveUIDocument = new UIDocument(doc) };
+			return new UIApplication { ActiveUIDocument = new UIDocument(doc) };
 		}
 
 		/// <summary>Adds a level (elevation in feet) and its floor plan, inside the open transaction or in one of its own.</summary>
@@ -52,15 +48,6 @@ namespace Autodesk.Revit.StandIn
 
 		public static ExternalCommandData CommandData(UIApplication app) => new ExternalCommandData(app);
 
-		/// <summary>The point the user clicks at the next PickPoint.</summary>
-		public static void QueuePoint(UIDocument uidoc, XYZ point) => uidoc.Selection.Picks.Enqueue(point);
-
-		/// <summary>The element(s) the user picks at the next PickObject (one) or PickObjects (any number).</summary>
-		public static void QueuePick(UIDocument uidoc, params ElementId[] elementIds) => uidoc.Selection.Picks.Enqueue(elementIds.ToList());
-
-		/// <summary>The user's answer to the next TaskDialog shown.</summary>
-		public static void QueueDialogAnswer(TaskDialogResult answer) => TaskDialog.Answers.Enqueue(answer);
-
 		/// <summary>Runs the raised external events in order, also those raised while running; returns how many ran.</summary>
 		public static int RunRaisedEvents(UIApplication app)
 		{
@@ -74,13 +61,6 @@ namespace Autodesk.Revit.StandIn
 				ran++;
 			}
 			return ran;
-		}
-
-		public static void Reset()
-		{
-			TaskDialog.Answers.Clear();
-			foreach (var e in ExternalEvent.Raised) e.IsPending = false;
-			ExternalEvent.Raised.Clear();
 		}
 	}
 }
