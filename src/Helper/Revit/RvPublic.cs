@@ -76,7 +76,7 @@ namespace PCBIM.Helper.Revit
 
         private static string GetCommonModeString(FloorSlabInfoData floorSlab)
         {
-            return floorSlab.FloorSlabType?.Name + JsonConvert.SerializeObject(floorSlab.Outline) +
+            return floorSlab.FloorSlabType.Name + JsonConvert.SerializeObject(floorSlab.Outline) +
                    JsonConvert.SerializeObject(floorSlab.Holes) + JsonConvert.SerializeObject(floorSlab.Rebar) +
                    JsonConvert.SerializeObject(floorSlab.Truss) + JsonConvert.SerializeObject(floorSlab.BuiltInFitting);
         }
@@ -145,7 +145,7 @@ namespace PCBIM.Helper.Revit
         public static List<Element> GetElementsFromDoc(Document doc, string familyName, string levelName, string typeName)
         {
             return GetElementsFromDoc(doc, familyName, levelName)
-                .Where(elem => GetFloorSlabInfoData(elem)?.FloorSlabType?.Name == typeName).ToList();
+                .Where(elem => GetFloorSlabInfoData(elem)?.FloorSlabType.Name == typeName).ToList();
         }
 
         /// <summary>

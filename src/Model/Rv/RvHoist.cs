@@ -29,7 +29,7 @@ namespace PCBIM.Model.Rv
         {
             List<ElementId> elementIds = new List<ElementId>();
             HoistData hoist = _floorSlabInfo.Hoist;
-            if (hoist == null || hoist.Type == HoistData.HoistType.None)
+            if (hoist.Type == HoistData.HoistType.None)
             {
                 return elementIds;
             }
