@@ -473,6 +473,8 @@ namespace PCBIM.Event.Bom
             foreach (RebarGeom rebarGeom in rebarGeoms)
             {
                 string shapeDiscrible = GetRebarShapeDiscrible(rebarGeom);      //钢筋形状描述
+                double len = rebarGeom.Length;
+                double weight = Math.Round(WpfPublicHelper.GetRebarWeight(rebarGeom.RebarDia) * RvTransform.MM2M(len, 3), 2);
                 // Rebars with an identical shape string (diameter, segments, angles, bend
                 // diameters, 2D or 3D) become one record. Later matches add to Num and their
                 // weight to Quantity, and grade is not part of the key.
@@ -480,15 +482,13 @@ namespace PCBIM.Event.Bom
                 {
                     BomRebar bomRebar = GetBomRebarByShape(shapeDiscrible, bomRebars);
                     bomRebar.Num++;
-                    bomRebar.Quantity += Math.Round(WpfPublicHelper.GetRebarWeight(rebarGeom.RebarDia) * RvTransform.MM2M(rebarGeom.Length, 3), 2);
+                    bomRebar.Quantity += weight;
                 }
                 else    //正常添加
                 {
                     // This returns null when no row matches both grade and diameter. The indexers
                     // below then throw, and the outer catch rolls back the Revit transaction.
                     Dictionary<String, string> materinalInfoItem = GetRebarMaterialInfo(rebarMaterialInfo, rebarGeom.RebarGrade, rebarGeom.RebarDia);
-                    double len = rebarGeom.Length;
-                    double weight = Math.Round(WpfPublicHelper.GetRebarWeight(rebarGeom.RebarDia) * RvTransform.MM2M(len, 3), 2);
                     BomRebar bomRebar = new BomRebar();
                     bomRebar.PnCode = pnCode;
                     bomRebar.MaterialCode = materinalInfoItem["materialCode"];
