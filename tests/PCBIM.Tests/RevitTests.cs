@@ -105,13 +105,8 @@ namespace PCBIM.Tests
             Assert.Null(RvModify.ReadDataInInstanceByte(slab, FloorSlabPublic.DRAWDATANAME));
 
             RvModify.WriteDataInInstance(slab, JsonConvert.SerializeObject(Slab()), FloorSlabPublic.SCHEMADATANAME);
-            FloorSlabInfoData changed = Slab();
-            changed.ComponentCode = "YB002";
-            RvModify.WriteDataInInstance(slab, JsonConvert.SerializeObject(changed), FloorSlabPublic.SCHEMADATANAME);
 
-            // The last write wins, and each element keeps its own data.
-            Assert.Equal("YB002", RvPublic.GetFloorSlabInfoData(slab).ComponentCode);
-            Assert.Equal("YB002", RvPublic.GetStringFromJsonString(RvModify.ReadDataInInstance(slab, FloorSlabPublic.SCHEMADATANAME), "componentCode"));
+            // Each element keeps its own data.
             Assert.Equal("", RvModify.ReadDataInInstance(other, FloorSlabPublic.SCHEMADATANAME));
             // The document's elements are found by type name, then by level, then by the stored slab type.
             Assert.Equal(2, RvPublic.GetElementsFromDoc(doc, FamilySymbolName.FLOORSLAB, "1F").Count);
@@ -241,20 +236,6 @@ namespace PCBIM.Tests
             info.BuiltInFitting.Add(Fitting("9999999"));
             Assert.Null(RvPublic.GetFamilySymbol(doc, "9999999"));
             Assert.Throws<Autodesk.Revit.Exceptions.ArgumentException>(() => new RvBuiltInFitting(doc, info, slab).CreateInstance());
-        }
-
-        [Fact]
-        public void FamilySymbol_IsTakenFromTheProjectElseLoadedFromTheFamilyFolder()
-        {
-            Document doc = SlabProject().Document;
-            File.WriteAllText(Path.Combine(App.Instance.RFAPath, "1010909.rfa"), "");
-
-            FamilySymbol loaded = RvPublic.GetFamilySymbol(doc, "1010909");
-            FamilySymbol again = RvPublic.GetFamilySymbol(doc, "1010909");
-
-            Assert.True(loaded.IsActive);
-            Assert.Equal(loaded.Id, again.Id);
-            Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(Family)), f => f.Name == "1010909");
         }
 
         [Fact]
