@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -100,6 +101,11 @@ namespace PCBIM.UI.FloorSlab
             _floorSlabType = floorSlabType;
             _isNewCode = true;
             InitWnd();
+            // 新楼板的三个厚度取全局参数命令保存的值，创建命令已确认其存在
+            var globalParam = JsonConvert.DeserializeObject<Dictionary<string, string>>(RvModify.GetGlobalParameterValue(doc, "GlobalParam"));
+            _prefabricateThicknessTxt.Text = globalParam["prefabricateThickness"];
+            _compositeThicknessTxt.Text = globalParam["compositeThickness"];
+            _protectThicknessTxt.Text = globalParam["protectThickness"];
             _floorSlabLength = WpfPublicHelper.String2Double(_floorSlabLengthTxt.Text);
             _floorSlabWidth = WpfPublicHelper.String2Double(_floorSlabWidthTxt.Text);
             // 与板长板宽文本框的规则一致：板长小于板宽时U向钢筋在底部
@@ -170,8 +176,9 @@ namespace PCBIM.UI.FloorSlab
 
             //吊点
             _hoistType = floorSlabInfo.Hoist.Type;
-            _hoistReinforceRebarDiameter = floorSlabInfo.Hoist.ReinforceRebarDiameter;
-            _hoistReinforceRebarLength = floorSlabInfo.Hoist.ReinforceRebarLength;
+            _hoistTypeCombx.SelectedIndex = (int)_hoistType;
+            _hoistReinforceRebarDiameterTxt.Text = floorSlabInfo.Hoist.ReinforceRebarDiameter.ToString();
+            _hoistReinforceRebarLengthTxt.Text = floorSlabInfo.Hoist.ReinforceRebarLength.ToString();
 
             CreateOutlinePts();
             // 桁架位置保存的是画布坐标，由它反算到板边的距离
@@ -364,6 +371,10 @@ namespace PCBIM.UI.FloorSlab
 
             if (_hoistType != HoistData.HoistType.None)
             {
+                if (_hoistPoints.Count == 0)
+                {
+                    _hoistPoints = GetNewHoistPoints();
+                }
                 foreach (var hoistPt in _hoistPoints)
                 {
                     List<Path> paths = _hoistType == HoistData.HoistType.HoistPoint
@@ -380,6 +391,29 @@ namespace PCBIM.UI.FloorSlab
                 }
             }
             _isDoubleClick = false;
+        }
+
+        /// <summary>
+        /// 新布置的吊点：四点对称，距板两端各1/5板长、距两侧各1/5板宽，两点起吊时吊点处负弯矩与跨中正弯矩相近；
+        /// 吊点(预留吊点)落在最外两榀桁架上，其加强筋横跨桁架
+        /// </summary>
+        private List<Point> GetNewHoistPoints()
+        {
+            List<double> xs = new List<double> { _minPt.X + Math.Round(_floorSlabLength / 5), _maxPt.X - Math.Round(_floorSlabLength / 5) };
+            List<double> ys = new List<double> { _minPt.Y + Math.Round(_floorSlabWidth / 5), _maxPt.Y - Math.Round(_floorSlabWidth / 5) };
+            if (_hoistType == HoistData.HoistType.HoistPoint && _trussPlaceDisList.Count > 0)
+            {
+                List<double> trussKeys = new List<double> { _trussPlaceDisList.Keys.Min(), _trussPlaceDisList.Keys.Max() };
+                if (_trussDir == Direction.U.ToString())
+                {
+                    ys = trussKeys;
+                }
+                else
+                {
+                    xs = trussKeys;
+                }
+            }
+            return xs.SelectMany(x => ys.Select(y => new Point(x, y))).Distinct().ToList();
         }
 
         private void SetChamferChk()
@@ -490,6 +524,7 @@ namespace PCBIM.UI.FloorSlab
                 _leftChamfer = chamferSettingWnd.LeftSelChamfer;
                 _rightChamfer = chamferSettingWnd.RightSelChamfer;
                 SetChamferChk();
+                _DisplayHoistPointDim_Click(null, null);
             }
         }
     }

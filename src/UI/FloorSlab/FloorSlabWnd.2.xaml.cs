@@ -316,7 +316,7 @@ namespace PCBIM.UI.FloorSlab
             }
         }
         /// <summary>
-        /// Reads the outline thickness and rebar boxes into the working fields.
+        /// Reads the outline thickness, rebar and hoist bar boxes into the working fields.
         /// </summary>
         private void ReadRebarParams()
         {
@@ -371,6 +371,8 @@ namespace PCBIM.UI.FloorSlab
             _rebarEndOffsetWidthV = WpfPublicHelper.String2Double(_rebarEndOffsetWidthVTxt.Text, 0);
             _rebarEndOffsetHeightV = WpfPublicHelper.String2Double(_rebarEndOffsetHeightVTxt.Text, 0);
             _rebarEndBendLaLenV = WpfPublicHelper.String2Double(_rebarEndBendLaLenVTxt.Text, 0);
+            _hoistReinforceRebarDiameter = WpfPublicHelper.String2Double(_hoistReinforceRebarDiameterTxt.Text, 0);
+            _hoistReinforceRebarLength = WpfPublicHelper.String2Double(_hoistReinforceRebarLengthTxt.Text, 0);
         }
 
         #endregion

@@ -451,9 +451,9 @@ namespace PCBIM.UI.FloorSlab
             rebarUExtendData.RebarStartBendHeight = _rebarStartOffsetHeightU;
             rebarUExtendData.RebarStartBendLaLen = _rebarStartBendLaLenU;
             rebarUExtendData.RebarEndBend = _rebarEndBendUChk.IsChecked.Value;
-            rebarUExtendData.RebarEndBendWidth = _rebarStartOffsetWidthU;
-            rebarUExtendData.RebarEndBendHeight = _rebarStartOffsetHeightU;
-            rebarUExtendData.RebarEndBendLaLen = _rebarStartBendLaLenU;
+            rebarUExtendData.RebarEndBendWidth = _rebarEndOffsetWidthU;
+            rebarUExtendData.RebarEndBendHeight = _rebarEndOffsetHeightU;
+            rebarUExtendData.RebarEndBendLaLen = _rebarEndBendLaLenU;
             rebarU.ExtendData = rebarUExtendData;
             RebarUVData rebarV = new RebarUVData();
             rebarV.RebarGrade = (_rebarGradeVCombx.Text).ToString();
@@ -485,9 +485,9 @@ namespace PCBIM.UI.FloorSlab
             rebarUExtendData.RebarStartBendHeight = _rebarStartOffsetHeightV;
             rebarUExtendData.RebarStartBendLaLen = _rebarStartBendLaLenV;
             rebarUExtendData.RebarEndBend = _rebarEndBendVChk.IsChecked.Value;
-            rebarUExtendData.RebarEndBendWidth = _rebarStartOffsetWidthV;
-            rebarUExtendData.RebarEndBendHeight = _rebarStartOffsetHeightV;
-            rebarUExtendData.RebarEndBendLaLen = _rebarStartBendLaLenV;
+            rebarUExtendData.RebarEndBendWidth = _rebarEndOffsetWidthV;
+            rebarUExtendData.RebarEndBendHeight = _rebarEndOffsetHeightV;
+            rebarUExtendData.RebarEndBendLaLen = _rebarEndBendLaLenV;
             rebarV.ExtendData = rebarUExtendData;
 
             RebarAvoidData rebarAvoidData = new RebarAvoidData();

@@ -7,6 +7,8 @@ using PCBIM.Helper;
 using PCBIM.Helper.Wpf;
 using PCBIM.Model;
 using PCBIM.Model.Common;
+using PCBIM.Model.JsonData;
+using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -961,6 +963,69 @@ namespace PCBIM.UI.FloorSlab
                 _rebarPathGeoms.Clear();
                 _prestressRebarPathGeoms.Clear();
                 CreateView(false);
+            }
+        }
+        #endregion
+
+        #region V向钢筋、排数、伸出参数及吊装
+        /// <summary>
+        /// V向钢筋、两向排数、伸出参数及吊点加强筋文本框：回车或失去焦点时重读界面参数，有变化才重绘
+        /// </summary>
+        private void _rebarParamTxt_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Return)
+            {
+                _rebarParamTxt_LostFocus(sender, e);
+            }
+        }
+
+        private void _rebarParamTxt_LostFocus(object sender, RoutedEventArgs e)
+        {
+            string oldParams = JsonConvert.SerializeObject(new object[] { GetRebarParams(), GetHoistParams() });
+            _rebarStartDisV = WpfPublicHelper.String2Double(_rebarStartDisVTxt.Text, 0);
+            ReadRebarParams();
+            if (JsonConvert.SerializeObject(new object[] { GetRebarParams(), GetHoistParams() }) != oldParams)
+            {
+                _rebarParamChk_Click(sender, e);
+            }
+        }
+
+        /// <summary>
+        /// 与U向相同：直径、间距、起始距离变化时V向钢筋位置重算，其余参数只重绘
+        /// </summary>
+        private void _rebarParamChk_Click(object sender, RoutedEventArgs e)
+        {
+            ReadRebarParams();
+            if (sender == _rebarDiameterVTxt || sender == _rebarSpaceVTxt || sender == _rebarStartDisVTxt)
+            {
+                _rebarDisListV.Clear();
+            }
+            _DisplayHoistPointDim_Click(sender, e);
+        }
+
+        /// <summary>
+        /// 桁架型号：桁架按新型号重新布置
+        /// </summary>
+        private void _trussGradeCombx_DropDownClosed(object sender, EventArgs e)
+        {
+            if (_trussGradeCombx.Text != _trussGrade)
+            {
+                _trussGrade = _trussGradeCombx.Text;
+                _trussPlaceDisList.Clear();
+                _DisplayHoistPointDim_Click(null, null);
+            }
+        }
+
+        /// <summary>
+        /// 吊装类型：吊点按新类型重新布置
+        /// </summary>
+        private void _hoistTypeCombx_DropDownClosed(object sender, EventArgs e)
+        {
+            if ((HoistData.HoistType)_hoistTypeCombx.SelectedIndex != _hoistType)
+            {
+                _hoistType = (HoistData.HoistType)_hoistTypeCombx.SelectedIndex;
+                _hoistPoints.Clear();
+                _DisplayHoistPointDim_Click(null, null);
             }
         }
         #endregion
