@@ -4,6 +4,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.StandIn;
 using Autodesk.Revit.UI;
 using PCBIM.Cmd;
+using PCBIM.Cmd.CodeAndExportDwg;
 using PCBIM.Cmd.RibbonSwitch;
 using Xunit;
 
@@ -45,6 +46,29 @@ namespace PCBIM.Tests
                 var command = typeof(App).Assembly.GetType(button["ClassName"].ToString());
                 Assert.True(command != null && typeof(IExternalCommand).IsAssignableFrom(command), button["ClassName"].ToString());
             }
+        }
+
+        [Fact]
+        public void CommonModeCommand_OutsideAFloorPlanRaisesNothing()
+        {
+            UIApplication app = Host.NewApplication();
+            Document doc = app.ActiveUIDocument.Document;
+            View3D view;
+            using (var t = new Transaction(doc, "三维视图"))
+            {
+                t.Start();
+                var type = new FilteredElementCollector(doc).OfClass(typeof(ViewFamilyType)).Cast<ViewFamilyType>()
+                    .First(v => v.ViewFamily == ViewFamily.ThreeDimensional);
+                view = View3D.CreateIsometric(doc, type.Id);
+                t.Commit();
+            }
+            app.ActiveUIDocument.ActiveView = view;
+            string message = "";
+
+            Result result = new CmdHightlightCommonMode().Execute(Host.CommandData(app), ref message, new ElementSet());
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Equal(0, Host.RunRaisedEvents(app));
         }
 
         private class FailingCommand : CmdBase

@@ -1,6 +1,7 @@
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.UI;
 using PCBIM.Event.CodeAndExportDwg;
+using PCBIM.Helper.Revit;
 
 namespace PCBIM.Cmd.CodeAndExportDwg
 {
@@ -11,6 +12,11 @@ namespace PCBIM.Cmd.CodeAndExportDwg
 
         protected override void CmdExecute()
         {
+            if (!RvPublic.CheckFloorPlan(_document))
+            {
+                return;
+            }
+
             // No window: the event asks for the slab itself and selects its common-mode slabs.
             ExternalEvent.Create(new HightlightCommonModeEvent()).Raise();
         }

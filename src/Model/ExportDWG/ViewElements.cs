@@ -16,7 +16,10 @@ namespace PCBIM.Model.ExportDWG
         /// Id of the viewport these shapes belong to
         /// </summary>
         public string ParentID { get; set; }
-        public double ArrowAngle { get; set; }
+        /// <summary>
+        /// Angle of the top view's arrow as text; empty in views without an arrow
+        /// </summary>
+        public string ArrowAngle { get; set; } = "";
         public List<Point> RebarBoundingBox { get; set; }
 
         public List<Path> Outlines { get; set; } = new List<Path>();

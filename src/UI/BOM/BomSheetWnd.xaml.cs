@@ -175,8 +175,9 @@ namespace PCBIM.UI.BOM
                 if(data.Count != 0)
                 {
                     _typeTreeView.ItemsSource = data;
-                    // Containers are generated after layout, so this can return null right after
-                    // setting ItemsSource and Focus would then throw.
+                    // The containers are made by a layout pass, which has not run yet right after
+                    // ItemsSource is set.
+                    _typeTreeView.UpdateLayout();
                     var myTreeViewItem = _typeTreeView.ItemContainerGenerator.ContainerFromItem(_typeTreeView.Items[0]) as TreeViewItem;
                     myTreeViewItem.Focus();
                     // _selType is set directly because focusing a container does not necessarily

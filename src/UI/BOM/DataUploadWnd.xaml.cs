@@ -158,8 +158,9 @@ namespace PCBIM.UI.BOM
                 {
                     //给树视图添加数据
                     _typeTreeView.ItemsSource = node;
-                    // The container may still be null right after ItemsSource is set, in which
-                    // case Focus throws.
+                    // The containers are made by a layout pass, which has not run yet right after
+                    // ItemsSource is set.
+                    _typeTreeView.UpdateLayout();
                     var myTreeViewItem = _typeTreeView.ItemContainerGenerator.ContainerFromItem(_typeTreeView.Items[0]) as TreeViewItem;
                     myTreeViewItem.Focus();
                 }

@@ -260,7 +260,7 @@ namespace PCBIM.UI.CodeAndExportDwg
                     }
                 }
                 elements.Outlines.Add(CreateArrow(pos, angle));
-                elements.ArrowAngle = angle;
+                elements.ArrowAngle = angle.ToString();
             }
             
 

@@ -73,6 +73,7 @@ namespace PCBIM.UI.CodeAndExportDwg
                 _currentInfo = instanceData;
 
                 _currentCode = instanceData.ComponentCode;//current代号只有在选择构件时才选择
+                _currentFloor = instanceData.LocationLevel;
                 _currentSnCode = instanceData.SnCodeNum;
                 // A slab without a serial code is skipped rather than aborting the batch. The flag
                 // lets a single warning be shown once all slabs are done.
