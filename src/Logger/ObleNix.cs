@@ -20,6 +20,7 @@ namespace PCBIM.Logger
 			string file = App.Instance.ConfigPath + @"\log4net.config";
 			// Throws if App.Instance is not yet set; reading the config repeatedly reconfigures
 			// log4net.
+			GlobalContext.Properties["AppPath"] = App.Instance.AppPath;
 			ICollection illrCol = XmlConfigurator.Configure(new FileInfo(file));
 			_inited = true;
 		}

@@ -1,3 +1,4 @@
+// Stand-in for the maker's base library altelor.pcbim, written from the add-in's calls: the user32 helpers.
 using System;
 using System.Runtime.InteropServices;
 using System.Text;

@@ -1,3 +1,5 @@
+// Stand-in for the maker's base library altelor.pcbim, which can't be had, written from the add-in's calls:
+// the base of its windows, which keeps the sign-in and sends the backend requests (to stubs/PCBIMServer).
 using System;
 using System.Collections;
 using System.IO;

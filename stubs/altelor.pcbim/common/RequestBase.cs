@@ -1,3 +1,4 @@
+// Stand-in for the maker's base library altelor.pcbim, written from the add-in's calls: a backend request body.
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
