@@ -165,17 +165,27 @@ namespace PCBIM.Tests
             renumbered.ComponentCode = "YB009";
             renumbered.PnCodeNum = "P1001DB001";
             Assert.True(RvPublic.FloorSlabCommonMode(JsonConvert.SerializeObject(renumbered), stored));
+            // Building the slab writes the element ids and heights into the bar records: still the same mould.
+            FloorSlabInfoData built = Slab();
+            new RvRebar(SlabProject().Document, built, null).CreateInstance();
+            Assert.True(RvPublic.FloorSlabCommonMode(built, Slab()));
 
-            // Another outline, hole or slab type needs a new mould.
+            // Another outline, hole, slab type, hoist point or free bar needs a new mould.
             FloorSlabInfoData longer = Slab();
             longer.Outline.Length = 3300;
             FloorSlabInfoData moved = Slab();
             moved.Holes.RectangleHoles[0].X1 = 900;
             FloorSlabInfoData otherType = Slab();
             otherType.FloorSlabType.Name = "单向桁架叠合楼板";
+            FloorSlabInfoData hoistMoved = Slab();
+            hoistMoved.Hoist.HoistPoints[1] = new Point(2400, 900);
+            FloorSlabInfoData freeBarAdded = Slab();
+            freeBarAdded.FreeRebar.Add(new FreeRebarData { RebarDir = Direction.V, RebarDia = 6, RebarGrade = "HPB300", RebarExtendData = new RebarExtendData(), LocationPts = new List<Point> { new Point(1000, 200), new Point(1000, 1000) } });
             Assert.False(RvPublic.FloorSlabCommonMode(JsonConvert.SerializeObject(longer), stored));
             Assert.False(RvPublic.FloorSlabCommonMode(moved, Slab()));
             Assert.False(RvPublic.FloorSlabCommonMode(otherType, Slab()));
+            Assert.False(RvPublic.FloorSlabCommonMode(hoistMoved, Slab()));
+            Assert.False(RvPublic.FloorSlabCommonMode(freeBarAdded, Slab()));
             // A slab without stored data never shares a mould.
             Assert.False(RvPublic.FloorSlabCommonMode(stored, ""));
         }

@@ -199,11 +199,6 @@ namespace PCBIM.Event.CodeAndExportDwg {
 
                         //restore the data
                         string floorSlabType = dataObj.FloorSlabType.Name;
-                        string floorSlabOutline = JsonConvert.SerializeObject(dataObj.Outline);
-                        string floorSlabHoles = JsonConvert.SerializeObject(dataObj.Holes);
-                        string floorSlabRebar = JsonConvert.SerializeObject(dataObj.Rebar);
-                        string floorSlabTrus = JsonConvert.SerializeObject(dataObj.Truss);
-                        string floorSlabBuiltInFitting = JsonConvert.SerializeObject(dataObj.BuiltInFitting);
                         string floorSlabCode = JsonConvert.SerializeObject(dataObj.Code);
                         string inputFloorSlabType = RvPublic.GetStringFromJsonString(_jsonString, "selType");
 
@@ -246,11 +241,9 @@ namespace PCBIM.Event.CodeAndExportDwg {
                                                RvPublic.FormatStr2Str(levelNum, 2) +
                                                RvPublic.FormatNumb2Str(tempCodeNum, 3);
                             string pnCodeNum = "";
-                            // Slabs with identical type, outline, holes, rebar, truss and fittings
-                            // share one part code; the code block is not in the key, so slabs
-                            // differing only in numbering still match.
-                            string floorSlabJsonString = floorSlabType + floorSlabOutline + floorSlabHoles +
-                                                         floorSlabRebar + floorSlabTrus + floorSlabBuiltInFitting;
+                            // Slabs in common mode share one part code; the code block is not in
+                            // the key, so slabs differing only in numbering still match.
+                            string floorSlabJsonString = RvPublic.GetCommonModeString(dataObj);
 
                             //相同的构件PN码相同
                             if (!tempDic.ContainsKey(floorSlabJsonString)) {

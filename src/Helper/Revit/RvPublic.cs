@@ -57,7 +57,8 @@ namespace PCBIM.Helper.Revit
         }
 
         /// <summary>
-        /// 共模判断：类型、外形、洞口、配筋、桁架、埋件相同即共模（与构件编号的PN规则一致），编号不参与比较
+        /// 共模判断：类型、外形、洞口、配筋、钢筋几何、自由筋、桁架、埋件、吊点相同即共模（构件编号的PN规则同此），
+        /// 编号不参与比较
         /// </summary>
         public static bool FloorSlabCommonMode(string jsonStr1, string jsonStr2)
         {
@@ -74,11 +75,27 @@ namespace PCBIM.Helper.Revit
             return GetCommonModeString(floorSlab1).Equals(GetCommonModeString(floorSlab2));
         }
 
-        private static string GetCommonModeString(FloorSlabInfoData floorSlab)
+        public static string GetCommonModeString(FloorSlabInfoData floorSlab)
         {
             return floorSlab.FloorSlabType.Name + JsonConvert.SerializeObject(floorSlab.Outline) +
                    JsonConvert.SerializeObject(floorSlab.Holes) + JsonConvert.SerializeObject(floorSlab.Rebar) +
-                   JsonConvert.SerializeObject(floorSlab.Truss) + JsonConvert.SerializeObject(floorSlab.BuiltInFitting);
+                   GetRebarGeomsString(floorSlab.RebarGeoms) + GetRebarGeomsString(floorSlab.FreeRebar) +
+                   JsonConvert.SerializeObject(floorSlab.Truss) + JsonConvert.SerializeObject(floorSlab.BuiltInFitting) +
+                   JsonConvert.SerializeObject(floorSlab.Hoist);
+        }
+
+        /// <summary>
+        /// 钢筋几何去掉创建楼板时写回的图元ID和高度ValueZ(由外形与配筋算出)
+        /// </summary>
+        private static string GetRebarGeomsString(IEnumerable<RebarGeom> rebarGeoms)
+        {
+            return JsonConvert.SerializeObject(rebarGeoms?.Select(rebarGeom =>
+            {
+                JObject rebarGeomObj = JObject.FromObject(rebarGeom);
+                rebarGeomObj.Remove("ID");
+                rebarGeomObj.Remove("ValueZ");
+                return rebarGeomObj;
+            }));
         }
 
         /// <summary>

@@ -32,9 +32,9 @@ namespace PCBIM.UI.FloorSlab
 
             foreach (var item in _freeRebarPathInfos)
             {
-                // The stored bar data is changed in place. After this loop the entries in
-                // _freeRebarPathInfos hold slab coordinates, not canvas coordinates.
-                var freeRebarData = item.Value;
+                // Works on a copy, so the stored bar keeps its canvas coordinates while the export
+                // gets slab ones.
+                var freeRebarData = item.Value.DeepCopyByBinary();
                 Point startPt = new Point();
                 Point endPt = new Point();
                 List<Point> lstPt = new List<Point>();
