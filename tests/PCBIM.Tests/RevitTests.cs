@@ -165,9 +165,11 @@ namespace PCBIM.Tests
             renumbered.ComponentCode = "YB009";
             renumbered.PnCodeNum = "P1001DB001";
             Assert.True(RvPublic.FloorSlabCommonMode(JsonConvert.SerializeObject(renumbered), stored));
-            // Building the slab writes the element ids and heights into the bar records: still the same mould.
+            // Building the slab writes the element ids and heights into the bar records, and a reopened
+            // window lists the bars in another order: still the same mould.
             FloorSlabInfoData built = Slab();
             new RvRebar(SlabProject().Document, built, null).CreateInstance();
+            built.RebarGeoms.Reverse();
             Assert.True(RvPublic.FloorSlabCommonMode(built, Slab()));
 
             // Another outline, hole, slab type, hoist point or free bar needs a new mould.

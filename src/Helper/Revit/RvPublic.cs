@@ -85,7 +85,7 @@ namespace PCBIM.Helper.Revit
         }
 
         /// <summary>
-        /// 钢筋几何去掉创建楼板时写回的图元ID和高度ValueZ(由外形与配筋算出)
+        /// 钢筋几何去掉创建楼板时写回的图元ID和高度ValueZ(由外形与配筋算出)；重新打开的楼板窗口按另一顺序列出钢筋，故不计顺序
         /// </summary>
         private static string GetRebarGeomsString(IEnumerable<RebarGeom> rebarGeoms)
         {
@@ -94,8 +94,8 @@ namespace PCBIM.Helper.Revit
                 JObject rebarGeomObj = JObject.FromObject(rebarGeom);
                 rebarGeomObj.Remove("ID");
                 rebarGeomObj.Remove("ValueZ");
-                return rebarGeomObj;
-            }));
+                return rebarGeomObj.ToString(Formatting.None);
+            }).OrderBy(rebarGeomStr => rebarGeomStr, StringComparer.Ordinal));
         }
 
         /// <summary>
