@@ -62,7 +62,7 @@ namespace PCBIM.UI.FloorSlab
         private List<BuiltInFittingGroup> _BuiltInFittingItems = new List<BuiltInFittingGroup>();
         private string _trussDir;
         private HoistData.HoistType _hoistType;
-        private ChamferType _chamferType;
+        private ChamferType _chamferType = ChamferType.B;
         private ChamferType _upChamfer;
         private ChamferType _downChamfer;
         private ChamferType _leftChamfer;

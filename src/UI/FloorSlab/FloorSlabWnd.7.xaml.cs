@@ -991,12 +991,17 @@ namespace PCBIM.UI.FloorSlab
         }
 
         /// <summary>
-        /// 与U向相同：直径、间距、起始距离变化时V向钢筋位置重算，其余参数只重绘
+        /// 与U向相同：V向直径、间距、起始距离及各向伸出、弯钩、弯折参数变化时该向钢筋重算，其余参数只重绘
         /// </summary>
         private void _rebarParamChk_Click(object sender, RoutedEventArgs e)
         {
             ReadRebarParams();
-            if (sender == _rebarDiameterVTxt || sender == _rebarSpaceVTxt || sender == _rebarStartDisVTxt)
+            var group = (sender as FrameworkElement)?.Parent;
+            if (group == _rebarGroupU1 || group == _rebarGroupU2)
+            {
+                _rebarDisListU.Clear();
+            }
+            if (sender == _rebarDiameterVTxt || sender == _rebarSpaceVTxt || sender == _rebarStartDisVTxt || group == _rebarGroupV1 || group == _rebarGroupV2)
             {
                 _rebarDisListV.Clear();
             }
