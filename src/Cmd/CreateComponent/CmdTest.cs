@@ -19,12 +19,21 @@ namespace PCBIM.Cmd.CreateComponent
             var ids = new List<ElementId>();
             // The search covers only the slabs on the active view's level, so GenLevel must not be
             // null.
+            if (_document.ActiveView.GenLevel == null) {
+                return;
+            }
             var floorSlabs = RvPublic.GetElementsFromDoc(_document, FamilySymbolName.FLOORSLAB, _document.ActiveView.GenLevel.Name);
             foreach (var floorSlab in floorSlabs) {
                 // Every slab is expected to carry its JSON data under SCHEMADATANAME; data that is
                 // missing or does not parse leaves the deserialized object null.
                 var floorSlabInfoData1Str = RvModify.ReadDataInInstance(floorSlab, FloorSlabPublic.SCHEMADATANAME);
+                if (string.IsNullOrEmpty(floorSlabInfoData1Str)) {
+                    continue;
+                }
                 FloorSlabInfoData floorSlabInfoData1 = JsonConvert.DeserializeObject<FloorSlabInfoData>(floorSlabInfoData1Str);
+                if (floorSlabInfoData1 == null) {
+                    continue;
+                }
                 var info1prifix = floorSlabInfoData1.Code.CodePrifix;
                 // The number is padded to three digits before it is compared, so a CodeNum of 9
                 // becomes "009".
