@@ -215,7 +215,10 @@ namespace PCBIM.Event.Bom
                 // Steps back one row so the first fitting or rebar increment lands on the
                 // component's own row, not the row below it. After the loops, num ends on the
                 // block's last row.
-                num--;
+                if (num3 > 0)
+                {
+                    num--;
+                }
                 foreach (BomBuiltInFitting bomBuiltInFitting2 in list2)
                 {
                     num++;
