@@ -149,6 +149,8 @@ namespace PCBIM.Tests
             FloorSlabInfoData coded = Data(slab);
             coded.Code.IsAlteration = true;
             RvModify.WriteDataInInstance(slab, JsonConvert.SerializeObject(coded), FloorSlabPublic.SCHEMADATANAME);
+            // A slab instance that holds no slab data is passed over.
+            RvModify.WriteDataInInstance(Slab(doc, OneWay, "1F", 8000, 0), "", FloorSlabPublic.SCHEMADATANAME);
 
             var handler = new ComponentCodeClearEvent();
             Call(handler, "ClearPCTextModel", doc, Form(OneWay, "", false));

@@ -69,7 +69,11 @@ namespace PCBIM.Event.CodeAndExportDwg {
                 foreach (Element floorSlabElem in floorSlabElems) {
                     string jsonString = RvModify.ReadDataInInstance(floorSlabElem,
                         FloorSlabPublic.SCHEMADATANAME);
-                    FloorSlabInfoData dataObj = JsonConvert.DeserializeObject<FloorSlabInfoData>(jsonString);
+                    FloorSlabInfoData dataObj = string.IsNullOrEmpty(jsonString) ? null
+                        : JsonConvert.DeserializeObject<FloorSlabInfoData>(jsonString);
+                    if (dataObj == null) {
+                        continue;
+                    }
                     string nowFloorSlabType = dataObj.FloorSlabType.Name;
                     string inputFloorSlabType = RvPublic.GetStringFromJsonString(jsonStr, "selType");
                     // Only slabs whose stored type name equals the chosen type are cleared;
