@@ -7,6 +7,7 @@ using PCBIM.Service;
 using System;
 using System.Windows;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace PCBIM.Event.CodeAndExportDwg {
     /// <summary>
@@ -49,8 +50,8 @@ namespace PCBIM.Event.CodeAndExportDwg {
             floorSlabCodeDic["codeNum"] = (maxCodeNum + 1).ToString();
             // The copy is flagged as altered so its code number is kept when it is built.
             floorSlabCodeDic["isAlteration"] = "True";
-            var elemJsonDic = JsonConvert.DeserializeObject<System.Collections.Generic.Dictionary<string, string>>(jsonString);
-            elemJsonDic["code"] = JsonConvert.SerializeObject(floorSlabCodeDic);
+            var elemJsonDic = JObject.Parse(jsonString);
+            elemJsonDic["code"] = JObject.FromObject(floorSlabCodeDic);
             string newJsonStr = JsonConvert.SerializeObject(elemJsonDic);
 
             using (Transaction trans = new Transaction(doc, EventName)) {
