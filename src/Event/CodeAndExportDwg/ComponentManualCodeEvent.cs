@@ -154,7 +154,7 @@ namespace PCBIM.Event.CodeAndExportDwg
             else
             {
                 //修改文字内容
-                string markContext = devCode;
+                string markContext = floorData.ComponentCode;
                 if (isWeight)
                 {
                     //获取构件体积，并以C30混凝土密度值2.5换算得到构件重
