@@ -110,8 +110,8 @@ namespace PCBIM.Event.CodeAndExportDwg
                 foreach (Element elem in elements)
                 {
                     string str1 = RvModify.ReadDataInInstance(elem, FloorSlabPublic.SCHEMADATANAME);
-                    FloorSlabInfoData jsonData1 = JsonConvert.DeserializeObject<FloorSlabInfoData>(str1);
-                    string pnCode = jsonData1.PnCodeNum;
+                    FloorSlabInfoData jsonData1 = string.IsNullOrEmpty(str1) ? null : JsonConvert.DeserializeObject<FloorSlabInfoData>(str1);
+                    string pnCode = jsonData1?.PnCodeNum;
                     //判断获取的共模构件编号和该构件编号是否一直，若多的话，这里的编号一致性逻辑要进行修改
                     if (string.IsNullOrEmpty(pnCode))
                     {
@@ -137,8 +137,8 @@ namespace PCBIM.Event.CodeAndExportDwg
                 foreach (Element floorslab in floorslabs)
                 {
                     string str1 = RvModify.ReadDataInInstance(floorslab, FloorSlabPublic.SCHEMADATANAME);
-                    FloorSlabInfoData jsonData1 = JsonConvert.DeserializeObject<FloorSlabInfoData>(str1);
-                    string pnCode = jsonData1.PnCodeNum;
+                    FloorSlabInfoData jsonData1 = string.IsNullOrEmpty(str1) ? null : JsonConvert.DeserializeObject<FloorSlabInfoData>(str1);
+                    string pnCode = jsonData1?.PnCodeNum;
                     XYZ point1 = RvPublic.GetBoundingBoxCenter(uiDoc.Document, floorslab);
                     //判断获取的共模构件编号和该构件编号是否一直，若多的话，这里的编号一致性逻辑要进行修改
                     if (string.IsNullOrEmpty(pnCode))
@@ -165,8 +165,8 @@ namespace PCBIM.Event.CodeAndExportDwg
                 foreach (Element floorslab in floorslabs)
                 {
                     string str1 = RvModify.ReadDataInInstance(floorslab, FloorSlabPublic.SCHEMADATANAME);
-                    FloorSlabInfoData jsonData1 = JsonConvert.DeserializeObject<FloorSlabInfoData>(str1);
-                    string pnCode = jsonData1.PnCodeNum;
+                    FloorSlabInfoData jsonData1 = string.IsNullOrEmpty(str1) ? null : JsonConvert.DeserializeObject<FloorSlabInfoData>(str1);
+                    string pnCode = jsonData1?.PnCodeNum;
                     //判断获取的共模构件编号和该构件编号是否一直，若多的话，这里的编号一致性逻辑要进行修改
                     if (string.IsNullOrEmpty(pnCode))
                     {
