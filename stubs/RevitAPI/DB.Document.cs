@@ -635,6 +635,7 @@ namespace Autodesk.Revit.DB
 		}
 		public FailureHandlingOptions GetFailureHandlingOptions() => _options;
 		public void SetFailureHandlingOptions(FailureHandlingOptions options) => _options = options;
+		public TransactionStatus GetStatus() => _status;
 		/// <summary>A transaction left open is rolled back, as the host does.</summary>
 		public void Dispose()
 		{

@@ -99,7 +99,8 @@ namespace PCBIM.Event.SettingEvent
                     // Some steps may already be committed by this point, so the rollback undoes
                     // only the last open stage.
                     MessageBox.Show(EventName + "\n" + e.StackTrace);
-                    tran.RollBack();
+                    if (tran.GetStatus() == TransactionStatus.Started)
+                        tran.RollBack();
                 }
 
             }
