@@ -292,6 +292,7 @@ namespace PCBIM.ExApp
                     DoubleClickOptions options = DoubleClickOptions.GetDoubleClickOptions();
                     options.SetAction(DoubleClickTarget.FamilyElement, DoubleClickAction.DoNotEdit);
                     options.SetAction(DoubleClickTarget.Sketch, DoubleClickAction.DoNotEdit);
+                    DoubleClickOptions.SetDoubleClickOptions(options);
 
                     // Acts only when exactly one element is selected.
                     if (elementIds.Count == 1)
@@ -337,6 +338,7 @@ namespace PCBIM.ExApp
                     DoubleClickOptions options = DoubleClickOptions.GetDoubleClickOptions();
                     options.SetAction(DoubleClickTarget.FamilyElement, DoubleClickAction.EditFamily);
                     options.SetAction(DoubleClickTarget.Sketch, DoubleClickAction.EditSketch);
+                    DoubleClickOptions.SetDoubleClickOptions(options);
                 }
             }
             catch (Exception exception)

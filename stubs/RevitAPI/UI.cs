@@ -270,14 +270,16 @@ namespace Autodesk.Revit.UI
 
 	public partial class DoubleClickOptions
 	{
-		private static readonly DoubleClickOptions Options = new DoubleClickOptions();
-		private readonly Dictionary<DoubleClickTarget, DoubleClickAction> _actions = new Dictionary<DoubleClickTarget, DoubleClickAction>
+		private static DoubleClickOptions Options = new DoubleClickOptions();
+		private Dictionary<DoubleClickTarget, DoubleClickAction> _actions = new Dictionary<DoubleClickTarget, DoubleClickAction>
 		{
 			{ DoubleClickTarget.FamilyElement, DoubleClickAction.EditFamily },
 			{ DoubleClickTarget.Sketch, DoubleClickAction.EditSketch },
 		};
 		private DoubleClickOptions() { }
-		public static DoubleClickOptions GetDoubleClickOptions() => Options;
+		/// <summary>A copy of the options in force; SetDoubleClickOptions puts a changed copy in force.</summary>
+		public static DoubleClickOptions GetDoubleClickOptions() => new DoubleClickOptions { _actions = new Dictionary<DoubleClickTarget, DoubleClickAction>(Options._actions) };
+		public static void SetDoubleClickOptions(DoubleClickOptions options) => Options = options;
 		public void SetAction(DoubleClickTarget target, DoubleClickAction action) => _actions[target] = action;
 	}
 	#endregion
