@@ -82,7 +82,7 @@ namespace PCBIM.Helper.ExcelHelper
         /// </summary>
         public void Dispose()
         {
-            package.Dispose();
+            package?.Dispose();
         }
     }
 }
