@@ -909,6 +909,25 @@ namespace PCBIM.Helper.Wpf
             //如果是字符串或值类型则直接返回
             if (obj is string || obj.GetType().IsValueType) return obj;
 
+            //数组没有无参构造函数,按元素复制
+            Array sourceArray = ((object)obj) as Array;
+            if (sourceArray != null)
+            {
+                Array arrayCopy = (Array)sourceArray.Clone();
+                if (arrayCopy.Rank == 1)
+                {
+                    for (int i = arrayCopy.GetLowerBound(0); i <= arrayCopy.GetUpperBound(0); i++)
+                    {
+                        object item = arrayCopy.GetValue(i);
+                        if (item != null)
+                        {
+                            arrayCopy.SetValue(DeepCopyByReflection(item), i);
+                        }
+                    }
+                }
+                return (T)(object)arrayCopy;
+            }
+
             object retval = Activator.CreateInstance(obj.GetType());
             FieldInfo[] fields = obj.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
             foreach (var field in fields)
