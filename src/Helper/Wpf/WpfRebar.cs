@@ -1770,18 +1770,18 @@ namespace PCBIM.Helper.Wpf
                 var point3_2 = new Point(point1.X, point1.Y + outerIntactLen);
                 var point3_3 = new Point(point2.X, point2.Y + outerIntactLen);
                 var point3_4 = new Point(point2.X - BENDARC, point2.Y - outerIntactLen);
-                // The names are crossed here: the tail beyond point2 uses the start bend's width
-                // and height, and the tail before point1 uses the end bend's.
-                var point3_5 = new Point(point3_3.X + rebarExtendDataU.RebarStartBendWidth,
-                    point3_3.Y - rebarExtendDataU.RebarStartBendHeight);
-                var point3_6 = new Point(point3_5.X + rebarStartBenHorizontalLength, point3_5.Y);
+                // The tail beyond point2 uses the end bend's width and height, and the tail
+                // before point1 uses the start bend's.
+                var point3_5 = new Point(point3_3.X + rebarExtendDataU.RebarEndBendWidth,
+                    point3_3.Y - rebarExtendDataU.RebarEndBendHeight);
+                var point3_6 = new Point(point3_5.X + rebarEndBenHorizontalLength, point3_5.Y);
                 var point3_7 = new Point(point3_6.X, point3_6.Y - diameter);
-                var point3_8 = new Point(point3_7.X - rebarStartBenHorizontalLength - BENDARC, point3_7.Y);
-                var point3_9 = new Point(point3_2.X - rebarExtendDataU.RebarEndBendWidth,
-                    point3_2.Y - rebarExtendDataU.RebarEndBendHeight);
-                var point3_10 = new Point(point3_9.X - rebarEndBenHorizontalLength, point3_9.Y);
+                var point3_8 = new Point(point3_7.X - rebarEndBenHorizontalLength - BENDARC, point3_7.Y);
+                var point3_9 = new Point(point3_2.X - rebarExtendDataU.RebarStartBendWidth,
+                    point3_2.Y - rebarExtendDataU.RebarStartBendHeight);
+                var point3_10 = new Point(point3_9.X - rebarStartBenHorizontalLength, point3_9.Y);
                 var point3_11 = new Point(point3_10.X, point3_10.Y - diameter);
-                var point3_12 = new Point(point3_11.X + rebarEndBenHorizontalLength + BENDARC, point3_11.Y);
+                var point3_12 = new Point(point3_11.X + rebarStartBenHorizontalLength + BENDARC, point3_11.Y);
 
                 pathFigure.StartPoint = point3_1;
                 pathSegmentCollection.Add(new LineSegment(point3_12, true));
