@@ -406,9 +406,12 @@ namespace PCBIM.Service
             var rebar = new RvRebar(_revitDoc, _floorSlabInfo,FloorSlabInstance);
             var rbs = rebar.CreateInstance();
 
-            // Rebar is moved without an empty check, unlike the other parts.
-            ElementTransformUtils.MoveElements(_revitDoc, rbs, new XYZ(_insertPt.X, _insertPt.Y, 0));
-            AssemblyElemIds.AddRange(rbs);
+            // Rebar is moved only when some was created, like the other parts.
+            if (rbs.Count != 0)
+            {
+                ElementTransformUtils.MoveElements(_revitDoc, rbs, new XYZ(_insertPt.X, _insertPt.Y, 0));
+                AssemblyElemIds.AddRange(rbs);
+            }
         }
 
         /// <summary>
