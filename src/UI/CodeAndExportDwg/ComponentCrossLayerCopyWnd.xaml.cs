@@ -190,7 +190,11 @@ namespace PCBIM.UI.CodeAndExportDwg
         {
             CheckBox checkBox = sender as CheckBox;
             // Applies only to the currently selected type; other types keep their checks. Without
-            // a selected type _selType is null and the lookup throws.
+            // a selected type there is nothing to apply.
+            if (_selType == null)
+            {
+                return;
+            }
             foreach (var item in _typeAndChildNodeItemList[_selType])
             {
                 if (checkBox.IsChecked == true)
