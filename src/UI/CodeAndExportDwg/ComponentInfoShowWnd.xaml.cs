@@ -293,8 +293,13 @@ namespace PCBIM.UI.CodeAndExportDwg
 
                 string applyLevels = "";
                 // Depends on _pnTxt having been filled by the loop above. If no slab matched, or
-                // its PN code is empty, the key lookup throws.
-                foreach (var level in levelsInPn[_pnTxt.Text])
+                // its PN code is empty, no storeys are listed.
+                List<string> pnLevels;
+                if (!levelsInPn.TryGetValue(_pnTxt.Text, out pnLevels))
+                {
+                    pnLevels = new List<string>();
+                }
+                foreach (var level in pnLevels)
                 {
                     applyLevels += level;
                     List<string> applyFloorstrs = SqlHelper.GetApplyFloors(this, _projectCodeTxt.Text, _buildingNumTxt.Text, selType, level);
@@ -310,7 +315,10 @@ namespace PCBIM.UI.CodeAndExportDwg
                         applyLevels += "(" + WpfPublicHelper.List2StringMerge(applyFloorstrs) + "),";
                     }
                 }
-                applyLevels = applyLevels.Remove(applyLevels.Length - 1, 1);
+                if (applyLevels.Length > 0)
+                {
+                    applyLevels = applyLevels.Remove(applyLevels.Length - 1, 1);
+                }
                 _applyFloorsTxt.Text = applyLevels;
 
                 //treeview位置定位与颜色突出显示
@@ -334,7 +342,7 @@ namespace PCBIM.UI.CodeAndExportDwg
                                     TreeViewItem pnItem = levelItem.ItemContainerGenerator.ContainerFromItem(levelItem.Items[k]) as TreeViewItem;
                                     PropertyNodeItem pnNode = levelNode.ChildrenNodes[k];
                                     string pnNum = pnssDic[pnNode.DisplayName];
-                                    if (pnNum.Equals(_pnTxt.Text))
+                                    if (string.Equals(pnNum, _pnTxt.Text))
                                     {
                                         SetItemBackground(pnItem, Brushes.LightBlue);
                                     }
@@ -358,7 +366,7 @@ namespace PCBIM.UI.CodeAndExportDwg
 
                 // Revit selection happens only when the active view's level is the selected
                 // storey, so the slabs can be shown in place.
-                if (!selLevel.Equals(_revitDoc.ActiveView.GenLevel.Name))
+                if (_revitDoc.ActiveView.GenLevel == null || !selLevel.Equals(_revitDoc.ActiveView.GenLevel.Name))
                 {
                     return;
                 }
