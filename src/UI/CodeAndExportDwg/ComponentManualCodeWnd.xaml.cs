@@ -90,7 +90,20 @@ namespace PCBIM.UI.CodeAndExportDwg
             // compared against it.
             string jsonUserData = RvModify.ReadDataInInstance(ExApp.Subscribe.GlobalElement, FloorSlabPublic.SCHEMADATANAME);
 
-            string levelName =  _doc.ActiveView.GenLevel.Name;
+            Level genLevel = _doc.ActiveView.GenLevel;
+            if (genLevel == null)
+            {
+                MessageBox.Show("当前视图没有关联标高!");
+                return;
+            }
+            string levelName =  genLevel.Name;
+            // Non-numeric text cancels the action.
+            int newCodeNum;
+            if (!int.TryParse(_newCodeNumTxt.Text, out newCodeNum))
+            {
+                MessageBox.Show("编号无效!");
+                return;
+            }
             List<Element> slabElemts = RvPublic.GetElementsFromDoc(_doc, FamilySymbolName.FLOORSLAB, levelName);
             foreach(var elem in slabElemts)
             {
@@ -101,8 +114,8 @@ namespace PCBIM.UI.CodeAndExportDwg
                 }
                 FloorSlabInfoData floorInfoData = JsonConvert.DeserializeObject<FloorSlabInfoData>(jsonStr);
                 // A new number already used by any slab on this storey cancels the action. This
-                // includes slabs without a component code. int.Parse throws on empty text.
-                if(floorInfoData.Code.CodeNum == int.Parse(_newCodeNumTxt.Text))
+                // includes slabs without a component code.
+                if(floorInfoData.Code.CodeNum == newCodeNum)
                 {
                     MessageBox.Show("编号已存在!");
                     return;
