@@ -60,10 +60,9 @@ namespace PCBIM.UI.CodeAndExportDwg
                         // to LocationPoint; a slab without a point location gives null here and
                         // the Rotation read below throws.
                         var element = _doc.GetElement(new ElementId(infoData.Id.Stringt2Int()));
-                        // Stops scanning the whole level at the first slab with an empty
-                        // ComponentCode, so later slabs on the same level are never added; the
-                        // level is still stored with whatever was collected before it.
-                        if (string.IsNullOrEmpty(testInfoData.ComponentCode)) break;
+                        // Skips a slab with an empty ComponentCode and goes on with the later
+                        // slabs on the same level.
+                        if (string.IsNullOrEmpty(testInfoData.ComponentCode)) continue;
                         //组装平面图需要的数据
                         componentData.Add("code", testInfoData.ComponentCode);
                         LocationPoint locationPoint = element.Location as LocationPoint;
