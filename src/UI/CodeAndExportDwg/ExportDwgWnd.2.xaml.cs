@@ -372,7 +372,9 @@ namespace PCBIM.UI.CodeAndExportDwg
                 {
                     if (Math.Round(boxRebarV.Length).Equals(value.Value))
                     {
-                        list2.Add(new Point(boxRebarV.StartPt.X, boxRebarV.StartPt.Y));
+                        // A V truss runs up from its start, or down when the view is turned, so
+                        // its top end is taken.
+                        list2.Add(new Point(boxRebarV.StartPt.X, Math.Min(boxRebarV.StartPt.Y, boxRebarV.EndPt.Y)));
                     }
                 }
 
@@ -394,7 +396,7 @@ namespace PCBIM.UI.CodeAndExportDwg
                 {
                     for (int j = hLine.Count - 1; j >= 0; j--)
                     {
-                        if (list2[i].Y + value.Value < hLine[j] && hLine[j] <= list2[i].Y)
+                        if (list2[i].Y + value.Value > hLine[j] && hLine[j] >= list2[i].Y)
                         {
                             list2[i] = new Point(list2[i].X, hLine[j]);
                             break;
