@@ -356,7 +356,7 @@ namespace PCBIM.UI.CodeAndExportDwg
             }
             else
             {
-              bottomPts.Add(new Point(rebar.LocationPts.FirstOrDefault().X, rebarBoxPts[0].Y));
+              rightPts.Add(new Point(rebar.LocationPts.FirstOrDefault().X, rebarBoxPts[0].Y));
             }
           }
           else 
