@@ -179,7 +179,7 @@ namespace PCBIM.UI.CodeAndExportDwg
                 data.Rebar.RebarU = tempRebarU;
                 // The swap turns the V bar end for end, so every start field is exchanged with its
                 // end field. The snapshot is needed because the fields are overwritten in pairs.
-                // Bend width and height are not swapped here.
+                // Hook length and bend width and height are swapped as well.
                 RebarExtendData tempRebarData = WpfPublicHelper.DeepCopyByBinary(data.Rebar.RebarV.ExtendData);
                 data.Rebar.RebarV.ExtendData.RebarEndExtend = tempRebarData.RebarStartExtend;
                 data.Rebar.RebarV.ExtendData.RebarEndExtendLen = tempRebarData.RebarStartExtendLen;
@@ -189,10 +189,16 @@ namespace PCBIM.UI.CodeAndExportDwg
                 data.Rebar.RebarV.ExtendData.RebarEndHookDiameter = tempRebarData.RebarStartHookDiameter;
                 data.Rebar.RebarV.ExtendData.RebarStartHook = tempRebarData.RebarEndHook;
                 data.Rebar.RebarV.ExtendData.RebarStartHookDiameter = tempRebarData.RebarEndHookDiameter;
+                data.Rebar.RebarV.ExtendData.RebarEndHookLen = tempRebarData.RebarStartHookLen;
+                data.Rebar.RebarV.ExtendData.RebarStartHookLen = tempRebarData.RebarEndHookLen;
                 data.Rebar.RebarV.ExtendData.RebarEndBend = tempRebarData.RebarStartBend;
                 data.Rebar.RebarV.ExtendData.RebarEndBendLaLen = tempRebarData.RebarStartBendLaLen;
                 data.Rebar.RebarV.ExtendData.RebarStartBend = tempRebarData.RebarEndBend;
                 data.Rebar.RebarV.ExtendData.RebarStartBendLaLen = tempRebarData.RebarEndBendLaLen;
+                data.Rebar.RebarV.ExtendData.RebarEndBendWidth = tempRebarData.RebarStartBendWidth;
+                data.Rebar.RebarV.ExtendData.RebarEndBendHeight = tempRebarData.RebarStartBendHeight;
+                data.Rebar.RebarV.ExtendData.RebarStartBendWidth = tempRebarData.RebarEndBendWidth;
+                data.Rebar.RebarV.ExtendData.RebarStartBendHeight = tempRebarData.RebarEndBendHeight;
             }
             // The returned order is always U first, then V, after any swap.
             _rebars.Add(data.Rebar.RebarU.ExtendData);
