@@ -420,11 +420,11 @@ namespace PCBIM.UI.CodeAndExportDwg
                             layerNumList.Add(int.Parse(layerInfo["floorno"].Replace("F", "")));
                         }
                     }
-                    // An empty list ends the whole foreach, not just this item, so no later
-                    // component gets a reuse entry.
+                    // An empty list skips just this item, so later components still get a
+                    // reuse entry.
                     if (layerNumList.Count == 0)
                     {
-                        break;
+                        continue;
                     }
                     // layerNumCatch tracks the next number expected in a consecutive run, and
                     // layerNumMid holds the first number of the current run.
@@ -441,9 +441,9 @@ namespace PCBIM.UI.CodeAndExportDwg
                         }
                         else
                         {
-                            floorList = floorList + layerNumMid + "F~" + layerNumCatch + "F";
-                            layerNumMid = layerNumList[i + 1];
-                            layerNumCatch = layerNumList[i + 1];
+                            floorList = floorList + (first ? "" : ",") + layerNumMid + "F~" + (layerNumCatch - 1) + "F";
+                            layerNumMid = layerNum;
+                            layerNumCatch = layerNum + 1;
                             first = false;
                         }
                         ++i;
@@ -453,6 +453,10 @@ namespace PCBIM.UI.CodeAndExportDwg
                     if (first)
                     {
                         floorList = floorList + layerNumList[0] + "F~" + layerNumList[layerNumList.Count - 1] + "F";
+                    }
+                    else
+                    {
+                        floorList = floorList + "," + layerNumMid + "F~" + (layerNumCatch - 1) + "F";
                     }
                     floorList = floorList + "-" + item.ComponentCode;
                     var componentFloorsList = new Dictionary<string, string>();
