@@ -131,10 +131,9 @@ namespace PCBIM.UI.CodeAndExportDwg
                     {
                         _canvas.Children.Remove(TextBlock);
                     }
-                    // The entry is removed by reference and not by index, so if the passed object
-                    // is a different instance with the same ID, its visuals are cleared but the
-                    // list entry stays.
-                    dWGs.Remove(viewport);
+                    // The entry is removed by index, so it also leaves the list when the passed
+                    // object is a different instance with the same ID.
+                    dWGs.RemoveAt(i);
                     break;
                 }
             }
@@ -599,10 +598,8 @@ namespace PCBIM.UI.CodeAndExportDwg
             }
             listView.Add("cells", cells);
             double centerX = viewport.OutLinePoints[0].X + (viewport.OutLinePoints[3].X - viewport.OutLinePoints[0].X) / 2;           //获取材料清单显示面积中心的X坐标;
-            // Y uses corner 3 rather than corner 1, unlike the other center calculations in this
-            // file; with the top edge level, corners 0 and 3 share Y, so this gives the top edge
-            // and not the middle.
-            double centerY = viewport.OutLinePoints[0].Y + (viewport.OutLinePoints[3].Y - viewport.OutLinePoints[0].Y) / 2;           //获取材料清单显示面积中心的Y坐标;
+            // Y uses corners 0 and 1, like the other center calculations in this file.
+            double centerY = viewport.OutLinePoints[0].Y + (viewport.OutLinePoints[1].Y - viewport.OutLinePoints[0].Y) / 2;           //获取材料清单显示面积中心的Y坐标;
             listView.Add("position", new System.Windows.Point(centerX, centerY));
             listView.Add("id", viewport.ID);  //增加视口的ID;
             return listView;
@@ -659,7 +656,7 @@ namespace PCBIM.UI.CodeAndExportDwg
             {
                 if (viewData.Truss.TrussDir == "U")
                 {
-                    z = viewData.Outline.ProtectThickness + viewData.Rebar.RebarU.RebarDiameter;
+                    z = viewData.Outline.ProtectThickness + viewData.Rebar.RebarV.RebarDiameter;
                 }
                 else if (viewData.Truss.TrussDir == "V")
                 {
