@@ -296,9 +296,10 @@ namespace PCBIM.UI.CodeAndExportDwg
             }
             catch (System.Exception ex)
             {
-                // An insert failure is swallowed without a message, after the old rows have
-                // already been deleted.
+                // An insert failure is reported to the user; the old rows have already been
+                // deleted, and the grid still holds the rows so saving can be retried.
                 string mm = ex.Message;
+                MessageBox.Show("保存失败：" + mm);
             }
         }
 
