@@ -291,9 +291,12 @@ namespace PCBIM.UI.FloorSlab
             projectInfoData.ProjectName = this._projectNameTxt.Text;
             projectInfoData.ProjectCode = this._projectCodeTxt.Text;
             projectInfoData.BuildingNum = this._buildingNumbTxt.Text;
-            // Reads the first row with no check on the count. If no project matches the code, this
-            // throws.
-            projectInfoData.ProjectId = SqlHelper.SearchProjectInfo(this, this._projectCodeTxt.Text)[0]["id"];
+            // Reads the first row. If no project matches the code, ProjectId stays unset.
+            var projectInfo = SqlHelper.SearchProjectInfo(this, this._projectCodeTxt.Text);
+            if (projectInfo.Count != 0)
+            {
+                projectInfoData.ProjectId = projectInfo[0]["id"];
+            }
             return projectInfoData;
         }
         /// <summary>
