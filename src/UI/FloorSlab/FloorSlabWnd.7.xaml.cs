@@ -639,6 +639,10 @@ namespace PCBIM.UI.FloorSlab
             {
                 _isCreateCirHole = false;
             }
+            if (_isCreateTriangleHole)
+            {
+                _isCreateTriangleHole = false;
+            }
         }
 
         /// <summary>
