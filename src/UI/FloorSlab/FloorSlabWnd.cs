@@ -101,14 +101,18 @@ namespace PCBIM.UI.FloorSlab
             }
 
             //显示预应力偏移距离
-            var pt1_end = _prestressRebarPathGeoms.FirstOrDefault().Value.LocationPts.First();
-            var pt2_end = _prestressRebarPathGeoms.LastOrDefault().Value.LocationPts.First();
             var st = _topViewOutlinePts[3];
-            var en = new Point(st.X, pt1_end.Y);
-            CreateLinearDim(st, en, DimDirection.Left, 450, DimTag.PrestressOffsetDim);
-            st = _topViewOutlinePts[0];
-            en = new Point(st.X, pt2_end.Y);
-            CreateLinearDim(st, en, DimDirection.Left, 450, DimTag.PrestressOffsetDim);
+            Point en;
+            if (_prestressRebarPathGeoms.Any())
+            {
+                var pt1_end = _prestressRebarPathGeoms.First().Value.LocationPts.First();
+                var pt2_end = _prestressRebarPathGeoms.Last().Value.LocationPts.First();
+                en = new Point(st.X, pt1_end.Y);
+                CreateLinearDim(st, en, DimDirection.Left, 450, DimTag.PrestressOffsetDim);
+                st = _topViewOutlinePts[0];
+                en = new Point(st.X, pt2_end.Y);
+                CreateLinearDim(st, en, DimDirection.Left, 450, DimTag.PrestressOffsetDim);
+            }
 
             //先右后左
             if (_prestressStartExtendChk.IsChecked == true)
