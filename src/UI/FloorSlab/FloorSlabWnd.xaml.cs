@@ -219,8 +219,12 @@ namespace PCBIM.UI.FloorSlab
             paramObj.FreeRebar = freeRebarData;
             // Reads the level of the active view at the time of saving, so the recorded level
             // follows whichever view is active then, not the view where the slab was first made.
-            // This needs an active view with a generating level.
-            paramObj.LocationLevel = _doc.ActiveView.GenLevel.Name;
+            // When the active view has no generating level, the level already in the record is kept.
+            var genLevel = _doc.ActiveView?.GenLevel;
+            if (genLevel != null)
+            {
+                paramObj.LocationLevel = genLevel.Name;
+            }
 
             // The result is the single JSON record for the slab; the create and modify events
             // below are separate members of this window.
