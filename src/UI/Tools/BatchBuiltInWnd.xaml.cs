@@ -51,6 +51,7 @@ namespace PCBIM.UI.Tools
                 InitializeData();
                 InitializeComponent();
                 Dispatcher.UnhandledException += new System.Windows.Threading.DispatcherUnhandledExceptionEventHandler(this.Dispatcher_UnhandledException);
+                Closed += (s, args) => Dispatcher.UnhandledException -= new System.Windows.Threading.DispatcherUnhandledExceptionEventHandler(this.Dispatcher_UnhandledException);
                 //从数据库获取模型族信息
                 List<Dictionary<string, string>> list = SqlHelper.GetBuiltInFittingInfo(this, null);
                 foreach (var item in list)
@@ -86,8 +87,8 @@ namespace PCBIM.UI.Tools
             }
             else if (TaskDialogResult.CommandLink2 == result)
             {
-                // The handler is detached only on "exit", so after "continue" it keeps catching
-                // later errors.
+                // The handler is detached here on "exit"; after "continue" it keeps catching
+                // later errors until the window closes.
                 this.Close();
                 Dispatcher.UnhandledException -= new System.Windows.Threading.DispatcherUnhandledExceptionEventHandler(this.Dispatcher_UnhandledException);
             }
