@@ -225,6 +225,7 @@ namespace PCBIM.UI.CodeAndExportDwg
                 //initial progress bar
                 _updatePbDelegate = new UpdateProgressBarDelegate(_progressBar.SetValue);
                 Dispatcher.UnhandledException += Dispatcher_UnhandledException;
+                Closed += (s, args) => Dispatcher.UnhandledException -= Dispatcher_UnhandledException;
                 InitializeInfoData();
                 _progressBarGrid.Visibility = Visibility.Hidden;
 

@@ -73,6 +73,7 @@ namespace PCBIM.UI.Set
                 this._doc = doc;
 
                 this.Dispatcher.UnhandledException += new System.Windows.Threading.DispatcherUnhandledExceptionEventHandler(this.Dispatcher_UnhandledException);
+                this.Closed += (s, args) => this.Dispatcher.UnhandledException -= new System.Windows.Threading.DispatcherUnhandledExceptionEventHandler(this.Dispatcher_UnhandledException);
                 // The four lookup tables are fetched before the grids are built; the grids
                 // translate type codes through typeInfoByCode.
                 this.typeInfoByCode = SqlHelper.GetPrefabricateInfo(this, "code");
