@@ -1,6 +1,7 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using PCBIM.Helper.Public;
 using PCBIM.Helper.Revit;
 using PCBIM.UI.FloorSlab;
@@ -72,17 +73,17 @@ namespace PCBIM.Event.CodeAndExportDwg {
                 return;
             }
 
-            // The code block is stored as a nested JSON string, so it is decoded, changed and
-            // re-encoded inside the outer dictionary.
+            // The code block is a nested object, so it is decoded, changed and put back as an
+            // object inside the outer record.
             string codeJsonString = RvPublic.GetStringFromJsonString(jsonString, "code");
             Dictionary<string,string> codeDic= JsonConvert.DeserializeObject<Dictionary<string, string>>(codeJsonString);
             // Marks the form as an alteration so the window handles it as an edit of numbered
             // slabs.
             codeDic["isAlteration"] = "True";
-            Dictionary<string, string> jsonDic=
-                JsonConvert.DeserializeObject<Dictionary<string, string>>(jsonString);
+            var jsonDic=
+                JObject.Parse(jsonString);
             jsonDic["code"] =
-                JsonConvert.SerializeObject(codeDic);
+                JObject.FromObject(codeDic);
             jsonString = JsonConvert.SerializeObject(jsonDic);
 
             // Only one form window is kept open; the old one is closed before the new one replaces
