@@ -560,10 +560,11 @@ namespace PCBIM.UI.FloorSlab
         private void RebarAvoidHandle(List<Rect> holeRects, Dictionary<Rect, System.Windows.Shapes.Path> rebarRectPaths, string dir, bool isCreateReinforceRebar = true)
         {
             // The anchorage length depends on the hole reinforcement grade, the seismic grade and
-            // the concrete grade of the slab on the active view's level.
+            // the concrete grade of the slab on the active view's level. A view with no level
+            // finds no concrete grade.
             string grade = _holeReinforceRebarGradeCombx.Text;
             string seismicGrade = WpfPublicHelper.GetSeismicGrade(this, _projectCodeTxt.Text);
-            string levelName = _doc.ActiveView.GenLevel.Name;
+            string levelName = _doc.ActiveView.GenLevel?.Name ?? "";
             string concreteGrade = WpfPublicHelper.GetConcreteGrade(this, "楼板", levelName, _projectCodeTxt.Text, _buildingNumbTxt.Text);
             double diameter = WpfPublicHelper.String2Double(_holeReinforceRebarDiameterTxt.Text);
             string rebarAnchorageLength = WpfPublicHelper.GetRebarAnchorageLength(seismicGrade, grade, concreteGrade, diameter);
