@@ -120,10 +120,11 @@ namespace PCBIM.Event.CodeAndExportDwg
                             // source slab's data and no change leaks between copies.
                             FloorSlabInfoData _jsonData = JsonConvert.DeserializeObject<FloorSlabInfoData>(str);
                             //获取构件所在分类与复制的构件分类进行匹配
-                            string elemFtType = _jsonData.FloorSlabType.Name;
+                            string elemFtType = _jsonData?.FloorSlabType.Name;
                             // Only slabs whose stored type name matches the current key are copied
-                            // here; others are picked up under their own key.
-                            if (elemFtType.Equals(ftKey))
+                            // here; others are picked up under their own key, and a slab with no
+                            // stored data under none.
+                            if (ftKey.Equals(elemFtType))
                             {
                                 //获取构件位置
                                 XYZ elemPos = (elem.Location as LocationPoint).Point;

@@ -92,6 +92,10 @@ namespace PCBIM.Event.Tools
 
                         string jsonData = RvModify.ReadDataInInstance(elem, FloorSlabPublic.SCHEMADATANAME);
                         FloorSlabInfoData infoData = JsonConvert.DeserializeObject<FloorSlabInfoData>(jsonData);
+                        if (infoData == null)
+                        {
+                            continue;
+                        }
 
                         // Assumes the slab is point-based; another location type makes this null
                         // and throws.

@@ -97,9 +97,8 @@ namespace PCBIM.UI.BOM
                 //反序列化
                 FloorSlabInfoData slabInfo = JsonConvert.DeserializeObject<FloorSlabInfoData>(jsonStr);
 
-                // Slabs without a component code are skipped; a slab with no stored data gives a
-                // null slabInfo and throws here.
-                if (string.IsNullOrEmpty(slabInfo.ComponentCode))
+                // Slabs without a component code or without stored data are skipped.
+                if (string.IsNullOrEmpty(slabInfo?.ComponentCode))
                     continue;
                 string modelName = slabInfo.FloorSlabType.Name;
                 if (!Components.Contains(modelName))

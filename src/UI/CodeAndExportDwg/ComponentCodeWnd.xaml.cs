@@ -115,10 +115,13 @@ namespace PCBIM.UI.CodeAndExportDwg
             }
             foreach (var elem in collector)
             {
-                // Every slab is expected to carry schema data; a slab without it gives null JSON
-                // and the type access below fails.
+                // A slab without schema data is skipped.
                 var strInfo = RvModify.ReadDataInInstance(elem, FloorSlabPublic.SCHEMADATANAME);
                 FloorSlabInfoData floorSlabInfo = JsonConvert.DeserializeObject<FloorSlabInfoData>(strInfo);
+                if (floorSlabInfo == null)
+                {
+                    continue;
+                }
                 var typeName = floorSlabInfo.FloorSlabType.Name;
                 // Keeps first-seen order and one entry per type name, e.g. A, B, A gives A, B.
                 if (!floorSlabTypes.Contains(typeName))

@@ -73,8 +73,9 @@ namespace PCBIM.UI.CodeAndExportDwg
             {
                 var strInfo = RvModify.ReadDataInInstance(elem, FloorSlabPublic.SCHEMADATANAME);
                 FloorSlabInfoData floorSlabInfo = JsonConvert.DeserializeObject<FloorSlabInfoData>(strInfo);
-                // Slabs without a component code are skipped, so only coded types can be copied.
-                if (string.IsNullOrEmpty(floorSlabInfo.ComponentCode))
+                // Slabs without a component code or without stored data are skipped, so only coded
+                // types can be copied.
+                if (string.IsNullOrEmpty(floorSlabInfo?.ComponentCode))
                 {
                     continue;
                 }

@@ -67,10 +67,13 @@ namespace PCBIM.UI.CodeAndExportDwg
             _selElems = RvPublic.GetElementsFromDoc(_revitDoc, FamilySymbolName.FLOORSLAB);
             foreach (Element item in _selElems)
             {
-                // Every floor-slab element is assumed to carry slab data; an element without it
-                // gives a null object, and the type name read fails.
+                // An element without slab data is skipped.
                 string jsonStr = RvModify.ReadDataInInstance(item, FloorSlabPublic.SCHEMADATANAME);
                 FloorSlabInfoData floorInfoData = JsonConvert.DeserializeObject<FloorSlabInfoData>(jsonStr);
+                if (floorInfoData == null)
+                {
+                    continue;
+                }
                 string typeName = floorInfoData.FloorSlabType.Name;
                 if (!typeNames.Contains(typeName))
                 {
@@ -107,10 +110,10 @@ namespace PCBIM.UI.CodeAndExportDwg
                         {
                             string jsonStr = RvModify.ReadDataInInstance(elem, FloorSlabPublic.SCHEMADATANAME);
                             var floorData = JsonConvert.DeserializeObject<FloorSlabInfoData>(jsonStr);
-                            string typeNm = floorData.FloorSlabType.Name;
+                            string typeNm = floorData?.FloorSlabType.Name;
                             // Slabs without a component code have not been numbered yet, so they
                             // get no leaf.
-                            if (string.IsNullOrEmpty(floorData.ComponentCode))
+                            if (string.IsNullOrEmpty(floorData?.ComponentCode))
                             {
                                 continue;
                             }
@@ -220,6 +223,10 @@ namespace PCBIM.UI.CodeAndExportDwg
                 {
                     string jsonStr = RvModify.ReadDataInInstance(elem, FloorSlabPublic.SCHEMADATANAME);
                     var floorData = JsonConvert.DeserializeObject<FloorSlabInfoData>(jsonStr);
+                    if (floorData == null)
+                    {
+                        continue;
+                    }
                     if (floorData.LocationLevel.Equals(selLevel))
                     {
                         slabElemts.Add(elem);

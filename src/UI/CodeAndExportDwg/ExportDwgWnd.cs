@@ -327,9 +327,12 @@ namespace PCBIM.UI.CodeAndExportDwg
                 foreach (Element elem in _selElems)
                 {
                     string data = RvModify.ReadDataInInstance(elem, FloorSlabPublic.SCHEMADATANAME);
-                    // Every slab must hold readable JSON under SCHEMADATANAME, otherwise
-                    // floorSlabInfo is unusable below.
+                    // A slab without JSON under SCHEMADATANAME is skipped.
                     FloorSlabInfoData floorSlabInfo = JsonConvert.DeserializeObject<FloorSlabInfoData>(data);
+                    if (floorSlabInfo == null)
+                    {
+                        continue;
+                    }
                     IList<byte> drawData = RvModify.ReadDataInInstanceByte(elem, FloorSlabPublic.DRAWDATANAME);
                     if (drawData != null)
                     {
@@ -557,6 +560,10 @@ namespace PCBIM.UI.CodeAndExportDwg
                 {
                     string data = RvModify.ReadDataInInstance(item, FloorSlabPublic.SCHEMADATANAME);
                     FloorSlabInfoData floorSlabInfo = JsonConvert.DeserializeObject<FloorSlabInfoData>(data);
+                    if (floorSlabInfo == null)
+                    {
+                        continue;
+                    }
                     double modelLength = floorSlabInfo.Outline.Length;
                     double modelWidth = floorSlabInfo.Outline.Width;
                     double modelProTh = floorSlabInfo.Outline.PrefabricateThickness;
@@ -589,6 +596,10 @@ namespace PCBIM.UI.CodeAndExportDwg
                 {
                     string data = RvModify.ReadDataInInstance(item, FloorSlabPublic.SCHEMADATANAME);
                     FloorSlabInfoData floorSlabInfo = JsonConvert.DeserializeObject<FloorSlabInfoData>(data);
+                    if (floorSlabInfo == null)
+                    {
+                        continue;
+                    }
                     double modelLength = floorSlabInfo.Outline.Length;
                     double modelWidth = floorSlabInfo.Outline.Width;
                     double modelProTh = floorSlabInfo.Outline.PrefabricateThickness;
