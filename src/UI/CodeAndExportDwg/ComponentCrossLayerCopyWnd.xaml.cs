@@ -73,8 +73,9 @@ namespace PCBIM.UI.CodeAndExportDwg
             {
                 var strInfo = RvModify.ReadDataInInstance(elem, FloorSlabPublic.SCHEMADATANAME);
                 FloorSlabInfoData floorSlabInfo = JsonConvert.DeserializeObject<FloorSlabInfoData>(strInfo);
-                // Slabs without a component code are skipped, so only coded types can be copied.
-                if (string.IsNullOrEmpty(floorSlabInfo.ComponentCode))
+                // Slabs without a component code or without stored data are skipped, so only coded
+                // types can be copied.
+                if (string.IsNullOrEmpty(floorSlabInfo?.ComponentCode))
                 {
                     continue;
                 }
@@ -190,7 +191,11 @@ namespace PCBIM.UI.CodeAndExportDwg
         {
             CheckBox checkBox = sender as CheckBox;
             // Applies only to the currently selected type; other types keep their checks. Without
-            // a selected type _selType is null and the lookup throws.
+            // a selected type there is nothing to apply.
+            if (_selType == null)
+            {
+                return;
+            }
             foreach (var item in _typeAndChildNodeItemList[_selType])
             {
                 if (checkBox.IsChecked == true)

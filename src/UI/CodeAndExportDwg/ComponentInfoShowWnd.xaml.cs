@@ -67,10 +67,13 @@ namespace PCBIM.UI.CodeAndExportDwg
             _selElems = RvPublic.GetElementsFromDoc(_revitDoc, FamilySymbolName.FLOORSLAB);
             foreach (Element item in _selElems)
             {
-                // Every floor-slab element is assumed to carry slab data; an element without it
-                // gives a null object, and the type name read fails.
+                // An element without slab data is skipped.
                 string jsonStr = RvModify.ReadDataInInstance(item, FloorSlabPublic.SCHEMADATANAME);
                 FloorSlabInfoData floorInfoData = JsonConvert.DeserializeObject<FloorSlabInfoData>(jsonStr);
+                if (floorInfoData == null)
+                {
+                    continue;
+                }
                 string typeName = floorInfoData.FloorSlabType.Name;
                 if (!typeNames.Contains(typeName))
                 {
@@ -107,10 +110,10 @@ namespace PCBIM.UI.CodeAndExportDwg
                         {
                             string jsonStr = RvModify.ReadDataInInstance(elem, FloorSlabPublic.SCHEMADATANAME);
                             var floorData = JsonConvert.DeserializeObject<FloorSlabInfoData>(jsonStr);
-                            string typeNm = floorData.FloorSlabType.Name;
+                            string typeNm = floorData?.FloorSlabType.Name;
                             // Slabs without a component code have not been numbered yet, so they
                             // get no leaf.
-                            if (string.IsNullOrEmpty(floorData.ComponentCode))
+                            if (string.IsNullOrEmpty(floorData?.ComponentCode))
                             {
                                 continue;
                             }
@@ -220,6 +223,10 @@ namespace PCBIM.UI.CodeAndExportDwg
                 {
                     string jsonStr = RvModify.ReadDataInInstance(elem, FloorSlabPublic.SCHEMADATANAME);
                     var floorData = JsonConvert.DeserializeObject<FloorSlabInfoData>(jsonStr);
+                    if (floorData == null)
+                    {
+                        continue;
+                    }
                     if (floorData.LocationLevel.Equals(selLevel))
                     {
                         slabElemts.Add(elem);
@@ -293,8 +300,13 @@ namespace PCBIM.UI.CodeAndExportDwg
 
                 string applyLevels = "";
                 // Depends on _pnTxt having been filled by the loop above. If no slab matched, or
-                // its PN code is empty, the key lookup throws.
-                foreach (var level in levelsInPn[_pnTxt.Text])
+                // its PN code is empty, no storeys are listed.
+                List<string> pnLevels;
+                if (!levelsInPn.TryGetValue(_pnTxt.Text, out pnLevels))
+                {
+                    pnLevels = new List<string>();
+                }
+                foreach (var level in pnLevels)
                 {
                     applyLevels += level;
                     List<string> applyFloorstrs = SqlHelper.GetApplyFloors(this, _projectCodeTxt.Text, _buildingNumTxt.Text, selType, level);
@@ -310,7 +322,10 @@ namespace PCBIM.UI.CodeAndExportDwg
                         applyLevels += "(" + WpfPublicHelper.List2StringMerge(applyFloorstrs) + "),";
                     }
                 }
-                applyLevels = applyLevels.Remove(applyLevels.Length - 1, 1);
+                if (applyLevels.Length > 0)
+                {
+                    applyLevels = applyLevels.Remove(applyLevels.Length - 1, 1);
+                }
                 _applyFloorsTxt.Text = applyLevels;
 
                 //treeview位置定位与颜色突出显示
@@ -334,7 +349,7 @@ namespace PCBIM.UI.CodeAndExportDwg
                                     TreeViewItem pnItem = levelItem.ItemContainerGenerator.ContainerFromItem(levelItem.Items[k]) as TreeViewItem;
                                     PropertyNodeItem pnNode = levelNode.ChildrenNodes[k];
                                     string pnNum = pnssDic[pnNode.DisplayName];
-                                    if (pnNum.Equals(_pnTxt.Text))
+                                    if (string.Equals(pnNum, _pnTxt.Text))
                                     {
                                         SetItemBackground(pnItem, Brushes.LightBlue);
                                     }
@@ -358,7 +373,7 @@ namespace PCBIM.UI.CodeAndExportDwg
 
                 // Revit selection happens only when the active view's level is the selected
                 // storey, so the slabs can be shown in place.
-                if (!selLevel.Equals(_revitDoc.ActiveView.GenLevel.Name))
+                if (_revitDoc.ActiveView.GenLevel == null || !selLevel.Equals(_revitDoc.ActiveView.GenLevel.Name))
                 {
                     return;
                 }

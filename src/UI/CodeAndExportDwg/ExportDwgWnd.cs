@@ -225,6 +225,7 @@ namespace PCBIM.UI.CodeAndExportDwg
                 //initial progress bar
                 _updatePbDelegate = new UpdateProgressBarDelegate(_progressBar.SetValue);
                 Dispatcher.UnhandledException += Dispatcher_UnhandledException;
+                Closed += (s, args) => Dispatcher.UnhandledException -= Dispatcher_UnhandledException;
                 InitializeInfoData();
                 _progressBarGrid.Visibility = Visibility.Hidden;
 
@@ -326,9 +327,12 @@ namespace PCBIM.UI.CodeAndExportDwg
                 foreach (Element elem in _selElems)
                 {
                     string data = RvModify.ReadDataInInstance(elem, FloorSlabPublic.SCHEMADATANAME);
-                    // Every slab must hold readable JSON under SCHEMADATANAME, otherwise
-                    // floorSlabInfo is unusable below.
+                    // A slab without JSON under SCHEMADATANAME is skipped.
                     FloorSlabInfoData floorSlabInfo = JsonConvert.DeserializeObject<FloorSlabInfoData>(data);
+                    if (floorSlabInfo == null)
+                    {
+                        continue;
+                    }
                     IList<byte> drawData = RvModify.ReadDataInInstanceByte(elem, FloorSlabPublic.DRAWDATANAME);
                     if (drawData != null)
                     {
@@ -420,11 +424,11 @@ namespace PCBIM.UI.CodeAndExportDwg
                             layerNumList.Add(int.Parse(layerInfo["floorno"].Replace("F", "")));
                         }
                     }
-                    // An empty list ends the whole foreach, not just this item, so no later
-                    // component gets a reuse entry.
+                    // An empty list skips just this item, so later components still get a
+                    // reuse entry.
                     if (layerNumList.Count == 0)
                     {
-                        break;
+                        continue;
                     }
                     // layerNumCatch tracks the next number expected in a consecutive run, and
                     // layerNumMid holds the first number of the current run.
@@ -441,9 +445,9 @@ namespace PCBIM.UI.CodeAndExportDwg
                         }
                         else
                         {
-                            floorList = floorList + layerNumMid + "F~" + layerNumCatch + "F";
-                            layerNumMid = layerNumList[i + 1];
-                            layerNumCatch = layerNumList[i + 1];
+                            floorList = floorList + (first ? "" : ",") + layerNumMid + "F~" + (layerNumCatch - 1) + "F";
+                            layerNumMid = layerNum;
+                            layerNumCatch = layerNum + 1;
                             first = false;
                         }
                         ++i;
@@ -453,6 +457,10 @@ namespace PCBIM.UI.CodeAndExportDwg
                     if (first)
                     {
                         floorList = floorList + layerNumList[0] + "F~" + layerNumList[layerNumList.Count - 1] + "F";
+                    }
+                    else
+                    {
+                        floorList = floorList + "," + layerNumMid + "F~" + (layerNumCatch - 1) + "F";
                     }
                     floorList = floorList + "-" + item.ComponentCode;
                     var componentFloorsList = new Dictionary<string, string>();
@@ -552,6 +560,10 @@ namespace PCBIM.UI.CodeAndExportDwg
                 {
                     string data = RvModify.ReadDataInInstance(item, FloorSlabPublic.SCHEMADATANAME);
                     FloorSlabInfoData floorSlabInfo = JsonConvert.DeserializeObject<FloorSlabInfoData>(data);
+                    if (floorSlabInfo == null)
+                    {
+                        continue;
+                    }
                     double modelLength = floorSlabInfo.Outline.Length;
                     double modelWidth = floorSlabInfo.Outline.Width;
                     double modelProTh = floorSlabInfo.Outline.PrefabricateThickness;
@@ -584,6 +596,10 @@ namespace PCBIM.UI.CodeAndExportDwg
                 {
                     string data = RvModify.ReadDataInInstance(item, FloorSlabPublic.SCHEMADATANAME);
                     FloorSlabInfoData floorSlabInfo = JsonConvert.DeserializeObject<FloorSlabInfoData>(data);
+                    if (floorSlabInfo == null)
+                    {
+                        continue;
+                    }
                     double modelLength = floorSlabInfo.Outline.Length;
                     double modelWidth = floorSlabInfo.Outline.Width;
                     double modelProTh = floorSlabInfo.Outline.PrefabricateThickness;
