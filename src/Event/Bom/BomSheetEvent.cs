@@ -60,10 +60,10 @@ namespace PCBIM.Event.Bom
                 this._proejctName = dictionary["proejctName"];
                 this._proejctCode = dictionary["proejctCode"];
                 this._buildingNum = dictionary["buildingNum"];
-                string text = dictionary["standardFloorsStr"];
-                List<string> standardFloors = JsonConvert.DeserializeObject<List<string>>(text);
-                string text2 = dictionary["reuseFloorsStr"];
-                List<string> reuseFloors = JsonConvert.DeserializeObject<List<string>>(text2);
+                string standardFloorsStr = dictionary["standardFloorsStr"];
+                List<string> standardFloors = JsonConvert.DeserializeObject<List<string>>(standardFloorsStr);
+                string reuseFloorsStr = dictionary["reuseFloorsStr"];
+                List<string> reuseFloors = JsonConvert.DeserializeObject<List<string>>(reuseFloorsStr);
                 if (string.IsNullOrEmpty(path))
                 {
                     MessageBox.Show("选择路径为空");
@@ -84,58 +84,58 @@ namespace PCBIM.Event.Bom
                 processBarWnd.ProgressBar.Maximum = 100.0;
                 processBarWnd.ProgressBar.Value = 0.0;
                 // Counts the sheets to be written so progress can be split evenly. For example, 2
-                // standard floors with 3 matching reuse entries gives num = 5, so each sheet adds
+                // standard floors with 3 matching reuse entries give 5 sheets, so each sheet adds
                 // 20 to the bar.
-                int num = 0;
-                foreach (string str in standardFloors)
+                int sheetCount = 0;
+                foreach (string standardFloor in standardFloors)
                 {
-                    num++;
-                    foreach (string str2 in reuseFloors)
+                    sheetCount++;
+                    foreach (string reuseFloor in reuseFloors)
                     {
                         // Reuse entries have the form "standard-floor". Only the part before the
                         // first '-' is compared, and this must match the test in the export loop
                         // or the count and the sheets will disagree.
-                        string item = str2.Split(new char[] { '-' }).First<string>().Trim();
-                        if (item.Equals(str))
+                        string reuseSource = reuseFloor.Split(new char[] { '-' }).First().Trim();
+                        if (reuseSource.Equals(standardFloor))
                         {
-                            num++;
+                            sheetCount++;
                         }
                     }
                 }
                 UpdateProgressBarDelegate updatePbDelegate = new UpdateProgressBarDelegate(processBarWnd.ProgressBar.SetValue);
-                // If standardFloors is empty, num stays 0 and this becomes positive infinity, but
-                // the bar is never advanced in that case.
-                double num2 = 100.0 / num;
-                double num3 = 0.0;
-                foreach (string str3 in standardFloors)
+                // If standardFloors is empty, sheetCount stays 0 and this becomes positive
+                // infinity, but the bar is never advanced in that case.
+                double progressStep = 100.0 / sheetCount;
+                double progress = 0.0;
+                foreach (string standardFloor in standardFloors)
                 {
-                    this.ExportBomSheet(frmBase, package, str3, str3);
-                    num3 += num2;
+                    this.ExportBomSheet(frmBase, package, standardFloor, standardFloor);
+                    progress += progressStep;
                     // Invoking at Background priority lets the progress window repaint between
                     // sheets while the export runs on the same thread.
                     processBarWnd.Dispatcher.Invoke(updatePbDelegate, System.Windows.Threading.DispatcherPriority.Background, new object[]
                     {
                RangeBase.ValueProperty,
-               ToDouble(num3)
+               ToDouble(progress)
                     });
-                    foreach (string str4 in reuseFloors)
+                    foreach (string reuseFloor in reuseFloors)
                     {
-                        string text4 = str4.Split(new char[] { '-' }).First<string>().Trim();
+                        string reuseSource = reuseFloor.Split(new char[] { '-' }).First().Trim();
                         // The sheet is named after the reusing floor, but its data is queried with
-                        // the standard floor (str3). Reused floors therefore repeat the standard
-                        // floor's components under their own name.
-                        string floor = str4.Split(new char[] { '-' }).Last<string>().Trim();
-                        if (text4.Equals(str3))
+                        // the standard floor. Reused floors therefore repeat the standard floor's
+                        // components under their own name.
+                        string floor = reuseFloor.Split(new char[] { '-' }).Last().Trim();
+                        if (reuseSource.Equals(standardFloor))
                         {
                             // Worksheets.Add throws if a sheet name repeats, for example when a
                             // floor appears twice or is both a standard and a reuse floor. The
                             // catch reports this, and no file is saved.
-                            this.ExportBomSheet(frmBase, package, floor, str3);
-                            num3 += num2;
+                            this.ExportBomSheet(frmBase, package, floor, standardFloor);
+                            progress += progressStep;
                             processBarWnd.Dispatcher.Invoke(updatePbDelegate, System.Windows.Threading.DispatcherPriority.Background, new object[]
                             {
                  RangeBase.ValueProperty,
-                 ToDouble(num3)
+                 ToDouble(progress)
                             });
                         }
                     }
@@ -159,20 +159,20 @@ namespace PCBIM.Event.Bom
         {
             ExcelWorksheet excelWorksheet = package.Workbook.Worksheets.Add(floor);
             excelWorksheet.Cells.Style.WrapText = true;
-            int num = 1;
+            int row = 1;
             // Returns the header's last row, so the increment in the loop puts the first component
             // on row 3.
-            num = this.SetSheetHead(excelWorksheet, num);
-            string text = SqlHelper.GetTypeCode(frmBase, this._selType);
-            List<BomComponent> list = SqlHelper.GetBomComponentInfo(frmBase, this._proejctCode, this._buildingNum, text, dataFloor);
-            RvPublic.SortBomComponentInfo(list);
-            int num2 = 0;
-            foreach (BomComponent bomComponent in list)
+            row = this.SetSheetHead(excelWorksheet, row);
+            string typeCode = SqlHelper.GetTypeCode(frmBase, this._selType);
+            List<BomComponent> components = SqlHelper.GetBomComponentInfo(frmBase, this._proejctCode, this._buildingNum, typeCode, dataFloor);
+            RvPublic.SortBomComponentInfo(components);
+            int serialNum = 0;
+            foreach (BomComponent bomComponent in components)
             {
-                num2++;
-                num++;
-                string text2 = "";
-                List<BomBuiltInFitting> list2 = new List<BomBuiltInFitting>();
+                serialNum++;
+                row++;
+                string openings = "";
+                List<BomBuiltInFitting> fittings = new List<BomBuiltInFitting>();
                 string pnCode = bomComponent.PnCode;
                 List<BomBuiltInFitting> bomBuiltInFittingInfo = SqlHelper.GetBomBuiltInFittingInfo(frmBase, pnCode);
                 foreach (BomBuiltInFitting bomBuiltInFitting in bomBuiltInFittingInfo)
@@ -181,9 +181,9 @@ namespace PCBIM.Event.Bom
                     // column 11 as "(size)xN," and are not given rows of their own.
                     if (bomBuiltInFitting.Name.Equals("洞缺槽"))
                     {
-                        text2 = string.Concat(new string[]
+                        openings = string.Concat(new string[]
                         {
-                  text2,
+                  openings,
                   "(",
                   bomBuiltInFitting.Size,
                   ")x",
@@ -193,63 +193,63 @@ namespace PCBIM.Event.Bom
                     }
                     else
                     {
-                        list2.Add(bomBuiltInFitting);
+                        fittings.Add(bomBuiltInFitting);
                     }
                 }
                 List<BomRebar> bomRebarInfo = SqlHelper.GetBomRebarInfo(frmBase, pnCode);
                 // This is the height of the component's merged block, one row per fitting and
                 // rebar. A component with neither gives 0, and how that height is handled is left
                 // to MergeAndSetCellContent.
-                int num3 = bomRebarInfo.Count + list2.Count;
-                RvPublic.MergeAndSetCellContent(num, 1, num3, 1, excelWorksheet, num2.ToString(), 11, Color.LightBlue, false);
-                RvPublic.MergeAndSetCellContent(num, 2, num3, 1, excelWorksheet, floor.ToString(), 11, Color.LightBlue, false);
-                RvPublic.MergeAndSetCellContent(num, 3, num3, 1, excelWorksheet, bomComponent.ComponentCode, 11, Color.LightBlue, false);
-                RvPublic.MergeAndSetCellContent(num, 4, num3, 1, excelWorksheet, bomComponent.PnCode, 11, Color.LightBlue, false);
-                RvPublic.MergeAndSetCellContent(num, 5, num3, 1, excelWorksheet, bomComponent.SnCode, 11, Color.LightBlue, false);
-                RvPublic.MergeAndSetCellContent(num, 6, num3, 1, excelWorksheet, bomComponent.Name, 11, Color.LightBlue, false);
-                RvPublic.MergeAndSetCellContent(num, 7, num3, 1, excelWorksheet, bomComponent.Length.ToString(), 11, Color.LightBlue, false);
-                RvPublic.MergeAndSetCellContent(num, 8, num3, 1, excelWorksheet, bomComponent.Width.ToString(), 11, Color.LightBlue, false);
-                RvPublic.MergeAndSetCellContent(num, 9, num3, 1, excelWorksheet, bomComponent.Thickness.ToString(), 11, Color.LightBlue, false);
-                RvPublic.MergeAndSetCellContent(num, 10, num3, 1, excelWorksheet, "楼板", 11, Color.LightBlue, false);
-                RvPublic.MergeAndSetCellContent(num, 11, num3, 1, excelWorksheet, text2, 11, Color.LightBlue, false);
+                int blockRows = bomRebarInfo.Count + fittings.Count;
+                RvPublic.MergeAndSetCellContent(row, 1, blockRows, 1, excelWorksheet, serialNum.ToString(), 11, Color.LightBlue, false);
+                RvPublic.MergeAndSetCellContent(row, 2, blockRows, 1, excelWorksheet, floor.ToString(), 11, Color.LightBlue, false);
+                RvPublic.MergeAndSetCellContent(row, 3, blockRows, 1, excelWorksheet, bomComponent.ComponentCode, 11, Color.LightBlue, false);
+                RvPublic.MergeAndSetCellContent(row, 4, blockRows, 1, excelWorksheet, bomComponent.PnCode, 11, Color.LightBlue, false);
+                RvPublic.MergeAndSetCellContent(row, 5, blockRows, 1, excelWorksheet, bomComponent.SnCode, 11, Color.LightBlue, false);
+                RvPublic.MergeAndSetCellContent(row, 6, blockRows, 1, excelWorksheet, bomComponent.Name, 11, Color.LightBlue, false);
+                RvPublic.MergeAndSetCellContent(row, 7, blockRows, 1, excelWorksheet, bomComponent.Length.ToString(), 11, Color.LightBlue, false);
+                RvPublic.MergeAndSetCellContent(row, 8, blockRows, 1, excelWorksheet, bomComponent.Width.ToString(), 11, Color.LightBlue, false);
+                RvPublic.MergeAndSetCellContent(row, 9, blockRows, 1, excelWorksheet, bomComponent.Thickness.ToString(), 11, Color.LightBlue, false);
+                RvPublic.MergeAndSetCellContent(row, 10, blockRows, 1, excelWorksheet, "楼板", 11, Color.LightBlue, false);
+                RvPublic.MergeAndSetCellContent(row, 11, blockRows, 1, excelWorksheet, openings, 11, Color.LightBlue, false);
                 // Steps back one row so the first fitting or rebar increment lands on the
-                // component's own row, not the row below it. After the loops, num ends on the
+                // component's own row, not the row below it. After the loops, row ends on the
                 // block's last row.
-                if (num3 > 0)
+                if (blockRows > 0)
                 {
-                    num--;
+                    row--;
                 }
-                foreach (BomBuiltInFitting bomBuiltInFitting2 in list2)
+                foreach (BomBuiltInFitting bomBuiltInFitting2 in fittings)
                 {
-                    num++;
-                    RvPublic.SetCellContent(excelWorksheet.Cells[num, 12], bomBuiltInFitting2.Name, 11, Color.LightBlue, false);
-                    RvPublic.SetCellContent(excelWorksheet.Cells[num, 13], bomBuiltInFitting2.MaterialCode, 11, Color.LightBlue, false);
-                    RvPublic.SetCellContent(excelWorksheet.Cells[num, 14], bomBuiltInFitting2.Specification, 11, Color.LightBlue, false);
-                    RvPublic.SetCellContent(excelWorksheet.Cells[num, 15], bomBuiltInFitting2.Size, 11, Color.LightBlue, false);
-                    RvPublic.SetCellContent(excelWorksheet.Cells[num, 16], "", 11, Color.LightBlue, false);
-                    RvPublic.SetCellContent(excelWorksheet.Cells[num, 17], bomBuiltInFitting2.Num.ToString(), 11, Color.LightBlue, false);
-                    RvPublic.SetCellContent(excelWorksheet.Cells[num, 18], bomBuiltInFitting2.Quantity.ToString(), 11, Color.LightBlue, false);
-                    RvPublic.SetCellContent(excelWorksheet.Cells[num, 19], bomBuiltInFitting2.Unit, 11, Color.LightBlue, false);
+                    row++;
+                    RvPublic.SetCellContent(excelWorksheet.Cells[row, 12], bomBuiltInFitting2.Name, 11, Color.LightBlue, false);
+                    RvPublic.SetCellContent(excelWorksheet.Cells[row, 13], bomBuiltInFitting2.MaterialCode, 11, Color.LightBlue, false);
+                    RvPublic.SetCellContent(excelWorksheet.Cells[row, 14], bomBuiltInFitting2.Specification, 11, Color.LightBlue, false);
+                    RvPublic.SetCellContent(excelWorksheet.Cells[row, 15], bomBuiltInFitting2.Size, 11, Color.LightBlue, false);
+                    RvPublic.SetCellContent(excelWorksheet.Cells[row, 16], "", 11, Color.LightBlue, false);
+                    RvPublic.SetCellContent(excelWorksheet.Cells[row, 17], bomBuiltInFitting2.Num.ToString(), 11, Color.LightBlue, false);
+                    RvPublic.SetCellContent(excelWorksheet.Cells[row, 18], bomBuiltInFitting2.Quantity.ToString(), 11, Color.LightBlue, false);
+                    RvPublic.SetCellContent(excelWorksheet.Cells[row, 19], bomBuiltInFitting2.Unit, 11, Color.LightBlue, false);
                 }
                 foreach (BomRebar bomRebar in bomRebarInfo)
                 {
-                    num++;
-                    RvPublic.SetCellContent(excelWorksheet.Cells[num, 12], bomRebar.Name, 11, Color.LightBlue, false);
-                    RvPublic.SetCellContent(excelWorksheet.Cells[num, 13], bomRebar.MaterialCode, 11, Color.LightBlue, false);
-                    RvPublic.SetCellContent(excelWorksheet.Cells[num, 14], bomRebar.Specification, 11, Color.LightBlue, false);
-                    RvPublic.SetCellContent(excelWorksheet.Cells[num, 15], bomRebar.Length.ToString(), 11, Color.LightBlue, false);
-                    RvPublic.SetCellContent(excelWorksheet.Cells[num, 16], bomRebar.ShapeDiscrible, 11, Color.LightBlue, false);
-                    RvPublic.SetCellContent(excelWorksheet.Cells[num, 17], bomRebar.Num.ToString(), 11, Color.LightBlue, false);
-                    RvPublic.SetCellContent(excelWorksheet.Cells[num, 18], bomRebar.Quantity.ToString(), 11, Color.LightBlue, false);
-                    RvPublic.SetCellContent(excelWorksheet.Cells[num, 19], bomRebar.Unit, 11, Color.LightBlue, false);
+                    row++;
+                    RvPublic.SetCellContent(excelWorksheet.Cells[row, 12], bomRebar.Name, 11, Color.LightBlue, false);
+                    RvPublic.SetCellContent(excelWorksheet.Cells[row, 13], bomRebar.MaterialCode, 11, Color.LightBlue, false);
+                    RvPublic.SetCellContent(excelWorksheet.Cells[row, 14], bomRebar.Specification, 11, Color.LightBlue, false);
+                    RvPublic.SetCellContent(excelWorksheet.Cells[row, 15], bomRebar.Length.ToString(), 11, Color.LightBlue, false);
+                    RvPublic.SetCellContent(excelWorksheet.Cells[row, 16], bomRebar.ShapeDiscrible, 11, Color.LightBlue, false);
+                    RvPublic.SetCellContent(excelWorksheet.Cells[row, 17], bomRebar.Num.ToString(), 11, Color.LightBlue, false);
+                    RvPublic.SetCellContent(excelWorksheet.Cells[row, 18], bomRebar.Quantity.ToString(), 11, Color.LightBlue, false);
+                    RvPublic.SetCellContent(excelWorksheet.Cells[row, 19], bomRebar.Unit, 11, Color.LightBlue, false);
                 }
             }
-            // Sets rows 1 to num to 35 points, which covers the header rows and every detail row
-            // written.
-            double num4 = 35.0;
-            for (int i = 1; i <= num; i++)
+            // Sets every row up to the last one written to 35 points, which covers the header
+            // rows and every detail row.
+            double rowHeight = 35.0;
+            for (int i = 1; i <= row; i++)
             {
-                excelWorksheet.Row(i).Height = num4;
+                excelWorksheet.Row(i).Height = rowHeight;
             }
         }
 
@@ -259,28 +259,28 @@ namespace PCBIM.Event.Bom
         /// </summary>
         private int SetSheetHead(ExcelWorksheet sheet, int rowIndex)
         {
-            double width = 8.0;
-            double width2 = 24.0;
-            double width3 = 16.0;
-            sheet.Column(1).Width = width;
-            sheet.Column(2).Width = width;
-            sheet.Column(3).Width = width3;
-            sheet.Column(4).Width = width2;
-            sheet.Column(5).Width = width2;
-            sheet.Column(6).Width = width3;
-            sheet.Column(7).Width = width;
-            sheet.Column(8).Width = width;
-            sheet.Column(9).Width = width;
-            sheet.Column(10).Width = width3;
-            sheet.Column(11).Width = width3;
-            sheet.Column(12).Width = width3;
-            sheet.Column(13).Width = width3;
-            sheet.Column(14).Width = width2;
-            sheet.Column(15).Width = width3;
-            sheet.Column(16).Width = width3;
-            sheet.Column(17).Width = width;
-            sheet.Column(18).Width = width;
-            sheet.Column(19).Width = width;
+            double narrowWidth = 8.0;
+            double wideWidth = 24.0;
+            double mediumWidth = 16.0;
+            sheet.Column(1).Width = narrowWidth;
+            sheet.Column(2).Width = narrowWidth;
+            sheet.Column(3).Width = mediumWidth;
+            sheet.Column(4).Width = wideWidth;
+            sheet.Column(5).Width = wideWidth;
+            sheet.Column(6).Width = mediumWidth;
+            sheet.Column(7).Width = narrowWidth;
+            sheet.Column(8).Width = narrowWidth;
+            sheet.Column(9).Width = narrowWidth;
+            sheet.Column(10).Width = mediumWidth;
+            sheet.Column(11).Width = mediumWidth;
+            sheet.Column(12).Width = mediumWidth;
+            sheet.Column(13).Width = mediumWidth;
+            sheet.Column(14).Width = wideWidth;
+            sheet.Column(15).Width = mediumWidth;
+            sheet.Column(16).Width = mediumWidth;
+            sheet.Column(17).Width = narrowWidth;
+            sheet.Column(18).Width = narrowWidth;
+            sheet.Column(19).Width = narrowWidth;
             // The title merges across all 19 data columns, so a change in column count must be
             // matched here.
             sheet.Cells[rowIndex, 1, rowIndex, 19].Merge = true;
