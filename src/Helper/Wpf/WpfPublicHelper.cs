@@ -910,7 +910,7 @@ namespace PCBIM.Helper.Wpf
             if (obj is string || obj.GetType().IsValueType) return obj;
 
             //数组没有无参构造函数,按元素复制
-            Array sourceArray = ((object)obj) as Array;
+            Array sourceArray = obj as Array;
             if (sourceArray != null)
             {
                 Array arrayCopy = (Array)sourceArray.Clone();

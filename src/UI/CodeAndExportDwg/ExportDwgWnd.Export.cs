@@ -50,11 +50,11 @@ namespace PCBIM.UI.CodeAndExportDwg
             // stage. With an empty list the step is infinite, but the loop never runs, so the bar
             // simply jumps to 80. Example: 4 slabs give a step of 20, so the bar reads 20, 40, 60
             // and 80.
-            double dStep = (double)80.0 / (floorSlabInfosList.Count);
+            double dStep = 80.0 / (floorSlabInfosList.Count);
             var updatePbDelegate = _updatePbDelegate;
             double dCurrent = 0;
             _pnCodeList.Clear();
-            bool flag = true;
+            bool allNumbered = true;
             foreach (var instanceData in floorSlabInfosList)
             {
                 #region 更新进度条
@@ -75,11 +75,11 @@ namespace PCBIM.UI.CodeAndExportDwg
                 _currentCode = instanceData.ComponentCode;//current代号只有在选择构件时才选择
                 _currentFloor = instanceData.LocationLevel;
                 _currentSnCode = instanceData.SnCodeNum;
-                // A slab without a serial code is skipped rather than aborting the batch. The flag
+                // A slab without a serial code is skipped rather than aborting the batch. allNumbered
                 // lets a single warning be shown once all slabs are done.
                 if (_currentSnCode == null)
                 {
-                    flag = false;
+                    allNumbered = false;
                     continue;
                 }
                 _currentPnCode = instanceData.PnCodeNum;
@@ -122,13 +122,8 @@ namespace PCBIM.UI.CodeAndExportDwg
 
                     // Slabs already held in the DWG database under this serial code keep their
                     // existing layout and are not rebuilt.
-                    var flag1 = false;
                     //每构件生成（平立面，明细表，外轮廓）
-                    if (_dWGDatabase.ContainsKey(_currentSnCode))
-                    {
-                        flag1 = true;
-                    }
-                    if (!flag1)
+                    if (!_dWGDatabase.ContainsKey(_currentSnCode))
                     {
 
                         //创建视口
@@ -158,13 +153,10 @@ namespace PCBIM.UI.CodeAndExportDwg
                 DispatcherPriority.Background,
                new object[] { RangeBase.ValueProperty, 80.0 });
             //返回构件生成状态
-            if (!flag)
+            if (!allNumbered)
             {
                 System.Windows.MessageBox.Show("项目中有未编号的构件！");
             }
-            var dictionary = _dWGDatabase;
-
-
             return;
         }
         #endregion
@@ -175,30 +167,30 @@ namespace PCBIM.UI.CodeAndExportDwg
         {
             // This returns the index of the first minimum, or 0 for an empty list. The minimum is
             // recomputed on every pass, so the cost is quadratic in the list length.
-            int num = 0;
+            int index = 0;
             for (int i = 0; i < list.Count(); i++)
             {
                 if (list.Min() == list[i])
                 {
-                    num = i;
+                    index = i;
                     break;
                 }
             }
-            return num;
+            return index;
         }
 
         private int ListMaxIndex(List<double> list)
         {
-            int num = 0;
+            int index = 0;
             for (int i = 0; i < list.Count(); i++)
             {
                 if (list.Max() == list[i])
                 {
-                    num = i;
+                    index = i;
                     break;
                 }
             }
-            return num;
+            return index;
         }
         #endregion
         #region 构件浏览器显示数据比较器
