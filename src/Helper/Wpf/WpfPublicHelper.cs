@@ -430,33 +430,33 @@ namespace PCBIM.Helper.Wpf
                 {
                     for (int i = 0; i < list.Count; i++)
                     {
-                        int num = list[i];
+                        int current = list[i];
                         if (i == list.Count - 1)
                         {
-                            normalList = normalList + num.ToString() + ",";
+                            normalList = normalList + current.ToString() + ",";
                         }
                         else
                         {
-                            var num2 = list[i + 1];
-                            var num1 = num;
-                            var num3 = 0;
+                            var next = list[i + 1];
+                            var runStart = current;
+                            var runEnd = 0;
                             while (true)
                             {
-                                if (num + 1 == num2)
+                                if (current + 1 == next)
                                 {
                                     // The outer index is advanced inside the run, so the for loop
                                     // resumes after the last value in the range.
                                     i++;
                                     if (i == list.Count - 1)
                                     {
-                                        num3 = num2;
+                                        runEnd = next;
                                         break;
                                     }
-                                    num = num2;
-                                    num2 = list[i + 1];
-                                    if (num + 1 != num2)
+                                    current = next;
+                                    next = list[i + 1];
+                                    if (current + 1 != next)
                                     {
-                                        num3 = num;
+                                        runEnd = current;
                                         break;
                                     }
                                 }
@@ -465,15 +465,15 @@ namespace PCBIM.Helper.Wpf
                                     break;
                                 }
                             }
-                            // A num3 of 0 means no run was found. A run that really ends at 0 (for
+                            // A runEnd of 0 means no run was found. A run that really ends at 0 (for
                             // example -1,0) is therefore printed as its first value only.
-                            if (num3 == 0)
+                            if (runEnd == 0)
                             {
-                                normalList = normalList + num1.ToString() + ",";
+                                normalList = normalList + runStart.ToString() + ",";
                             }
                             else
                             {
-                                normalList = normalList + num1.ToString() + "-" + num3.ToString() + ",";
+                                normalList = normalList + runStart.ToString() + "-" + runEnd.ToString() + ",";
                             }
                         }
                     }
