@@ -112,13 +112,13 @@ namespace PCBIM.ExApp
 					List<PushButtonData> pushButtonDatas = new List<PushButtonData>();
 					for (var i = 0; i < jarray_pushButton.Count; i++)
 					{
-						var item2 = jarray_pushButton[i];
-						var buttonName = item2["Name"].ToString();
-						var assemblyName = item2["AssemblyName"].ToString();
-						var className = item2["ClassName"].ToString();
-						var imagePath = item2["ImagePath"].ToString();
-						var isStack = item2["IsStack"].ToString();
-						var isSplit = item2["IsSplit"].ToString();
+						var button = jarray_pushButton[i];
+						var buttonName = button["Name"].ToString();
+						var assemblyName = button["AssemblyName"].ToString();
+						var className = button["ClassName"].ToString();
+						var imagePath = button["ImagePath"].ToString();
+						var isStack = button["IsStack"].ToString();
+						var isSplit = button["IsSplit"].ToString();
 						// A "true" IsSplit opens a split button; the following items that are also
 						// split are added to it until one is not.
 						if (isSplit.Equals("true"))
@@ -130,12 +130,12 @@ namespace PCBIM.ExApp
 							for (; i != jarray_pushButton.Count - 1;)
 							{
 								i++;
-								item2 = jarray_pushButton[i];
-								buttonName = item2["Name"].ToString();
-								assemblyName = item2["AssemblyName"].ToString();
-								className = item2["ClassName"].ToString();
-								imagePath = item2["ImagePath"].ToString();
-								isSplit = item2["IsSplit"].ToString();
+								button = jarray_pushButton[i];
+								buttonName = button["Name"].ToString();
+								assemblyName = button["AssemblyName"].ToString();
+								className = button["ClassName"].ToString();
+								imagePath = button["ImagePath"].ToString();
+								isSplit = button["IsSplit"].ToString();
 								if (isSplit.Equals("true"))
 								{
 									var pushBtn = sBtn.AddPushButton(new PushButtonData(buttonName, buttonName, assemblyName,
@@ -178,12 +178,12 @@ namespace PCBIM.ExApp
 								ribonPanel.AddStackedItems(pushButtonDatas[0], pushButtonDatas[1]);
 								pushButtonDatas.Clear();
 							}
-							var item3 = ribonPanel.AddItem(rabPButtonData);
+							var ribbonItem = ribonPanel.AddItem(rabPButtonData);
 					        // A button named "变更模式" turns design mode on and is itself hidden.
 					        if (buttonName.Equals("变更模式"))
 					        {
 						        IsDesignMode = true;
-						        item3.Visible = false;
+						        ribbonItem.Visible = false;
 					        }
                         }
 					}
