@@ -1,6 +1,5 @@
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
-using Newtonsoft.Json;
 using PCBIM.Helper.Public;
 using PCBIM.Helper.Revit;
 using PCBIM.Model.JsonData;
@@ -26,11 +25,7 @@ namespace PCBIM.Cmd.CreateComponent
             foreach (var floorSlab in floorSlabs) {
                 // Every slab is expected to carry its JSON data under SCHEMADATANAME; data that is
                 // missing or does not parse leaves the deserialized object null.
-                var floorSlabInfoData1Str = RvModify.ReadDataInInstance(floorSlab, FloorSlabPublic.SCHEMADATANAME);
-                if (string.IsNullOrEmpty(floorSlabInfoData1Str)) {
-                    continue;
-                }
-                FloorSlabInfoData floorSlabInfoData1 = JsonConvert.DeserializeObject<FloorSlabInfoData>(floorSlabInfoData1Str);
+                FloorSlabInfoData floorSlabInfoData1 = RvPublic.GetFloorSlabInfoData(floorSlab);
                 if (floorSlabInfoData1 == null) {
                     continue;
                 }

@@ -67,10 +67,7 @@ namespace PCBIM.Event.CodeAndExportDwg {
             List<Element> floorSlabElems = RvPublic.GetElementsFromDoc(doc, FamilySymbolName.FLOORSLAB);
             if (floorSlabElems.Count != 0) {
                 foreach (Element floorSlabElem in floorSlabElems) {
-                    string jsonString = RvModify.ReadDataInInstance(floorSlabElem,
-                        FloorSlabPublic.SCHEMADATANAME);
-                    FloorSlabInfoData dataObj = string.IsNullOrEmpty(jsonString) ? null
-                        : JsonConvert.DeserializeObject<FloorSlabInfoData>(jsonString);
+                    FloorSlabInfoData dataObj = RvPublic.GetFloorSlabInfoData(floorSlabElem);
                     if (dataObj == null) {
                         continue;
                     }

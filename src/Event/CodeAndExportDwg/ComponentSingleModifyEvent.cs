@@ -109,8 +109,7 @@ namespace PCBIM.Event.CodeAndExportDwg
                 List<Element> elemSameAss = new List<Element>();
                 foreach (Element elem in elements)
                 {
-                    string str1 = RvModify.ReadDataInInstance(elem, FloorSlabPublic.SCHEMADATANAME);
-                    FloorSlabInfoData jsonData1 = string.IsNullOrEmpty(str1) ? null : JsonConvert.DeserializeObject<FloorSlabInfoData>(str1);
+                    FloorSlabInfoData jsonData1 = RvPublic.GetFloorSlabInfoData(elem);
                     string pnCode = jsonData1?.PnCodeNum;
                     //判断获取的共模构件编号和该构件编号是否一直，若多的话，这里的编号一致性逻辑要进行修改
                     if (string.IsNullOrEmpty(pnCode))
@@ -136,8 +135,7 @@ namespace PCBIM.Event.CodeAndExportDwg
                 List<Element> floorslabs = RvPublic.GetElementsFromDoc(uiDoc.Document, FamilySymbolName.FLOORSLAB);
                 foreach (Element floorslab in floorslabs)
                 {
-                    string str1 = RvModify.ReadDataInInstance(floorslab, FloorSlabPublic.SCHEMADATANAME);
-                    FloorSlabInfoData jsonData1 = string.IsNullOrEmpty(str1) ? null : JsonConvert.DeserializeObject<FloorSlabInfoData>(str1);
+                    FloorSlabInfoData jsonData1 = RvPublic.GetFloorSlabInfoData(floorslab);
                     string pnCode = jsonData1?.PnCodeNum;
                     XYZ point1 = RvPublic.GetBoundingBoxCenter(uiDoc.Document, floorslab);
                     //判断获取的共模构件编号和该构件编号是否一直，若多的话，这里的编号一致性逻辑要进行修改
@@ -164,8 +162,7 @@ namespace PCBIM.Event.CodeAndExportDwg
                 List<Element> elemGlobal = new List<Element>();
                 foreach (Element floorslab in floorslabs)
                 {
-                    string str1 = RvModify.ReadDataInInstance(floorslab, FloorSlabPublic.SCHEMADATANAME);
-                    FloorSlabInfoData jsonData1 = string.IsNullOrEmpty(str1) ? null : JsonConvert.DeserializeObject<FloorSlabInfoData>(str1);
+                    FloorSlabInfoData jsonData1 = RvPublic.GetFloorSlabInfoData(floorslab);
                     string pnCode = jsonData1?.PnCodeNum;
                     //判断获取的共模构件编号和该构件编号是否一直，若多的话，这里的编号一致性逻辑要进行修改
                     if (string.IsNullOrEmpty(pnCode))
