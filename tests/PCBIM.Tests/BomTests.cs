@@ -73,6 +73,35 @@ namespace PCBIM.Tests
             Assert.Equal(662, rows[2].Length);
             Assert.Equal(0.26, rows[2].Quantity);
             Assert.Equal("M8", rows[2].MaterialCode);
+
+            // A bar of the same shape in another grade is a row of its own, and plain hoist points
+            // are fittings, not rings.
+            slab.RebarGeoms[1].RebarGrade = "HPB300";
+            slab.Hoist.Type = HoistData.HoistType.HoistPoint;
+            materials.Add(Material("HPB300", "10", "P10"));
+            rows = (List<BomRebar>)Call(new DataUploadEvent(), "GetBomRebar", slab, materials);
+            Assert.Equal(new[] { "M10", "P10", "M10" }, rows.Select(r => r.MaterialCode));
+            Assert.Equal(new[] { 1, 1, 1 }, rows.Select(r => r.Num));
+        }
+
+        [Fact]
+        public void SlabParams_SendTheEdgeBarsAtTheEndOfEachDirection()
+        {
+            var slab = new FloorSlabInfoData
+            {
+                Outline = new OutlineData(),
+                Rebar = new RebarData
+                {
+                    RebarU = new RebarUVData { ReinforceRebarEnd = true, ReinforceRebarEndDiameter = 10, ExtendData = new RebarExtendData() },
+                    RebarV = new RebarUVData { ReinforceRebarEnd = true, ReinforceRebarEndDiameter = 12, ExtendData = new RebarExtendData() }
+                }
+            };
+            foreach (var (method, diameter) in new[] { ("AddRebarUInfo", 10d), ("AddRebarVInfo", 12d) })
+            {
+                var map = (System.Collections.Hashtable)typeof(PCBIM.Helper.Sql.SqlHelper).GetMethod(method, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { "1", slab, "7" });
+                Assert.Equal(true, map["reinforceRebarEnd"]);
+                Assert.Equal(diameter, map["reinforceRebarEndDiameter"]);
+            }
         }
 
         [Fact]

@@ -122,6 +122,7 @@ namespace PCBIM.Event.Bom
             }
             //获取选择族的数据
             List<Element> floorSlabs = new List<Element>(); //最终上传的楼板
+            List<Action> oldRowDeletes = new List<Action>();
             // The first pass fills 30% of the bar spread over the checked types, and the element
             // pass fills the other 70%.
             double increment = 30d / sum;
@@ -165,10 +166,10 @@ namespace PCBIM.Event.Bom
                         System.Threading.Thread.Sleep(500);
                         #endregion
                         // 构件信息删除
-                        SqlHelper.BatchDeleteBomComponent(frmBase, projectCode, buildingNo, item.Name, code);
+                        oldRowDeletes.Add(() => SqlHelper.BatchDeleteBomComponent(frmBase, projectCode, buildingNo, item.Name, code));
                         // Old rows for the type's component records and for every PnCode found are
-                        // deleted here, before any insert. A later failure leaves them deleted.
-                        SqlHelper.BatchDeleteBomBuiltInFittingAndRebar(frmBase, pnCodesTemp);
+                        // deleted only once all new rows are built, just before the upload.
+                        oldRowDeletes.Add(() => SqlHelper.BatchDeleteBomBuiltInFittingAndRebar(frmBase, pnCodesTemp));
                     }
                 }
             }
@@ -191,8 +192,8 @@ namespace PCBIM.Event.Bom
                 #endregion
                 String outerJsonString = RvModify.ReadDataInInstance(elem, FloorSlabPublic.SCHEMADATANAME);
                 FloorSlabInfoData floorSlabInfoData = JsonConvert.DeserializeObject<FloorSlabInfoData>(outerJsonString);
-                // Elements without a ComponentCode get no rows. Their old records were still
-                // deleted in the first pass.
+                // Elements without a ComponentCode get no rows. Their old records are still
+                // deleted before the upload.
                 if (string.IsNullOrEmpty(floorSlabInfoData.ComponentCode))
                 {
                     continue;
@@ -210,6 +211,7 @@ namespace PCBIM.Event.Bom
             }
             // This pauses 500 ms after the last element, before the upload.
             System.Threading.Thread.Sleep(500);
+            oldRowDeletes.ForEach(delete => delete());
             // 批量上传数据
             if (BatchUploadData(frmBase, bomComponents, bomBuiltInFittings, bomRebars))
             {
@@ -475,12 +477,13 @@ namespace PCBIM.Event.Bom
                 string shapeDiscrible = GetRebarShapeDiscrible(rebarGeom);      //钢筋形状描述
                 double len = rebarGeom.Length;
                 double weight = Math.Round(WpfPublicHelper.GetRebarWeight(rebarGeom.RebarDia) * RvTransform.MM2M(len, 3), 2);
-                // Rebars with an identical shape string (diameter, segments, angles, bend
-                // diameters, 2D or 3D) become one record. Later matches add to Num and their
-                // weight to Quantity, and grade is not part of the key.
-                if (IsExistShape(shapeDiscrible, bomRebars))                    //如果之前已经出现过，则只需++；
+                // Rebars of one grade with an identical shape string (diameter, segments, angles,
+                // bend diameters, 2D or 3D) become one record. Later matches add to Num and their
+                // weight to Quantity.
+                List<BomRebar> sameGradeRebars = bomRebars.FindAll(r => r.Grade == rebarGeom.RebarGrade);
+                if (IsExistShape(shapeDiscrible, sameGradeRebars))                    //如果之前已经出现过，则只需++；
                 {
-                    BomRebar bomRebar = GetBomRebarByShape(shapeDiscrible, bomRebars);
+                    BomRebar bomRebar = GetBomRebarByShape(shapeDiscrible, sameGradeRebars);
                     bomRebar.Num++;
                     bomRebar.Quantity += weight;
                 }
@@ -510,8 +513,8 @@ namespace PCBIM.Event.Bom
                     bomRebars.Add(bomRebar);
                 }
             }
-            // 吊环
-            if (floorSlabInfoData.Hoist.Type != HoistData.HoistType.None)
+            // 吊环 (a plain hoist point is listed with the fittings)
+            if (floorSlabInfoData.Hoist.Type != HoistData.HoistType.None && floorSlabInfoData.Hoist.Type != HoistData.HoistType.HoistPoint)
             {
                 int diameter = 0;   //直径
                 int length = 0;     //单个吊环中间部分长度

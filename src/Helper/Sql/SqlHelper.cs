@@ -679,7 +679,8 @@ namespace PCBIM.Helper.Sql
                     holeMap.Add("holetype", "1");                                                   //洞口类型
                     holeMap.Add("componentid", item.Key.Id);                                        //构件ID
                     holeMap.Add("coordinates", new XYZ(circleHoles[i].X1, circleHoles[i].Y1, 0).ToString());    //洞口坐标
-                    holeMap.Add("radius", (circleHoles[i].X2 - circleHoles[i].X1) * 2);             //半径
+                    // X2 is a point on the rim at the centre's Y, so the X span is the radius.
+                    holeMap.Add("radius", circleHoles[i].X2 - circleHoles[i].X1);                   //半径
                     holeMap.Add("distance_u", circleHoles[i].X1);                                   //X
                     holeMap.Add("distance_v", circleHoles[i].Y1);                                   //Y
                     holesInfo.Add(holeMap);
@@ -756,8 +757,8 @@ namespace PCBIM.Helper.Sql
             uRebarInfoMap.Add("rebarStartHookDiameter", rebarData.RebarU.ExtendData.RebarStartHookDiameter);     //弯钩直径
             uRebarInfoMap.Add("rebarStartHookLen", rebarData.RebarU.ExtendData.RebarStartHookLen);               //弯钩长度
             //终点
-            uRebarInfoMap.Add("reinforceRebarEnd", rebarData.RebarU.ExtendData.RebarEndHook);           //增强钢筋 终点
-            uRebarInfoMap.Add("reinforceRebarEndDiameter", rebarData.RebarU.ExtendData.RebarEndHookDiameter);//增强钢筋直径 终点
+            uRebarInfoMap.Add("reinforceRebarEnd", rebarData.RebarU.ReinforceRebarEnd);                 //增强钢筋 终点
+            uRebarInfoMap.Add("reinforceRebarEndDiameter", rebarData.RebarU.ReinforceRebarEndDiameter);  //增强钢筋直径 终点
             uRebarInfoMap.Add("reinforceRebarEndDis", rebarData.RebarU.ReinforceRebarEndDis);           //增强钢筋终点距离
             //钢筋延长
             uRebarInfoMap.Add("rebarEndExtend", rebarData.RebarU.ExtendData.RebarEndExtend);                     //钢筋延长是否带弯钩
@@ -808,8 +809,8 @@ namespace PCBIM.Helper.Sql
             vRebarInfoMap.Add("rebarStartHookDiameter", rebarData.RebarV.ExtendData.RebarStartHookDiameter);     //弯钩直径
             vRebarInfoMap.Add("rebarStartHookLen", rebarData.RebarV.ExtendData.RebarStartHookLen);               //弯钩长度
             //终点
-            vRebarInfoMap.Add("reinforceRebarEnd", rebarData.RebarV.ExtendData.RebarEndHook);           //增强钢筋 终点
-            vRebarInfoMap.Add("reinforceRebarEndDiameter", rebarData.RebarV.ExtendData.RebarEndHookDiameter);//增强钢筋直径 终点
+            vRebarInfoMap.Add("reinforceRebarEnd", rebarData.RebarV.ReinforceRebarEnd);                 //增强钢筋 终点
+            vRebarInfoMap.Add("reinforceRebarEndDiameter", rebarData.RebarV.ReinforceRebarEndDiameter);  //增强钢筋直径 终点
             vRebarInfoMap.Add("reinforceRebarEndDis", rebarData.RebarV.ReinforceRebarEndDis);             //增强钢筋终点距离
                                                                                                                  //钢筋延长
             vRebarInfoMap.Add("rebarEndExtend", rebarData.RebarV.ExtendData.RebarEndExtend);                     //钢筋延长是否带弯钩
@@ -873,11 +874,10 @@ namespace PCBIM.Helper.Sql
                 bomComponentBom.Add("layer_no", item.LayerNum);                                //层号
                 bomComponentBom.Add("pc_type", item.TypeCode);                                 //构件类型
                 bomComponentBom.Add("pc_nm", item.Name);                                       //构件名称
-                // Each dimension is round-tripped through ToString and int.Parse. A whole value
-                // like 3000 passes, but 3000.5 or an out-of-int-range value throws.
-                bomComponentBom.Add("lengt", int.Parse(item.Length.ToString()));               //长度
-                bomComponentBom.Add("width", int.Parse(item.Width.ToString()));                //宽度
-                bomComponentBom.Add("height", int.Parse(item.Thickness.ToString()));           //厚度
+                // Each dimension is sent as a whole number of millimetres, rounded.
+                bomComponentBom.Add("lengt", System.Convert.ToInt32(item.Length));                    //长度
+                bomComponentBom.Add("width", System.Convert.ToInt32(item.Width));                     //宽度
+                bomComponentBom.Add("height", System.Convert.ToInt32(item.Thickness));                //厚度
                 // Weight and volumes are sent unconverted. Only the three dimensions are forced to
                 // int.
                 bomComponentBom.Add("weight", item.Weight);                                          //重量
