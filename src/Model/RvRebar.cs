@@ -493,7 +493,7 @@ namespace PCBIM.Model
             //弯钩弯曲半径=弯曲直径/２+钢筋直径;
             double length1 = WpfPublicHelper.ParseLengthContainsD(extendData.RebarStartHookDiameter, diameter);
             double length2 = WpfPublicHelper.ParseLengthContainsD(extendData.RebarStartHookLen, diameter);
-            RvModify.SetParameterValue(instance, "弯钩弯曲半径", RvTransform.MM2Feet(length1));
+            RvModify.SetParameterValue(instance, "弯钩弯曲半径", RvTransform.MM2Feet(length1 / 2 + diameter));
             RvModify.SetParameterValue(instance, "始端弯钩直段长度", RvTransform.MM2Feet(length2));
             // The hook angle comes in degrees and the family expects radians.
             RvModify.SetParameterValue(instance, "始端弯钩角度", RvTransform.Angle2Rad(extendData.RebarStartHookAng));
@@ -535,7 +535,7 @@ namespace PCBIM.Model
             double length2 = WpfPublicHelper.ParseLengthContainsD(extendData.RebarEndHookLen, diameter);
             // Start and end hooks share the single "弯钩弯曲半径" parameter. When both ends are hooked,
             // the end value set here is the one that remains.
-            RvModify.SetParameterValue(instance, "弯钩弯曲半径", RvTransform.MM2Feet(length1));
+            RvModify.SetParameterValue(instance, "弯钩弯曲半径", RvTransform.MM2Feet(length1 / 2 + diameter));
             RvModify.SetParameterValue(instance, "终端弯钩直段长度", RvTransform.MM2Feet(length2));
             RvModify.SetParameterValue(instance, "终端弯钩角度", RvTransform.Angle2Rad(extendData.RebarEndHookAng));
         }
@@ -581,7 +581,7 @@ namespace PCBIM.Model
             }
 
             //3、设置钢筋等级
-            RvModify.SetParameterValue(instance, "钢筋等级", _rebarGradeV);
+            RvModify.SetParameterValue(instance, "钢筋等级", rebarGeom.RebarGrade);
 
             //4、设置中间的弯折部分
             if (rebarGeom.RebarExtendData.RebarMidBend)

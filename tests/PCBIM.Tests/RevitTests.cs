@@ -197,10 +197,15 @@ namespace PCBIM.Tests
         {
             Document doc = SlabProject().Document;
             FloorSlabInfoData info = Slab();
+            info.FreeRebar.Add(new FreeRebarData
+            {
+                RebarDir = Direction.V, RebarDia = 6, RebarGrade = "HPB300", LocationPts = new List<Point> { new Point(2000, 1100), new Point(2000, 100) },
+                RebarExtendData = new RebarExtendData { RebarStartExtend = true, RebarStartHook = true, RebarStartHookDiameter = "4d", RebarStartHookLen = "10d" }
+            });
 
             List<ElementId> ids = new RvRebar(doc, info, null).CreateInstance();
 
-            Assert.Equal(3, ids.Count);
+            Assert.Equal(4, ids.Count);
             var u = (FamilyInstance)doc.GetElement(ids[0]);
             var prestress = (FamilyInstance)doc.GetElement(ids[1]);
             var free = (FamilyInstance)doc.GetElement(ids[2]);
@@ -220,6 +225,10 @@ namespace PCBIM.Tests
             Assert.Equal(Math.PI / 2, ((LocationPoint)prestress.Location).Rotation, 9);
             Assert.Equal(1200, Param(prestress, "钢筋长度"));
             Assert.Equal(500, Param(free, "终端中间段长度"));
+            // A V free bar keeps its own grade, and a hook's bend radius is half its 4d bend plus the bar.
+            var freeV = (FamilyInstance)doc.GetElement(ids[3]);
+            Assert.Equal("HPB300", freeV.LookupParameter("钢筋等级").AsString());
+            Assert.Equal(18, Param(freeV, "弯钩弯曲半径"));
             // The new ids are written back into the geometry.
             Assert.Equal(ids.Select(id => id.IntegerValue), info.RebarGeoms.Concat(info.FreeRebar).Select(g => g.ID));
         }
