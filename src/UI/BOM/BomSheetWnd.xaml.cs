@@ -119,9 +119,10 @@ namespace PCBIM.UI.BOM
             else { MessageBox.Show("项目信息参数获取失败"); }
             //初始化保存路径
             string savePath = _revitDoc.PathName;
-            // An unsaved document has an empty PathName, leaving the save path box blank. For
-            // "D:\a\b.rvt" the default folder becomes "D:\a".
-            if (!string.IsNullOrEmpty(savePath))
+            // An unsaved document has an empty PathName, and a path without a folder (such as a
+            // cloud model's), leaving the save path box blank. For "D:\a\b.rvt" the default
+            // folder becomes "D:\a".
+            if (!string.IsNullOrEmpty(savePath) && savePath.Contains("\\"))
             {
                 int num = savePath.LastIndexOf("\\");
                 savePath = savePath.Substring(0, num);
@@ -269,8 +270,10 @@ namespace PCBIM.UI.BOM
         /// <param name="level"></param>
         private void SetCheckReuseSource(string level)
         {
-            // Throws KeyNotFoundException if the checked floor has no standard floor record for
-            // this type.
+            // A checked floor that is not itself a standard floor of this type has no reuse
+            // floors.
+            if (!_standardFloorDic.ContainsKey(level))
+                return;
             List<string> floorNums = _standardFloorDic[level];
             foreach(string num in floorNums)
             {

@@ -198,7 +198,11 @@ namespace PCBIM.UI.BOM
         private void _allStandardFloorChk_Click(object sender, RoutedEventArgs e)
         {
             CheckBox schk = sender as CheckBox;
-            // Throws if no type has been selected yet, since _selType is still null.
+            // Without a selected type there is nothing to apply.
+            if (_selType == null)
+            {
+                return;
+            }
             foreach (PropertyNodeItem pn in _typeAndChildNodeItemList[_selType])
             {
                 if (schk.IsChecked == true)

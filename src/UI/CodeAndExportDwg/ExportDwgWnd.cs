@@ -613,12 +613,12 @@ namespace PCBIM.UI.CodeAndExportDwg
                     // rotating keeps each slab anchored where the model puts it.
                     Point outLineLocPoint1 = new Point(RvTransform.Feet2MM(locPoint.X) + pos.X, pos.Y - RvTransform.Feet2MM(locPoint.Y));
                     // Folds the angle above -90 by half turns so labels are not drawn upside down.
-                    // For example, -135 becomes 45.
+                    // For example, -135 becomes 45. The outline keeps the model's own angle.
                     while (rotAngle < -90)
                     {
                         rotAngle = rotAngle + 180;
                     }
-                    RotateTransform rotateTransorm = new RotateTransform(rotAngle, outLineLocPoint1.X, outLineLocPoint1.Y);
+                    RotateTransform rotateTransorm = new RotateTransform(-RvTransform.Rad2Angle(rotation), outLineLocPoint1.X, outLineLocPoint1.Y);
                     TransformGroup AllTransform = new TransformGroup();
                     AllTransform.Children.Add(rotateTransorm);
 

@@ -372,6 +372,7 @@ namespace PCBIM.UI.Set
 
         private void _buildingNo_DropDownClosed(object sender, EventArgs e)
         {
+            buildingNo = this._buildingNo.Text;
             // The query runs before the empty-code check, so it is also sent with an empty code.
             List<Dictionary<String, String>> temp = SqlHelper.BuildingInfoGet(this, _projectCode.Text);
 
