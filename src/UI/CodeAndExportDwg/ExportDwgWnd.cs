@@ -612,13 +612,14 @@ namespace PCBIM.UI.CodeAndExportDwg
                     // This is the insertion point itself. It serves as the rotation centre, so
                     // rotating keeps each slab anchored where the model puts it.
                     Point outLineLocPoint1 = new Point(RvTransform.Feet2MM(locPoint.X) + pos.X, pos.Y - RvTransform.Feet2MM(locPoint.Y));
+                    // The outline turns by the model's own angle, taken before the fold below.
+                    RotateTransform rotateTransorm = new RotateTransform(rotAngle, outLineLocPoint1.X, outLineLocPoint1.Y);
                     // Folds the angle above -90 by half turns so labels are not drawn upside down.
-                    // For example, -135 becomes 45. The outline keeps the model's own angle.
+                    // For example, -135 becomes 45.
                     while (rotAngle < -90)
                     {
                         rotAngle = rotAngle + 180;
                     }
-                    RotateTransform rotateTransorm = new RotateTransform(-RvTransform.Rad2Angle(rotation), outLineLocPoint1.X, outLineLocPoint1.Y);
                     TransformGroup AllTransform = new TransformGroup();
                     AllTransform.Children.Add(rotateTransorm);
 
